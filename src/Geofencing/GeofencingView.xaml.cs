@@ -1,0 +1,21 @@
+using System.Windows.Controls;
+using Teltonika.MapControl.ViewModel;
+using UI.Core.Factory.Controls;
+
+namespace FMB.Configurator.Geofencing
+{
+    /// <summary>
+    /// Interaction logic for GeofencingView.xaml
+    /// </summary>
+    public partial class GeofencingView
+    {
+        /// <summary>
+        /// Code-behind holds no logic; map and zone editing are handled through the bound view
+        /// model.
+        /// </summary>
+        public GeofencingView()
+        {
+            InitializeComponent();
+        }
+    }
+}
