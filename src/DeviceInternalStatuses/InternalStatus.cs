@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace FMB.Configurator.DeviceInternalStatuses
 {
-    using Jalterex.WPF.Base;
+    using Teltonika.WPF.Base;
 
     /// <summary>
     /// Bindable display entry; every property setter goes through SetProperty so bound views see

@@ -1,4 +1,4 @@
-using Jalterex.WPF.Base;
+using Teltonika.WPF.Base;
 
 namespace FMB.Configurator.DeviceInternalStatuses
 {

@@ -1,6 +1,6 @@
 namespace FMB.Configurator.DeviceInternalStatuses
 {
-    using Jalterex.WPF.Base;
+    using Teltonika.WPF.Base;
 
     /// <summary>
     /// Sensor identity is read-only from outside; Id and Name can be set only through the

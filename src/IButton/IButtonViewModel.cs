@@ -1,7 +1,7 @@
 namespace FMB.Configurator.IButton
 {
     using Configuration.Generator.Shared.XmlModels;
-    using Jalterex.Functional;
+    using Teltonika.Functional;
     using UI.Core.Factory.Controls;
     using UI.Core.Interfaces;
 

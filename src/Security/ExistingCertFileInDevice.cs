@@ -1,4 +1,4 @@
-using Jalterex.WPF.Base;
+using Teltonika.WPF.Base;
 using UI.Core.Helpers.Enums.FileManagement;
 
 namespace FMB.Configurator.Security

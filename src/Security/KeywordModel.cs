@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using Jalterex.Functional;
-using Jalterex.WPF.Base;
-using Jalterex.Wpf.Localization;
+using Teltonika.Functional;
+using Teltonika.WPF.Base;
+using Teltonika.Wpf.Localization;
 
 namespace FMB.Configurator.Security
 {

@@ -3,7 +3,7 @@ using UI.Core.Helpers;
 
 namespace FMB.Configurator.Security
 {
-    using Jalterex.WPF.Base;
+    using Teltonika.WPF.Base;
 
     /// <summary>
     /// Per-SIM PIN model; the Sim number given to the constructor picks the slot and is left

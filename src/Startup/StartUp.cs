@@ -10,7 +10,7 @@ using FMB.Configurator.Branding;
 using FMB.Configurator.Container;
 using FMB.Configurator.Startup.Commands;
 using ManyConsole;
-using Jalterex.Wpf.Localization;
+using Teltonika.Wpf.Localization;
 using UI.Core.Localization;
 
 namespace FMB.Configurator.Startup

@@ -1,5 +1,5 @@
 using System;
-using Jalterex.WPF.Base;
+using Teltonika.WPF.Base;
 
 namespace FMB.Configurator.Bluetooth40.Models
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using Jalterex.WPF.Base;
+using Teltonika.WPF.Base;
 
 namespace FMB.Configurator.Bluetooth40.Models
 {

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using FMB.Configurator.DeviceInternalStatuses;
-using Jalterex.Wpf.Localization;
+using Teltonika.Wpf.Localization;
 
 namespace FMB.Configurator.Converters.DeviceStatusConverters
 {

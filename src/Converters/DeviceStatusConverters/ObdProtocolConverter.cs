@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using Jalterex.Wpf.Localization;
+using Teltonika.Wpf.Localization;
 using FMB.Configurator.DeviceInternalStatuses;
 using System.Windows;
 

@@ -4,7 +4,7 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Jalterex.Wpf.Localization;
+using Teltonika.Wpf.Localization;
 
 namespace FMB.Configurator.Converters.DeviceStatusConverters
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using FMB.Configurator.DeviceInternalStatuses.ResponseMappers.Interfaces;
 using SerialPortWrapper;
-using Jalterex.Wpf.Localization;
+using Teltonika.Wpf.Localization;
 using UI.Core.Communication.Responses.AdvancedResponses;
 
 namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers

@@ -6,7 +6,7 @@ using Configuration.Generator.Shared.XmlModels;
 using FMB.Configurator.DeviceInternalStatuses.ResponseMappers.Interfaces;
 using FMB.Configurator.DeviceInternalStatuses.ResponseMappers.Results;
 using SerialPortWrapper;
-using Jalterex.Wpf.Localization;
+using Teltonika.Wpf.Localization;
 using UI.Core.Communication.Responses.AdvancedResponses;
 using UI.Core.Conventions;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using Configuration.Generator.Shared.XmlModels.Presets;
-using Jalterex.Functional;
+using Teltonika.Functional;
 using UI.Core.Factory.Controls;
 
 namespace FMB.Configurator.DynamicTable.Presets

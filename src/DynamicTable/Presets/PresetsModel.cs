@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using Configuration.Generator.Shared.XmlModels.Presets;
-using Jalterex.WPF.Base;
+using Teltonika.WPF.Base;
 using UI.Core.Helpers.Enums;
 
 namespace FMB.Configurator.DynamicTable.Presets

@@ -59,7 +59,7 @@ namespace FMB.Configurator.Tooltip.CustomControl
             var param = Localizable != null ? (object[]) Localizable.Params : null;
             
             ToolTipObject toolTipObject =
-                Jalterex.Wpf.Localization.LanguageDictionary.Current.Translate<ToolTipObject>(translationKey,
+                Teltonika.Wpf.Localization.LanguageDictionary.Current.Translate<ToolTipObject>(translationKey,
                     defaultLocalizedValue, param);
             // The sender is cast with as, so a sender other than a ToolTipControl gives null and
             // ShouldHideControlId throws.

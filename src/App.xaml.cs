@@ -1,0 +1,30 @@
+using System.Reflection;
+using System.Windows;
+using FMB.Configurator.Branding;
+using FMB.Configurator.Container;
+using FMB.Configurator.Logging;
+using FMB.Configurator.Startup;
+using log4net;
+using log4net.Config;
+using Unity;
+
+namespace FMB.Configurator
+{
+    /// <summary>
+    /// The start: logging, the brand and its commands, the container and the localizations.
+    /// </summary>
+    public partial class App : Application
+    {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            XmlConfigurator.Configure(LogManager.GetRepository(Assembly.GetEntryAssembly()));
+
+            // The brand the commands fill in is the one the container hands out.
+            var applyBrand = new ApplyBrand();
+            DependencyFactory.Container.RegisterInstance<IApplyBrand>(applyBrand);
+            new StartUp(applyBrand).SetStartUp(e);
+            LogCleanup.Perform();
+        }
+    }
+}

@@ -1,0 +1,226 @@
+// Stand-in for the vendor WPF.Base library: change-notifying Model and ViewModel bases and the
+// RelayCommand/AsyncCommand ICommands. No WPF type is used, so code built on them loads anywhere.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+namespace Teltonika.WPF.Base
+{
+    public abstract class Model : INotifyPropertyChanged, INotifyPropertyChanging
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public event PropertyChangingEventHandler PropertyChanging;
+
+        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+            {
+                return false;
+            }
+
+            OnPropertyChanging(propertyName);
+            field = value;
+            OnPropertyChanged(propertyName);
+            return true;
+        }
+
+        protected bool SetProperty<T>(ref T field, T value, Expression<Func<T>> property)
+        {
+            return SetProperty(ref field, value, GetName(property));
+        }
+
+        /// <summary>
+        /// Runs onChanged after the new value is stored and announced.
+        /// </summary>
+        protected bool SetProperty<T>(ref T field, T value, Action onChanged, [CallerMemberName] string propertyName = null)
+        {
+            if (!SetProperty(ref field, value, propertyName))
+            {
+                return false;
+            }
+
+            onChanged();
+            return true;
+        }
+
+        public void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void OnPropertyChanged<T>(Expression<Func<T>> property)
+        {
+            OnPropertyChanged(GetName(property));
+        }
+
+        protected void OnPropertyChanging(string propertyName)
+        {
+            PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
+        }
+
+        protected void OnPropertyChanging<T>(Expression<Func<T>> property)
+        {
+            OnPropertyChanging(GetName(property));
+        }
+
+        private static string GetName<T>(Expression<Func<T>> property)
+        {
+            return ((MemberExpression)property.Body).Member.Name;
+        }
+    }
+
+    /// <summary>
+    /// The constructor runs DesignTimeConstructor inside a designer and RunTimeConstructor
+    /// otherwise.
+    /// </summary>
+    public abstract class ViewModel : Model
+    {
+        protected ViewModel()
+        {
+            if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
+            {
+                DesignTimeConstructor();
+            }
+            else
+            {
+                RunTimeConstructor();
+            }
+        }
+
+        public virtual bool HasErrors => false;
+
+        public virtual void DesignTimeConstructor()
+        {
+        }
+
+        public virtual void RunTimeConstructor()
+        {
+        }
+
+        /// <summary>
+        /// Called when the page becomes the shown one.
+        /// </summary>
+        public virtual void OnChangedInit()
+        {
+        }
+
+        /// <summary>
+        /// Called when the page stops being the shown one.
+        /// </summary>
+        public virtual void OnChangeCleanup()
+        {
+        }
+    }
+
+    /// <summary>
+    /// WPF asks CanExecute again whenever its command manager suggests a requery.
+    /// </summary>
+    public class RelayCommand : ICommand
+    {
+        private readonly Action _execute;
+        private readonly Func<bool> _canExecute;
+
+        public RelayCommand(Action execute, Func<bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add => CommandManager.RequerySuggested += value;
+            remove => CommandManager.RequerySuggested -= value;
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute();
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute();
+        }
+    }
+
+    public class RelayCommand<T> : ICommand
+    {
+        private readonly Action<T> _execute;
+
+        public RelayCommand(Action<T> execute)
+        {
+            _execute = execute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add => CommandManager.RequerySuggested += value;
+            remove => CommandManager.RequerySuggested -= value;
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute((T)parameter);
+        }
+    }
+
+    /// <summary>
+    /// Runs the task with a token that nothing cancels.
+    /// </summary>
+    public class AsyncCommand : ICommand
+    {
+        private readonly Func<object, CancellationToken, Task> _execute;
+        private readonly Func<bool> _canExecute;
+
+        public AsyncCommand(Func<CancellationToken, Task> execute, Func<bool> canExecute = null)
+            : this((parameter, token) => execute(token), canExecute)
+        {
+        }
+
+        protected AsyncCommand(Func<object, CancellationToken, Task> execute, Func<bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add => CommandManager.RequerySuggested += value;
+            remove => CommandManager.RequerySuggested -= value;
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute();
+        }
+
+        public async void Execute(object parameter)
+        {
+            await ExecuteAsync(parameter);
+        }
+
+        public Task ExecuteAsync(object parameter = null)
+        {
+            return _execute(parameter, CancellationToken.None);
+        }
+    }
+
+    public class AsyncCommand<T> : AsyncCommand
+    {
+        public AsyncCommand(Func<T, CancellationToken, Task> execute)
+            : base((parameter, token) => execute((T)parameter, token), null)
+        {
+        }
+    }
+}
