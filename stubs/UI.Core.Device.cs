@@ -1,7 +1,40 @@
-// Stand-in for UI.Core.Device: the device the configurator works with.
+// Stand-in for UI.Core.Device: what the configurator knows of the device it works with.
+using System;
+using Configuration.Generator;
+using Teltonika.WPF.Base;
+using UI.Core.Conventions;
+
 namespace UI.Core.Device
 {
-    public class CurrentDevice
+    public class CurrentDevice : Model
     {
+        private ConfigurationType _configurationType;
+        private bool _connected;
+
+        public ConfigurationType ConfigurationType
+        {
+            get => _configurationType;
+            set => SetProperty(ref _configurationType, value);
+        }
+
+        public bool Connected
+        {
+            get => _connected;
+            set => SetProperty(ref _connected, value);
+        }
+
+        public ConnectionType ConnectionType { get; set; }
+
+        public Version ProtocolVersion { get; set; }
+
+        public string Imei { get; set; }
+
+        public string FmType { get; set; }
+
+        public string[] HardwareInfo { get; set; }
+
+        public FwHwFeatures FwHwFeatures { get; set; } = new FwHwFeatures();
+
+        public StatusProtocolFeatures StatusProtocolFeatures { get; set; }
     }
 }

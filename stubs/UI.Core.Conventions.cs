@@ -1,0 +1,32 @@
+// Stand-in for UI.Core.Conventions: the enums that describe a device and its configuration.
+using System;
+
+namespace UI.Core.Conventions
+{
+    public enum ConfigurationType
+    {
+        None,
+        Device,
+        Offline,
+        Template
+    }
+
+    public enum ConnectionType
+    {
+        Usb,
+        Bluetooth
+    }
+
+    /// <summary>
+    /// What the device's status protocol offers.
+    /// </summary>
+    [Flags]
+    public enum StatusProtocolFeatures : ulong
+    {
+        None = 0,
+        LogInList = 1 << 0,
+        BleModule = 1 << 1,
+        FileManagement = 1 << 2,
+        Documentation_V_02_30_01 = 1 << 3
+    }
+}
