@@ -56,6 +56,16 @@ namespace Configuration.Generator
             return Features.Contains(feature);
         }
     }
+
+    /// <summary>
+    /// A device's hardware version, and the alias it is shown under.
+    /// </summary>
+    public class HardwareVersion
+    {
+        public string Version { get; set; }
+
+        public string Alias { get; set; }
+    }
 }
 
 namespace Configuration.Generator.Shared.XmlModels

@@ -53,4 +53,15 @@ namespace Teltonika.Wpf.Localization
 
         public CultureInfo Culture { get; set; } = CultureInfo.GetCultureInfo("en-US");
     }
+
+    public static class TranslateExtensions
+    {
+        /// <summary>
+        /// The key's text, or null when no dictionary holds the key.
+        /// </summary>
+        public static string Translate(this string key)
+        {
+            return LanguageDictionary.Current.Translate(key);
+        }
+    }
 }

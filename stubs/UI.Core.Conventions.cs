@@ -29,4 +29,15 @@ namespace UI.Core.Conventions
         FileManagement = 1 << 2,
         Documentation_V_02_30_01 = 1 << 3
     }
+
+    /// <summary>
+    /// The groups of extended status data an I/O view's hexadecimal command mask selects.
+    /// </summary>
+    [Flags]
+    public enum ExtendedStatusDataGroup
+    {
+        None = 0,
+        Fms = 1 << 0,
+        Tachograph = 1 << 1
+    }
 }

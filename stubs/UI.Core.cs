@@ -2,6 +2,14 @@
 // fills, and the device stand-in.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Configuration.Generator;
+using SerialPortWrapper;
+using Teltonika.Functional;
+using UI.Core.Communication.Responses.AdvancedResponses;
 
 namespace UI.Core
 {
@@ -47,6 +55,15 @@ namespace UI.Core
     /// </summary>
     public interface ICommunication
     {
+        Task<Result<List<ResponseValue>>> OnGetIoStatus(CancellationToken cancellationToken);
+        Task<Result<string>> CaptureLog(TimeSpan captureTime, CancellationToken cancellationToken);
+        Task<Result> CaptureDump(string directory, CancellationToken cancellationToken);
+        Task<Result> OnStoreConfigurationToFileAsyncCommand(Result<GeneratedConfiguration> configuration, string path, CancellationToken cancellationToken);
+        Task<Result> StartCaptureAcc(int captureSeconds, CancellationToken cancellationToken);
+        Task<Result> StopCaptureAcc();
+        Task<Result> UploadAccData(string directory);
+        Task<Result> ToggleOnDout(int id, CancellationToken cancellationToken);
+        Task<Result> ToggleOffDout(int id, CancellationToken cancellationToken);
     }
 
     /// <summary>
@@ -54,6 +71,11 @@ namespace UI.Core
     /// </summary>
     public interface IInternalStatus
     {
+        Task<Result<List<ResponseValue>>> OnGetInternalStatus(CancellationToken cancellationToken);
+        Task<Result> OnResetSentData(CancellationToken cancellationToken);
+        Task<Result> OnResetReceivedData(CancellationToken cancellationToken);
+        Task<Result> OnResetSentSms(CancellationToken cancellationToken);
+        Task<Result> OnResetReceivedSms(CancellationToken cancellationToken);
     }
 
     /// <summary>
@@ -62,5 +84,157 @@ namespace UI.Core
     /// </summary>
     public class CommandExecutor : ICommunication, IInternalStatus, Communication.IDeviceInfo, Interfaces.IBluetoothDiscoverable
     {
+        // Statuses: the status and I/O status replies, the outputs, the captures and the
+        // parameters a configuration file stores.
+
+        /// <summary>
+        /// The status reply by id; the outputs add their two entries, 0x30F and 0x317.
+        /// </summary>
+        public Dictionary<uint, StatusData> Statuses { get; } = new Dictionary<uint, StatusData>();
+
+        public Dictionary<uint, StatusData> IoStatuses { get; } = new Dictionary<uint, StatusData>();
+
+        /// <summary>
+        /// The digital outputs by id (0 to 7), on or off.
+        /// </summary>
+        public SortedDictionary<int, bool> Outputs { get; } = new SortedDictionary<int, bool>();
+
+        public string DeviceLog { get; set; }
+
+        public byte[] Dump { get; set; }
+
+        public string AccData { get; set; }
+
+        public bool AccCaptureRunning { get; set; }
+
+        public Dictionary<int, string> Parameters { get; } = new Dictionary<int, string>();
+
+        public Task<Result<List<ResponseValue>>> OnGetInternalStatus(CancellationToken cancellationToken)
+        {
+            var reply = Statuses.Select(x => new ResponseValue(x.Key, x.Value)).ToList();
+            if (Outputs.Count > 0)
+            {
+                // 0x30F: the output count, then 1 or 0 per output; 0x317: the states and the mask.
+                var states = (byte)Outputs.Where(x => x.Value).Sum(x => 1 << x.Key);
+                var mask = (byte)Outputs.Sum(x => 1 << x.Key);
+                var text = Outputs.Count + string.Concat(Outputs.Values.Select(x => x ? '1' : '0'));
+                var dynamic = new StatusData { ByteValue = new[] { states, mask } };
+                dynamic.ConvertedValue = dynamic;
+                reply.Add(new ResponseValue(0x30FU, new StatusData { ConvertedValue = text }));
+                reply.Add(new ResponseValue(0x317U, dynamic));
+            }
+
+            return Task.FromResult(Result.Ok(reply));
+        }
+
+        public Task<Result<List<ResponseValue>>> OnGetIoStatus(CancellationToken cancellationToken)
+        {
+            return Task.FromResult(Result.Ok(IoStatuses.Select(x => new ResponseValue(x.Key, x.Value)).ToList()));
+        }
+
+        public Task<Result> OnResetSentData(CancellationToken cancellationToken) => ResetCounter(0x220U);
+
+        public Task<Result> OnResetReceivedData(CancellationToken cancellationToken) => ResetCounter(0x221U);
+
+        public Task<Result> OnResetSentSms(CancellationToken cancellationToken) => ResetCounter(0x222U);
+
+        public Task<Result> OnResetReceivedSms(CancellationToken cancellationToken) => ResetCounter(0x223U);
+
+        private Task<Result> ResetCounter(uint id)
+        {
+            if (!Statuses.ContainsKey(id))
+            {
+                return Task.FromResult(Result.Fail($"The device has no counter {id:X}."));
+            }
+
+            Statuses[id] = new StatusData { ByteValue = new byte[4], ConvertedValue = 0u };
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result> ToggleOnDout(int id, CancellationToken cancellationToken) => SetOutput(id, true);
+
+        public Task<Result> ToggleOffDout(int id, CancellationToken cancellationToken) => SetOutput(id, false);
+
+        private Task<Result> SetOutput(int id, bool on)
+        {
+            if (!Outputs.ContainsKey(id))
+            {
+                return Task.FromResult(Result.Fail($"The device has no output {id + 1}."));
+            }
+
+            Outputs[id] = on;
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result<string>> CaptureLog(TimeSpan captureTime, CancellationToken cancellationToken)
+        {
+            return Task.FromResult(DeviceLog == null ? Result.Fail<string>("The device sent no log.") : Result.Ok(DeviceLog));
+        }
+
+        public Task<Result> CaptureDump(string directory, CancellationToken cancellationToken)
+        {
+            if (Dump == null)
+            {
+                return Task.FromResult(Result.Fail("The device sent no dump."));
+            }
+
+            File.WriteAllBytes(Path.Combine(directory, "dump.bin"), Dump);
+            return Task.FromResult(Result.Ok());
+        }
+
+        /// <summary>
+        /// Writes the parameters as the semicolon-separated id:value pairs of a .cfg file.
+        /// </summary>
+        public Task<Result> OnStoreConfigurationToFileAsyncCommand(Result<GeneratedConfiguration> configuration, string path, CancellationToken cancellationToken)
+        {
+            if (configuration.IsFailure)
+            {
+                return Task.FromResult(Result.Fail(configuration.Error));
+            }
+
+            File.WriteAllText(path, string.Join(";", Parameters.Select(x => $"{x.Key}:{x.Value}")));
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result> StartCaptureAcc(int captureSeconds, CancellationToken cancellationToken)
+        {
+            AccCaptureRunning = true;
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result> StopCaptureAcc()
+        {
+            if (!AccCaptureRunning)
+            {
+                return Task.FromResult(Result.Fail("No accelerometer capture is running."));
+            }
+
+            AccCaptureRunning = false;
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result> UploadAccData(string directory)
+        {
+            if (AccData == null)
+            {
+                return Task.FromResult(Result.Fail("The device holds no accelerometer data."));
+            }
+
+            File.WriteAllText(Path.Combine(directory, "accelerometer.csv"), AccData);
+            return Task.FromResult(Result.Ok());
+        }
+    }
+
+    public static class TaskEx
+    {
+        public static Task Delay(int millisecondsDelay, CancellationToken cancellationToken = default)
+        {
+            return Task.Delay(millisecondsDelay, cancellationToken);
+        }
+
+        public static Task Delay(TimeSpan delay, CancellationToken cancellationToken = default)
+        {
+            return Task.Delay(delay, cancellationToken);
+        }
     }
 }

@@ -20,6 +20,15 @@ namespace FMB.Configurator.Container
             {
                 Container.RegisterSingleton<IApplyBrand, ApplyBrand>();
             }
+
+            Container.RegisterType<DeviceInternalStatuses.ResponseMappers.Interfaces.IStatusMapper, DeviceInternalStatuses.ResponseMappers.StatusMapper>();
+            Container.RegisterType<DeviceInternalStatuses.ResponseMappers.Interfaces.IInternalStatusesMapper, DeviceInternalStatuses.ResponseMappers.InternalStatusesMapper>();
+            Container.RegisterType<DeviceInternalStatuses.ResponseMappers.Interfaces.IDoutsMapper, DeviceInternalStatuses.ResponseMappers.DoutsMapper>();
+            Container.RegisterType<DeviceInternalStatuses.ResponseMappers.Interfaces.ISocketsMapper, DeviceInternalStatuses.ResponseMappers.SocketsMapper>();
+            Container.RegisterType<DeviceInternalStatuses.ResponseMappers.Interfaces.IBeaconsMapper, DeviceInternalStatuses.ResponseMappers.BeaconsMapper>();
+            Container.RegisterType<DeviceInternalStatuses.Beacons.IBeaconParser, DeviceInternalStatuses.Beacons.BeaconParser>();
+            Container.RegisterType<DeviceInternalStatuses.ResponseMappers.Interfaces.IIoStatusesMapper, DeviceInternalStatuses.ResponseMappers.IoStatusesMapper>();
+            Container.RegisterType<DeviceInternalStatuses.IIoStatusesTypeValidator, DeviceInternalStatuses.IoStatusesTypeValidator>();
         }
     }
 }

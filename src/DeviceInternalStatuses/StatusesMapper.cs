@@ -166,7 +166,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
                 foreach (InternalStatus internalStatus in _obdLvcanStatuses)
                 {
-                    statuses.IoInfo.Add(internalStatus.Name, internalStatus.Value.ToString());
+                    statuses.ExternalIoInfo.Add(internalStatus.Name, internalStatus.Value.ToString());
                 }
 
                 return Result.Ok(statuses);

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
+    [Collection("Global state")]
     public class SettingsHelperTests
     {
         [Fact]

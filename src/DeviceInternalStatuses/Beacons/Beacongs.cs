@@ -29,12 +29,30 @@ namespace FMB.Configurator.DeviceInternalStatuses.Beacons
 		public string Name { get; set; }
 
 		public abstract BeaconType BeaconType { get; }
-	}
 
-	public interface IBeaconParser
-	{
-		bool TryParseSingle(ResponseValue response, out BeaconModelBase beacon);
-		bool TryParseUniversal(ResponseValue response, out BeaconModelBase beacon);
+		/// <summary>
+		/// Reads the single-beacon layout that BeaconParser.TryParseSingle reads: flag byte, ID (20
+		/// bytes for iBeacon, otherwise 16), signed RSSI, then the optional voltage and temperature.
+		/// </summary>
+		public void SetProperties(byte[] bytes)
+		{
+			using (var reader = new BeaconReader(bytes))
+			{
+				Flags = (BeaconFlag)reader.ReadByte();
+				Id = reader.ReadHexString(Flags.HasFlag(BeaconFlag.IBeacon) ? 20 : 16);
+				Rssi = reader.ReadSByte();
+
+				if (BatteryVoltageAvailable)
+				{
+					BatteryVoltage = reader.ReadUInt16();
+				}
+
+				if (TemperatureAvailable)
+				{
+					Temperature = reader.ReadInt16();
+				}
+			}
+		}
 	}
 
 	public class BeaconParser : IBeaconParser

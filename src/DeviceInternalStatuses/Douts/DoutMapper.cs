@@ -38,7 +38,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.Douts
                     var dout = new Dout
                     {
                         Id = doutId,
-                        State = IsBitSet(dynamicDoutsBytes[0], doutId) ? DoutState.On : DoutState.Off
+                        State = IsBitSet(dynamicDoutsBytes[0], doutId) ? DoutState.ON : DoutState.OFF
                     };
 
                     results.Add(dout);
@@ -70,7 +70,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.Douts
                 var dout = new Dout
                 {
                     Id = index - 1,
-                    State = defaultDoutString[index] == '1' ? DoutState.On : DoutState.Off
+                    State = defaultDoutString[index] == '1' ? DoutState.ON : DoutState.OFF
                 };
 
                 results.Add(dout);

@@ -50,7 +50,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
                 var dout = new Dout
                 {
                     Id = i,
-                    State = IsBitSet(byteValue[0], i) ? DoutState.Active : DoutState.Inactive
+                    State = IsBitSet(byteValue[0], i) ? DoutState.ON : DoutState.OFF
                 };
 
                 result.Add(dout);
@@ -93,7 +93,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
                 var dout = new Dout
                 {
                     Id = i - 1,
-                    State = strInput[i] == '1' ? DoutState.Active : DoutState.Inactive
+                    State = strInput[i] == '1' ? DoutState.ON : DoutState.OFF
                 };
 
                 result.Add(dout);

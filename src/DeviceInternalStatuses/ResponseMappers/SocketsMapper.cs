@@ -213,9 +213,9 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
 
 			if (!IsStatusClosed(status))
 			{
-				// When usage is missing or unparsable, the model is built with SocketNumber.Zero.
+				// When usage is missing or unparsable, the model is built with SocketNumber.One.
 				return socket0Usage == null
-					? MapSocket(status, type, ip, port, SocketNumber.Zero)
+					? MapSocket(status, type, ip, port, SocketNumber.One)
 					: MapSocket(status, type, ip, port, socket0Usage.Value);
 			}
 			return null;

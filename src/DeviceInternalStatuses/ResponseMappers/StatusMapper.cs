@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Configuration.Generator.Shared.XmlModels;
 using FMB.Configurator.Container;
-using FMB.Configurator.DeviceInternalStatuses.ResponseMappers.Factories;
 using FMB.Configurator.DeviceInternalStatuses.ResponseMappers.Interfaces;
 using FMB.Configurator.DeviceInternalStatuses.ResponseMappers.Results;
 using SerialPortWrapper;

@@ -138,7 +138,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
 
         private SocketsModelBase MapSocket1(InternalStatus status, InternalStatus type, InternalStatus ip, InternalStatus port, InternalStatus usage)
         {
-            // An unparsable usage falls back to a model without usage, labelled SocketNumber.Zero.
+            // An unparsable usage falls back to a model without usage, labelled SocketNumber.One.
             Sock1Usage? socket1Usage = null;
             if (usage.Value != null && System.Enum.TryParse(usage.Value.ToString(), out Sock1Usage sock1Usage)) socket1Usage = sock1Usage;
 
@@ -148,7 +148,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
             if (!IsStatusClosed(status))
             {
                 return socket1Usage == null
-                    ? MapSocket(status, type, ip, port, SocketNumber.Zero)
+                    ? MapSocket(status, type, ip, port, SocketNumber.One)
                     : MapSocket(status, type, ip, port, socket1Usage);
             }
 

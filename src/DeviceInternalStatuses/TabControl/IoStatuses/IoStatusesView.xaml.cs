@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using FMB.Configurator.DeviceInternalStatuses.TabControl.IoStatuses.Views;
-using FMB.Configurator.Utils;
 
 namespace FMB.Configurator.DeviceInternalStatuses.TabControl.IoStatuses
 {

@@ -26,6 +26,7 @@ using UI.Core.Helpers.Enums;
 using UI.Core.Helpers.Writers;
 using UI.Core.Interfaces;
 using Unity;
+using EventMessenger = UI.Core.EventMessenger;
 using NotificationType = UI.Core.Helpers.Enums.NotificationType;
 
 namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
@@ -343,7 +344,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
 		{
 			try
 			{
-				Process.Start(Model.AccCaptureDir);
+				Process.Start(new ProcessStartInfo(Model.AccCaptureDir) { UseShellExecute = true });
 			}
 			catch (Exception ex)
 			{
@@ -355,7 +356,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
 		{
 			try
 			{
-				Process.Start(Model.DumpCaptureDir);
+				Process.Start(new ProcessStartInfo(Model.DumpCaptureDir) { UseShellExecute = true });
 			}
 			catch (Exception ex)
 			{
@@ -367,7 +368,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
 		{
 			try
 			{
-				Process.Start(Model.LogCaptureDir);
+				Process.Start(new ProcessStartInfo(Model.LogCaptureDir) { UseShellExecute = true });
 			}
 			catch (Exception ex)
 			{
