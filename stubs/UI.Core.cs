@@ -84,8 +84,8 @@ namespace UI.Core
     /// </summary>
     public class CommandExecutor : ICommunication, IInternalStatus, Communication.IDeviceInfo, Interfaces.IBluetoothDiscoverable
     {
-        // Statuses: the status and I/O status replies, the outputs, the captures and the
-        // parameters a configuration file stores.
+        // The Status page's device state: the status and I/O status replies, the outputs, the
+        // captured data and the parameters a configuration file stores.
 
         /// <summary>
         /// The status reply by id; the outputs add their two entries, 0x30F and 0x317.
@@ -118,10 +118,11 @@ namespace UI.Core
                 var states = (byte)Outputs.Where(x => x.Value).Sum(x => 1 << x.Key);
                 var mask = (byte)Outputs.Sum(x => 1 << x.Key);
                 var text = Outputs.Count + string.Concat(Outputs.Values.Select(x => x ? '1' : '0'));
-                var dynamic = new StatusData { ByteValue = new[] { states, mask } };
-                dynamic.ConvertedValue = dynamic;
+                // Raw bytes convert to nothing else: the dynamic outputs' value is their status data.
+                var dynamicDouts = new StatusData { ByteValue = new[] { states, mask } };
+                dynamicDouts.ConvertedValue = dynamicDouts;
                 reply.Add(new ResponseValue(0x30FU, new StatusData { ConvertedValue = text }));
-                reply.Add(new ResponseValue(0x317U, dynamic));
+                reply.Add(new ResponseValue(0x317U, dynamicDouts));
             }
 
             return Task.FromResult(Result.Ok(reply));

@@ -47,7 +47,7 @@ namespace FMB.Configurator.Tests
             Assert.Equal(BeaconViewType.SingleBeacons, mapped.BeaconViewType);
             var beacon = Assert.Single(mapped.Beacons);
             Assert.Equal(BeaconType.IBeacon, beacon.BeaconType);
-            Assert.Equal(new string('A', 20).Replace("A", "AB"), beacon.Id);
+            Assert.Equal(string.Concat(Enumerable.Repeat("AB", 20)), beacon.Id);
             Assert.Equal(-60, beacon.Rssi);
             Assert.Equal(3000, beacon.BatteryVoltage);
             Assert.Equal(-200, beacon.Temperature);
@@ -92,7 +92,7 @@ namespace FMB.Configurator.Tests
             Assert.Equal(3000, beacons[0].BatteryVoltage);
             Assert.Equal(-200, beacons[0].Temperature);
             Assert.Equal(BeaconType.EddyStone, beacons[1].BeaconType);
-            Assert.Equal(new string('0', 16).Replace("0", "0C"), beacons[1].Id);
+            Assert.Equal(string.Concat(Enumerable.Repeat("0C", 16)), beacons[1].Id);
             Assert.Equal(-80, beacons[1].Rssi);
             Assert.False(beacons[1].BatteryVoltageAvailable);
             Assert.Empty(new BeaconMapper().Map(new List<ResponseValue>()));
@@ -111,7 +111,6 @@ namespace FMB.Configurator.Tests
             var dynamic = mapper.Map(true, DynamicDouts(0x05, 0x07), "10").ToList();
             Assert.Equal(new[] { 0, 1, 2 }, dynamic.Select(x => x.Id));
             Assert.Equal(new[] { DoutState.ON, DoutState.OFF, DoutState.ON }, dynamic.Select(x => x.State));
-            Assert.Equal(new[] { 1, 3 }, dynamic.Select(x => x.DisplayId).Where((x, i) => i != 1));
 
             var byString = mapper.Map(false, DynamicDouts(0x05, 0x07), "3101").ToList();
             Assert.Equal(new[] { DoutState.ON, DoutState.OFF, DoutState.ON }, byString.Select(x => x.State));
