@@ -63,7 +63,7 @@ namespace Configuration.Generator.Shared.XmlModels
     /// <summary>
     /// One view of a configuration, shown as one page.
     /// </summary>
-    public class ViewConfigurationBase
+    public class ViewConfigurationBase : IVisibilityConfiguration
     {
         public int Id { get; set; }
 
@@ -76,6 +76,51 @@ namespace Configuration.Generator.Shared.XmlModels
     public class UiControl
     {
         public int ParameterId { get; set; }
+
+        public string Label { get; set; }
+
+        public UiControlType ControlType { get; set; }
+
+        /// <summary>
+        /// The value the control starts with and returns to on a reset, as text.
+        /// </summary>
+        public string DefaultValue { get; set; }
+
+        /// <summary>
+        /// The range a numeric value must keep; a value outside it is an error.
+        /// </summary>
+        public double? Min { get; set; }
+
+        public double? Max { get; set; }
+
+        /// <summary>
+        /// Controls grouped under this one; the factory places them after it.
+        /// </summary>
+        public List<UiControl> NestedControls { get; set; } = new List<UiControl>();
+
+        /// <summary>
+        /// The Bluetooth connection the control belongs to, and the service or characteristic it
+        /// holds; a control of a connection with neither holds the connection's address.
+        /// </summary>
+        public int Connection { get; set; }
+
+        public string Service { get; set; }
+
+        public string Characteristic { get; set; }
+
+        /// <summary>
+        /// The parameter whose value shows, hides, enables or disables this control; each rule
+        /// lists, comma-separated, the values that trigger it.
+        /// </summary>
+        public int VisibilityDependOnId { get; set; }
+
+        public string VisibilityDependOnValues { get; set; }
+
+        public string InvisibilityDependOnValues { get; set; }
+
+        public string EnableOnValues { get; set; }
+
+        public string DisableOnValues { get; set; }
     }
 
     /// <summary>
@@ -100,6 +145,163 @@ namespace Configuration.Generator.Shared.XmlModels
         public string Units { get; set; }
 
         public UiControl PriorityUiControl { get; set; }
+    }
+
+    /// <summary>
+    /// The kinds of control the factory builds.
+    /// </summary>
+    public enum UiControlType
+    {
+        TextBox,
+        IntegerUpDown,
+        DoubleUpDown,
+        StateSwitch,
+        ComboBox,
+        Label
+    }
+
+    /// <summary>
+    /// A view whose menu item the menu's visibility rules may show or hide.
+    /// </summary>
+    public interface IVisibilityConfiguration
+    {
+    }
+
+    /// <summary>
+    /// A page of generated controls, laid out in the given orientation. The orientation is kept,
+    /// and read from XML, as its number (0 horizontal, 1 vertical), so the class loads where WPF
+    /// does not.
+    /// </summary>
+    public class ViewConfiguration : ViewConfigurationBase
+    {
+        [System.Xml.Serialization.XmlIgnore]
+        public System.Windows.Controls.Orientation Orientation
+        {
+            get => (System.Windows.Controls.Orientation)OrientationValue;
+            set => OrientationValue = (int)value;
+        }
+
+        [System.Xml.Serialization.XmlElement("Orientation")]
+        public int OrientationValue { get; set; }
+
+        public List<UiControl> UiControls { get; set; } = new List<UiControl>();
+    }
+
+    public class IbuttonConfiguration : ViewConfigurationBase
+    {
+        public List<UiControl> UiControls { get; set; } = new List<UiControl>();
+    }
+
+    public class IbuttonLogScenarioConfiguration : ViewConfigurationBase
+    {
+        public List<UiControl> UiControls { get; set; } = new List<UiControl>();
+    }
+
+    public class Rs232Rs485Configuration : ViewConfigurationBase
+    {
+        public List<UiControl> UiControls { get; set; } = new List<UiControl>();
+    }
+
+    public class DallasConfiguration : ViewConfigurationBase
+    {
+        public List<UiControl> UiControls { get; set; } = new List<UiControl>();
+    }
+
+    public class BluetoothConfiguration : ViewConfigurationBase
+    {
+        public List<UiControl> UiControls { get; set; } = new List<UiControl>();
+    }
+
+    /// <summary>
+    /// Bluetooth LE connections: each control's Connection, Service and Characteristic tie it to
+    /// one connection.
+    /// </summary>
+    public class Bluetooth40Configuration : ViewConfigurationBase
+    {
+        public List<UiControl> UiControls { get; set; } = new List<UiControl>();
+    }
+
+    /// <summary>
+    /// The data acquisition tables: one control per setting, network (home, roaming, unknown) and
+    /// state (on stop, moving), and the page's other controls.
+    /// </summary>
+    public class DataAcquisitionConfiguration : ViewConfigurationBase
+    {
+        public List<UiControl> UiControls { get; set; } = new List<UiControl>();
+
+        public UiControl HomeMinPeriodOnStopUiControl { get; set; }
+        public UiControl RoamingMinPeriodOnStopUiControl { get; set; }
+        public UiControl UnknownMinPeriodOnStopUiControl { get; set; }
+        public UiControl HomeMinSavedRecordsOnStopUiControl { get; set; }
+        public UiControl RoamingMinSavedRecordsOnStopUiControl { get; set; }
+        public UiControl UnknownMinSavedRecordsOnStopUiControl { get; set; }
+        public UiControl HomeSendPeriodOnStopUiControl { get; set; }
+        public UiControl RoamingSendPeriodOnStopUiControl { get; set; }
+        public UiControl UnknownSendPeriodOnStopUiControl { get; set; }
+        public UiControl HomeMinPeriodMovingControl { get; set; }
+        public UiControl RoamingMinPeriodMovingControl { get; set; }
+        public UiControl UnknownMinPeriodMovingControl { get; set; }
+        public UiControl HomeMinDistanceMovingUiControl { get; set; }
+        public UiControl RoamingMinDistanceMovingUiControl { get; set; }
+        public UiControl UnknownMinDistanceMovingUiControl { get; set; }
+        public UiControl HomeMinAngleMovingUiControl { get; set; }
+        public UiControl RoamingMinAngleMovingUiControl { get; set; }
+        public UiControl UnknownMinAngleMovingUiControl { get; set; }
+        public UiControl HomeMinSpeedDeltaMovingUiControl { get; set; }
+        public UiControl RoamingMinSpeedDeltaMovingUiControl { get; set; }
+        public UiControl UnknownMinSpeedDeltaMovingUiControl { get; set; }
+        public UiControl HomeMinSavedRecordsMovingUiControl { get; set; }
+        public UiControl RoamingMinSavedRecordsMovingUiControl { get; set; }
+        public UiControl UnknownMinSavedRecordsMovingUiControl { get; set; }
+        public UiControl HomeSendPeriodMovingUiControl { get; set; }
+        public UiControl RoamingSendPeriodMovingUiControl { get; set; }
+        public UiControl UnknownSendPeriodMovingUiControl { get; set; }
+    }
+
+    /// <summary>
+    /// The geofencing page: the output control, the devices' polygon version and the zones.
+    /// </summary>
+    public class GeofencingConfiguration : ViewConfigurationBase
+    {
+        public UiControl OutputUiControl { get; set; }
+
+        public int PolygonVersion { get; set; }
+
+        public List<GeozoneConfiguration> Zones { get; set; } = new List<GeozoneConfiguration>();
+    }
+
+    /// <summary>
+    /// One zone's controls; X holds latitude and Y longitude, X1/Y1 is the ellipse centre.
+    /// </summary>
+    public class GeozoneConfiguration
+    {
+        public UiControl PriorityUiControl { get; set; }
+        public UiControl EventTypeUiControl { get; set; }
+        public UiControl EventOnlyUiControl { get; set; }
+        public UiControl FrameBorderUiControl { get; set; }
+        public UiControl OverspeedingUiControl { get; set; }
+        public UiControl ShapeTypeUiControl { get; set; }
+        public UiControl RadiusUiControl { get; set; }
+        public UiControl X1UiControl { get; set; }
+        public UiControl Y1UiControl { get; set; }
+        public UiControl X2UiControl { get; set; }
+        public UiControl Y2UiControl { get; set; }
+        public UiControl MaxAllowedSpeedUiControl { get; set; }
+        public UiControl SendSmsToUiControl { get; set; }
+        public UiControl SmsTextUiControl { get; set; }
+        public UiControl DelayUiControl { get; set; }
+
+        public List<PolygonPointConfiguration> PolygonPoints { get; set; } = new List<PolygonPointConfiguration>();
+    }
+
+    /// <summary>
+    /// One polygon vertex: Y holds latitude and X longitude.
+    /// </summary>
+    public class PolygonPointConfiguration
+    {
+        public UiControl XUiControl { get; set; }
+
+        public UiControl YUiControl { get; set; }
     }
 }
 

@@ -224,3 +224,20 @@ namespace Teltonika.WPF.Base
         }
     }
 }
+
+namespace Teltonika.WPF.Base.Utils
+{
+    /// <summary>
+    /// Names the view that shows the view model it marks.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class DynamicContentAttribute : Attribute
+    {
+        public DynamicContentAttribute(Type viewType)
+        {
+            ViewType = viewType;
+        }
+
+        public Type ViewType { get; }
+    }
+}

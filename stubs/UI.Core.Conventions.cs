@@ -11,12 +11,6 @@ namespace UI.Core.Conventions
         Template
     }
 
-    public enum ConnectionType
-    {
-        Usb,
-        Bluetooth
-    }
-
     /// <summary>
     /// What the device's status protocol offers.
     /// </summary>

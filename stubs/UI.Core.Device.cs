@@ -37,4 +37,13 @@ namespace UI.Core.Device
 
         public StatusProtocolFeatures StatusProtocolFeatures { get; set; }
     }
+
+    /// <summary>
+    /// How the device is connected.
+    /// </summary>
+    public enum ConnectionType
+    {
+        Usb,
+        Bluetooth
+    }
 }

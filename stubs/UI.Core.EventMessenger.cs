@@ -3,6 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+using UI.Core.Converters;
 
 namespace UI.Core.EventMessenger
 {
@@ -38,6 +41,36 @@ namespace UI.Core.EventMessenger
             }
 
             handlers.ForEach(handler => handler(message));
+        }
+
+        private readonly List<(int ParameterId, Action<object> Apply)> _bindings = new List<(int ParameterId, Action<object> Apply)>();
+
+        /// <summary>
+        /// Binds a property of the target to a parameter: each value published for the parameter
+        /// is turned by the converter, with the rule's values, into the property's new value.
+        /// </summary>
+        public void Subscribe<TTarget, TValue>(TTarget target, Expression<Func<TTarget, TValue>> property, int parameterId,
+            DependencyConverter<TValue> converter, string values)
+        {
+            var propertyInfo = (PropertyInfo)((MemberExpression)property.Body).Member;
+            lock (_bindings)
+            {
+                _bindings.Add((parameterId, value => propertyInfo.SetValue(target, converter.Convert(value, values))));
+            }
+        }
+
+        /// <summary>
+        /// Delivers a parameter's new value to the property bindings on it.
+        /// </summary>
+        public void Publish(int parameterId, object value)
+        {
+            List<Action<object>> bindings;
+            lock (_bindings)
+            {
+                bindings = _bindings.Where(x => x.ParameterId == parameterId).Select(x => x.Apply).ToList();
+            }
+
+            bindings.ForEach(apply => apply(value));
         }
     }
 }

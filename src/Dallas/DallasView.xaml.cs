@@ -8,7 +8,7 @@ namespace FMB.Configurator.Dallas
 	public partial class DallasView : UserControl
 	{
 		/// <summary>
-		/// The view only holds an empty ScrollViewer.
+		/// The view holds the page's controls in a ScrollViewer.
 		/// </summary>
 		public DallasView()
 		{

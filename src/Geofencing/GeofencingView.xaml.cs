@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Teltonika.MapControl.ViewModel;
 using UI.Core.Factory.Controls;
 
 namespace FMB.Configurator.Geofencing

@@ -175,7 +175,7 @@ namespace FMB.Configurator.Geofencing
             var lon = Convert.ToDouble(geozone.Y1.GetModelValue());
             // Radius is stored in metres and passed to the factory in kilometres, for example 500
             // becomes 0.5.
-            var radius = (double)geozone.Radius.GetModelValue() / 1000.0;
+            var radius = Convert.ToDouble(geozone.Radius.GetModelValue()) / 1000.0;
 
             // The side of a square whose diagonal spans the ellipse diameter; radius 0.5 gives
             // sqrt(0.5) ≈ 0.707.
@@ -197,7 +197,7 @@ namespace FMB.Configurator.Geofencing
         {
             var lat = Convert.ToDouble(geozone.X1.GetModelValue());
             var lon = Convert.ToDouble(geozone.Y1.GetModelValue());
-            var radius = (double)geozone.Radius.GetModelValue() / 1000.0;
+            var radius = Convert.ToDouble(geozone.Radius.GetModelValue()) / 1000.0;
 
             // A centre at 0,0 means an unset zone, so null is returned.
             if ((Math.Abs(lat) < 0.000001) && (Math.Abs(lon) < 0.000001))

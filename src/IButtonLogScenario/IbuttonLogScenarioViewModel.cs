@@ -29,9 +29,10 @@ namespace FMB.Configurator.IButtonLogScenario
         public override IbuttonLogScenarioModel Model { get; set; }
 
         /// <summary>
-        /// Signals that InfiniteScan should run as a long-lived loop until cancelled.
+        /// Signals that InfiniteScan should run as a long-lived loop until cancelled, once OnInit
+        /// has found both features that show the list.
         /// </summary>
-        public override bool HaveInfiniteTask => true;
+        public override bool HaveInfiniteTask => IsLoggedIdListVisible;
 
         public bool IsLoggedIdListVisible
         {

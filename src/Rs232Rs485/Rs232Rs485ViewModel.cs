@@ -165,7 +165,7 @@ namespace FMB.Configurator.Rs232Rs485
 				if (_llsItems.AssignableSensors.FirstOrDefault(x => x.Id == id) == null)
 				{
 					Log.DebugFormat("New lls id arrived: {0}", id);
-					_llsItems.AssignableSensors.Add(new AssignableSensor(id, true));
+					_llsItems.AssignableSensors.Add(new AssignableSensor(id, true, true));
 				}
 			}
 

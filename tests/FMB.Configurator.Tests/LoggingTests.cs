@@ -11,6 +11,7 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
+    [Collection("Global state")]
     public class LoggingTests
     {
         [Fact]

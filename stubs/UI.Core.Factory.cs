@@ -1,0 +1,278 @@
+// Stand-in for UI.Core.Factory: the dynamic properties that hold the parameters' values, the
+// vault that keeps them by parameter id, and the controls built from the configuration's control
+// descriptions (their plainest templates are in Themes/Generic.xaml). The properties and the
+// vault use no WPF type; a control keeps its Visibility as a number, so only the Visibility
+// accessors need WPF.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using Configuration.Generator.Shared.XmlModels;
+using Teltonika.WPF.Base;
+using Teltonika.Wpf.Localization;
+using UI.Core.EventMessenger;
+using UI.Core.Factory.DynamicProperties;
+
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+
+namespace UI.Core.Factory
+{
+    /// <summary>
+    /// The dynamic properties of the open configuration, by parameter id.
+    /// </summary>
+    public class PropertyVault
+    {
+        private readonly Dictionary<int, DynamicPropertyBase> _properties = new Dictionary<int, DynamicPropertyBase>();
+
+        public static PropertyVault Default { get; } = new PropertyVault();
+
+        /// <summary>
+        /// A property with the id of one already kept takes its place.
+        /// </summary>
+        public void Add(DynamicPropertyBase property)
+        {
+            lock (_properties)
+            {
+                _properties[property.Id] = property;
+            }
+        }
+    }
+}
+
+namespace UI.Core.Factory.DynamicProperties
+{
+    /// <summary>
+    /// One parameter's value, of the given type: a value set in another form (a text, another
+    /// number type) is converted to it, and each new value is published to the Messenger's
+    /// property bindings on the parameter.
+    /// </summary>
+    public class DynamicPropertyBase : Model
+    {
+        private object _value;
+
+        public DynamicPropertyBase(Type valueType)
+        {
+            ValueType = valueType;
+        }
+
+        public int Id { get; set; }
+
+        public Type ValueType { get; }
+
+        public object DefaultValue { get; set; }
+
+        public object Value
+        {
+            get => _value;
+            set
+            {
+                if (SetProperty(ref _value, value == null ? null : Convert.ChangeType(value, ValueType, CultureInfo.InvariantCulture)))
+                {
+                    Messenger.Instance.Publish(Id, _value);
+                }
+            }
+        }
+
+        public void ResetToDefault()
+        {
+            Value = DefaultValue;
+        }
+    }
+}
+
+namespace UI.Core.Factory.Controls
+{
+    /// <summary>
+    /// A control of a page: its label, its parameter's property, and the visibility and
+    /// disabled state that the visibility rules set.
+    /// </summary>
+    public abstract class ControlBase : Model
+    {
+        private readonly UiControl _uiControl;
+        private int _visibility;
+        private bool _disabled;
+
+        protected ControlBase()
+        {
+        }
+
+        /// <summary>
+        /// Makes the parameter's property, at its default value, and puts it into the vault.
+        /// </summary>
+        protected ControlBase(UiControl uiControl, Type valueType)
+        {
+            _uiControl = uiControl;
+            Label = uiControl.Label;
+            Property = new DynamicPropertyBase(valueType) { Id = uiControl.ParameterId };
+            Property.DefaultValue = uiControl.DefaultValue ?? (valueType.IsValueType ? Activator.CreateInstance(valueType) : "");
+            Property.ResetToDefault();
+            PropertyVault.Default.Add(Property);
+        }
+
+        public string Label { get; protected set; }
+
+        public DynamicPropertyBase Property { get; }
+
+        /// <summary>
+        /// Kept as the number of the System.Windows.Visibility value.
+        /// </summary>
+        public Visibility Visibility
+        {
+            get => (Visibility)_visibility;
+            set => SetProperty(ref _visibility, (int)value);
+        }
+
+        public bool Disabled
+        {
+            get => _disabled;
+            set => SetProperty(ref _disabled, value);
+        }
+
+        /// <summary>
+        /// A numeric value outside the control's range is an error.
+        /// </summary>
+        public bool HasErrors
+        {
+            get
+            {
+                if (Property?.Value == null || Property.ValueType == typeof(string))
+                {
+                    return false;
+                }
+
+                var value = Convert.ToDouble(Property.Value, CultureInfo.InvariantCulture);
+                return value < _uiControl.Min || value > _uiControl.Max;
+            }
+        }
+
+        public void UpdateValue(object value)
+        {
+            Property.Value = value;
+        }
+
+        public object GetModelValue()
+        {
+            return Property.Value;
+        }
+
+        public void ResetToDefault()
+        {
+            Property.ResetToDefault();
+        }
+    }
+
+    /// <summary>
+    /// A text with no parameter.
+    /// </summary>
+    public class LabelControl : ControlBase
+    {
+        public LabelControl(string label)
+        {
+            Label = label;
+        }
+
+        /// <summary>
+        /// The text is the translation of "group.key", else the given text.
+        /// </summary>
+        public static LabelControl Create(string group, string key, string text)
+        {
+            return new LabelControl(LanguageDictionary.Current.Translate(group + "." + key, null, text));
+        }
+    }
+
+    public class TextBoxControl : ControlBase
+    {
+        public TextBoxControl(UiControl uiControl) : base(uiControl, typeof(string))
+        {
+        }
+    }
+
+    public class IntegerUpDownControl : ControlBase
+    {
+        public IntegerUpDownControl(UiControl uiControl) : base(uiControl, typeof(int))
+        {
+        }
+
+        public static IntegerUpDownControl Create(UiControl uiControl)
+        {
+            return new IntegerUpDownControl(uiControl);
+        }
+    }
+
+    public class DoubleUpDownControl : ControlBase
+    {
+        public DoubleUpDownControl(UiControl uiControl) : base(uiControl, typeof(double))
+        {
+        }
+    }
+
+    /// <summary>
+    /// A choice among numbered states.
+    /// </summary>
+    public class StateSwitchControl : ControlBase
+    {
+        public StateSwitchControl(UiControl uiControl) : base(uiControl, typeof(int))
+        {
+        }
+    }
+
+    /// <summary>
+    /// A choice among numbered items.
+    /// </summary>
+    public class ComboBoxControl : ControlBase
+    {
+        public ComboBoxControl(UiControl uiControl) : base(uiControl, typeof(int))
+        {
+        }
+    }
+
+    public static class Generators
+    {
+        /// <summary>
+        /// One control per description, each followed by the controls of its nested descriptions.
+        /// </summary>
+        public static ObservableCollection<ControlBase> GenerateControls(IEnumerable<UiControl> uiControls)
+        {
+            var controls = new ObservableCollection<ControlBase>();
+            foreach (var uiControl in uiControls)
+            {
+                controls.Add(GenerateControl(uiControl));
+                foreach (var nestedControl in GenerateControls(uiControl.NestedControls))
+                {
+                    controls.Add(nestedControl);
+                }
+            }
+
+            return controls;
+        }
+
+        /// <summary>
+        /// The control of the parameter, or null when none edits it.
+        /// </summary>
+        public static ControlBase FindControl(this IEnumerable<ControlBase> controls, int parameterId)
+        {
+            return controls.FirstOrDefault(x => x.Property != null && x.Property.Id == parameterId);
+        }
+
+        private static ControlBase GenerateControl(UiControl uiControl)
+        {
+            switch (uiControl.ControlType)
+            {
+                case UiControlType.IntegerUpDown:
+                    return new IntegerUpDownControl(uiControl);
+                case UiControlType.DoubleUpDown:
+                    return new DoubleUpDownControl(uiControl);
+                case UiControlType.StateSwitch:
+                    return new StateSwitchControl(uiControl);
+                case UiControlType.ComboBox:
+                    return new ComboBoxControl(uiControl);
+                case UiControlType.Label:
+                    return new LabelControl(uiControl.Label);
+                default:
+                    return new TextBoxControl(uiControl);
+            }
+        }
+    }
+}
