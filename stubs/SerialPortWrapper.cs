@@ -1,21 +1,18 @@
-// Stand-in for the SerialPortWrapper library: one id/value pair of a device reply.
+// Stand-in for the SerialPortWrapper library: the values of a device's reply.
 namespace SerialPortWrapper
 {
     /// <summary>
-    /// A struct, so a search that finds nothing gives a pair whose Key and Value are null.
+    /// One value of a reply, under its key.
     /// </summary>
     public struct ResponseValue
     {
-        public ResponseValue(object key, object value)
+        public ResponseValue(int key, object value)
         {
             Key = key;
             Value = value;
         }
 
-        /// <summary>
-        /// The id, boxed as the reply's id type (uint for statuses).
-        /// </summary>
-        public object Key { get; }
+        public int Key { get; }
 
         public object Value { get; }
     }

@@ -10,6 +10,7 @@ using Configuration.Generator;
 using SerialPortWrapper;
 using Teltonika.Functional;
 using UI.Core.Communication.Responses.AdvancedResponses;
+using UI.Core.Helpers.Enums;
 
 namespace UI.Core
 {
@@ -64,6 +65,11 @@ namespace UI.Core
         Task<Result> UploadAccData(string directory);
         Task<Result> ToggleOnDout(int id, CancellationToken cancellationToken);
         Task<Result> ToggleOffDout(int id, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The ids of the iButtons logged in on the device.
+        /// </summary>
+        Task<Result<ulong[]>> GetLoginIds(CancellationToken cancellationToken);
     }
 
     /// <summary>
@@ -111,7 +117,7 @@ namespace UI.Core
 
         public Task<Result<List<ResponseValue>>> OnGetInternalStatus(CancellationToken cancellationToken)
         {
-            var reply = Statuses.Select(x => new ResponseValue(x.Key, x.Value)).ToList();
+            var reply = Statuses.Select(x => new ResponseValue((int)x.Key, x.Value)).ToList();
             if (Outputs.Count > 0)
             {
                 // 0x30F: the output count, then 1 or 0 per output; 0x317: the states and the mask.
@@ -121,8 +127,8 @@ namespace UI.Core
                 // Raw bytes convert to nothing else: the dynamic outputs' value is their status data.
                 var dynamicDouts = new StatusData { ByteValue = new[] { states, mask } };
                 dynamicDouts.ConvertedValue = dynamicDouts;
-                reply.Add(new ResponseValue(0x30FU, new StatusData { ConvertedValue = text }));
-                reply.Add(new ResponseValue(0x317U, dynamicDouts));
+                reply.Add(new ResponseValue(0x30F, new StatusData { ConvertedValue = text }));
+                reply.Add(new ResponseValue(0x317, dynamicDouts));
             }
 
             return Task.FromResult(Result.Ok(reply));
@@ -130,7 +136,7 @@ namespace UI.Core
 
         public Task<Result<List<ResponseValue>>> OnGetIoStatus(CancellationToken cancellationToken)
         {
-            return Task.FromResult(Result.Ok(IoStatuses.Select(x => new ResponseValue(x.Key, x.Value)).ToList()));
+            return Task.FromResult(Result.Ok(IoStatuses.Select(x => new ResponseValue((int)x.Key, x.Value)).ToList()));
         }
 
         public Task<Result> OnResetSentData(CancellationToken cancellationToken) => ResetCounter(0x220U);
@@ -224,6 +230,57 @@ namespace UI.Core
             File.WriteAllText(Path.Combine(directory, "accelerometer.csv"), AccData);
             return Task.FromResult(Result.Ok());
         }
+
+        /// <summary>
+        /// The logged iButton ids; null when the device keeps no login list, which fails the call.
+        /// </summary>
+        public List<ulong> LoginIds { get; set; } = new List<ulong>();
+
+        /// <summary>
+        /// The ids of the sensors attached, by sensor type; a type the device does not know fails
+        /// the call.
+        /// </summary>
+        public Dictionary<SensorType, byte[]> SensorsIds { get; } = new Dictionary<SensorType, byte[]>();
+
+        /// <summary>
+        /// The Bluetooth LE devices around, with their services.
+        /// </summary>
+        public List<BleDeviceState> BleDevices { get; } = new List<BleDeviceState>();
+
+        public Task<Result<ulong[]>> GetLoginIds(CancellationToken cancellationToken)
+        {
+            return Task.FromResult(LoginIds == null
+                ? Result.Fail<ulong[]>("The device keeps no login list.")
+                : Result.Ok(LoginIds.ToArray()));
+        }
+
+        public Task<Result<byte[]>> GetSenorsIds(SensorType sensorType, CancellationToken cancellationToken)
+        {
+            return Task.FromResult(SensorsIds.TryGetValue(sensorType, out var ids)
+                ? Result.Ok(ids)
+                : Result.Fail<byte[]>($"The device knows no {sensorType} sensors."));
+        }
+
+        public Task<Result<List<ResponseValue>>> DiscoverBleDevices(CancellationToken cancellationToken)
+        {
+            return Task.FromResult(Result.Ok(BleDevices
+                .SelectMany(x => new[] { new ResponseValue(1, x.Address), new ResponseValue(2, x.SignalStrength), new ResponseValue(3, x.Name) })
+                .ToList()));
+        }
+
+        public Task<Result<List<ResponseValue>>> GetBleServices(byte[] address, CancellationToken cancellationToken)
+        {
+            var device = BleDevices.FirstOrDefault(x => x.Address.SequenceEqual(address));
+            if (device == null)
+            {
+                return Task.FromResult(Result.Fail<List<ResponseValue>>("No Bluetooth LE device has this address."));
+            }
+
+            return Task.FromResult(Result.Ok(device.Services
+                .SelectMany(service => new[] { new ResponseValue(4, service.Uuid) }
+                    .Concat(service.Characteristics.SelectMany(x => new[] { new ResponseValue(6, x.Uuid), new ResponseValue(7, x.Property) })))
+                .ToList()));
+        }
     }
 
     public static class TaskEx
@@ -237,5 +294,30 @@ namespace UI.Core
         {
             return Task.Delay(delay, cancellationToken);
         }
+    }
+
+    public class BleDeviceState
+    {
+        public byte[] Address { get; set; }
+
+        public int SignalStrength { get; set; }
+
+        public string Name { get; set; }
+
+        public List<BleServiceState> Services { get; } = new List<BleServiceState>();
+    }
+
+    public class BleServiceState
+    {
+        public byte[] Uuid { get; set; }
+
+        public List<BleCharacteristicState> Characteristics { get; } = new List<BleCharacteristicState>();
+    }
+
+    public class BleCharacteristicState
+    {
+        public byte[] Uuid { get; set; }
+
+        public byte Property { get; set; }
     }
 }

@@ -18,7 +18,7 @@ namespace FMB.Configurator.Tests
     {
         private static ResponseValue Status(uint id, params byte[] bytes)
         {
-            return new ResponseValue(id, new StatusData { ByteValue = bytes });
+            return new ResponseValue((int)id, new StatusData { ByteValue = bytes });
         }
 
         private static byte[] Bytes(params object[] parts)
