@@ -4,6 +4,8 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
+using System.Xml.Serialization;
+using Teltonika.Functional;
 
 namespace FMB.Portation
 {
@@ -37,6 +39,44 @@ namespace FMB.Portation
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Writes the object as XML. With namePath a failure names the file.
+        /// </summary>
+        public Result XmlSerialize<T>(T value, string path, bool namePath)
+        {
+            try
+            {
+                using (var stream = File.Create(path))
+                {
+                    new XmlSerializer(typeof(T)).Serialize(stream, value);
+                }
+
+                return Result.Ok();
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is InvalidOperationException)
+            {
+                return Result.Fail(namePath ? $"Failed to save {path}: {ex.Message}" : ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Reads an object written as XML. With namePath a failure names the file.
+        /// </summary>
+        public Result<T> XmlDeserialize<T>(string path, bool namePath)
+        {
+            try
+            {
+                using (var stream = File.OpenRead(path))
+                {
+                    return Result.Ok((T)new XmlSerializer(typeof(T)).Deserialize(stream));
+                }
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is InvalidOperationException)
+            {
+                return Result.Fail<T>(namePath ? $"Failed to read {path}: {ex.Message}" : ex.Message);
             }
         }
     }
