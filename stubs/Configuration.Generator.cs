@@ -37,6 +37,11 @@ namespace Configuration.Generator
     public class GeneratedConfiguration
     {
         public List<Shared.XmlModels.ViewConfigurationBase> GeneratedViewsList { get; set; } = new List<Shared.XmlModels.ViewConfigurationBase>();
+
+        /// <summary>
+        /// The keyword parameter, where the configuration has one.
+        /// </summary>
+        public Shared.XmlModels.Keyword Keyword { get; set; }
     }
 
     /// <summary>
@@ -70,6 +75,14 @@ namespace Configuration.Generator
 
 namespace Configuration.Generator.Shared.XmlModels
 {
+    /// <summary>
+    /// The parameter that holds the device's keyword.
+    /// </summary>
+    public class Keyword
+    {
+        public int ParameterId { get; set; }
+    }
+
     /// <summary>
     /// One view of a configuration, shown as one page.
     /// </summary>
