@@ -3,7 +3,9 @@
 // the configuration's model.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Teltonika.Functional;
 
 namespace Configuration.Generator
@@ -29,6 +31,16 @@ namespace Configuration.Generator
     public interface IConfigurationProvider
     {
         Result<GeneratedConfiguration> Provide();
+
+        /// <summary>
+        /// The configuration versions the configuration files describe.
+        /// </summary>
+        IEnumerable<ExistingConfigurationVersion> ExistingConfigurationVersions { get; }
+
+        /// <summary>
+        /// Makes the version of the identity the one Provide gives.
+        /// </summary>
+        Result SetCurrentConfigurationByIdentity(string identity, FwHwFeatures fwHwFeatures);
     }
 
     /// <summary>
@@ -42,6 +54,17 @@ namespace Configuration.Generator
         /// The keyword parameter, where the configuration has one.
         /// </summary>
         public Shared.XmlModels.Keyword Keyword { get; set; }
+
+        /// <summary>
+        /// The software version, hardware version header and spec id the configuration is for.
+        /// </summary>
+        public string Version { get; set; }
+
+        public string HwVersion { get; set; }
+
+        public int SpecId { get; set; }
+
+        public Shared.XmlModels.RulesConfiguration RulesConfiguration { get; set; } = new Shared.XmlModels.RulesConfiguration();
     }
 
     /// <summary>
@@ -70,6 +93,116 @@ namespace Configuration.Generator
         public string Version { get; set; }
 
         public string Alias { get; set; }
+
+        public HardwareVersion()
+        {
+        }
+
+        public HardwareVersion(string version)
+        {
+            Version = version;
+        }
+
+        /// <summary>
+        /// The part of the version before its first colon, or the whole version.
+        /// </summary>
+        public string Header => Version?.Split(':')[0];
+    }
+
+    /// <summary>
+    /// A configuration version the configurator can open: its hardware, software version, spec
+    /// key and device type, and the identity it is selected by.
+    /// </summary>
+    public class ExistingConfigurationVersion
+    {
+        public string Identity { get; set; }
+
+        public HardwareVersion HardwareVersion { get; set; }
+
+        public string SoftwareVersion { get; set; }
+
+        public Spec.SimpleKey Key { get; set; }
+
+        public string FmType { get; set; }
+    }
+
+    /// <summary>
+    /// The content of one configuration file. Each of the five files holds some of it: Hardware.xml
+    /// the versions, Base.xml the keyword and the views, Collections.xml the rules; BaseExtension.xml
+    /// and Lists.xml add to them.
+    /// </summary>
+    [XmlRoot("Configuration")]
+    public class ConfigurationFile
+    {
+        public List<ExistingConfigurationVersion> Versions { get; set; } = new List<ExistingConfigurationVersion>();
+
+        public Shared.XmlModels.Keyword Keyword { get; set; }
+
+        [XmlArrayItem(typeof(Shared.XmlModels.ViewConfiguration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.IoConfiguration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.IbuttonConfiguration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.IbuttonLogScenarioConfiguration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.Rs232Rs485Configuration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.DallasConfiguration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.BluetoothConfiguration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.Bluetooth40Configuration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.DataAcquisitionConfiguration))]
+        [XmlArrayItem(typeof(Shared.XmlModels.GeofencingConfiguration))]
+        public List<Shared.XmlModels.ViewConfigurationBase> Views { get; set; } = new List<Shared.XmlModels.ViewConfigurationBase>();
+
+        public List<Shared.XmlModels.Rule> Rules { get; set; } = new List<Shared.XmlModels.Rule>();
+    }
+
+    /// <summary>
+    /// Reads the configuration files the settings name, at its creation, and gives the
+    /// configuration of the version selected. The configuration is the same whatever the
+    /// device's features.
+    /// </summary>
+    public class ConfigurationProvider : IConfigurationProvider
+    {
+        private readonly List<ConfigurationFile> _files;
+        private GeneratedConfiguration _current;
+
+        public ConfigurationProvider(New.IConfigurationSettings settings)
+        {
+            var serializer = new XmlSerializer(typeof(ConfigurationFile));
+            _files = new[] { settings.HardwarePath, settings.BasePath, settings.BaseExtensionPath, settings.CollectionsPath, settings.ListsPath }
+                .Select(path =>
+                {
+                    using (var stream = File.OpenRead(path))
+                    {
+                        return (ConfigurationFile)serializer.Deserialize(stream);
+                    }
+                })
+                .ToList();
+        }
+
+        public IEnumerable<ExistingConfigurationVersion> ExistingConfigurationVersions => _files.SelectMany(x => x.Versions);
+
+        public Result<GeneratedConfiguration> Provide()
+        {
+            return _current == null ? Result.Fail<GeneratedConfiguration>("No configuration is selected.") : Result.Ok(_current);
+        }
+
+        public Result SetCurrentConfigurationByIdentity(string identity, FwHwFeatures fwHwFeatures)
+        {
+            var version = ExistingConfigurationVersions.FirstOrDefault(x => x.Identity == identity);
+            if (version == null)
+            {
+                return Result.Fail($"No configuration version has the identity {identity}.");
+            }
+
+            _current = new GeneratedConfiguration
+            {
+                GeneratedViewsList = _files.SelectMany(x => x.Views).ToList(),
+                Keyword = _files.Select(x => x.Keyword).FirstOrDefault(x => x != null),
+                Version = version.SoftwareVersion,
+                HwVersion = version.HardwareVersion.Header,
+                SpecId = version.Key?.SpecId ?? 0,
+                RulesConfiguration = new Shared.XmlModels.RulesConfiguration { Rules = _files.SelectMany(x => x.Rules).ToList() }
+            };
+            return Result.Ok();
+        }
     }
 }
 
@@ -326,6 +459,21 @@ namespace Configuration.Generator.Shared.XmlModels
 
         public UiControl YUiControl { get; set; }
     }
+
+    /// <summary>
+    /// The rules between parameters that the vault assigns once a configuration's controls exist.
+    /// </summary>
+    public class RulesConfiguration
+    {
+        public List<Rule> Rules { get; set; } = new List<Rule>();
+    }
+
+    /// <summary>
+    /// One rule between parameters; what it holds is what PropertyVault.AssignRules reads.
+    /// </summary>
+    public class Rule
+    {
+    }
 }
 
 namespace Configuration.Generator.New
@@ -338,5 +486,25 @@ namespace Configuration.Generator.New
         string ListsPath { get; set; }
         string HardwarePath { get; set; }
         Version ConfiguratorVersion { get; set; }
+    }
+}
+
+namespace Configuration.Generator.Spec
+{
+    /// <summary>
+    /// The spec a configuration version is for.
+    /// </summary>
+    public class SimpleKey
+    {
+        public SimpleKey()
+        {
+        }
+
+        public SimpleKey(int specId)
+        {
+            SpecId = specId;
+        }
+
+        public int SpecId { get; set; }
     }
 }

@@ -36,6 +36,19 @@ namespace UI.Core.Device
         public FwHwFeatures FwHwFeatures { get; set; } = new FwHwFeatures();
 
         public StatusProtocolFeatures StatusProtocolFeatures { get; set; }
+
+        /// <summary>
+        /// Takes the device type of the configuration version opened offline.
+        /// </summary>
+        public void InitializeOffline(ExistingConfigurationVersion configurationVersion)
+        {
+            FmType = configurationVersion.FmType;
+        }
+
+        public void SetConfigurationTypeOffline()
+        {
+            ConfigurationType = ConfigurationType.Offline;
+        }
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using Configuration.Generator.Shared.XmlModels;
+using FMB.Portation;
 using Teltonika.WPF.Base;
 using Teltonika.Wpf.Localization;
 using UI.Core.EventMessenger;
@@ -25,17 +26,44 @@ namespace UI.Core.Factory
     public class PropertyVault
     {
         private readonly Dictionary<int, DynamicPropertyBase> _properties = new Dictionary<int, DynamicPropertyBase>();
+        private readonly Dictionary<int, string> _openedValues = new Dictionary<int, string>();
 
         public static PropertyVault Default { get; } = new PropertyVault();
 
         /// <summary>
-        /// A property with the id of one already kept takes its place.
+        /// A property with the id of one already kept takes its place. The first property added
+        /// for a parameter of an opened file takes the file's value.
         /// </summary>
         public void Add(DynamicPropertyBase property)
         {
             lock (_properties)
             {
                 _properties[property.Id] = property;
+                if (_openedValues.TryGetValue(property.Id, out var value))
+                {
+                    _openedValues.Remove(property.Id);
+                    property.Value = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gives the opened file's values to the properties kept, and keeps them for the properties
+        /// of the configuration's controls, which are built after the file is opened.
+        /// </summary>
+        public void SetProperties(ConfigurationPortation configuration)
+        {
+            lock (_properties)
+            {
+                _openedValues.Clear();
+                foreach (var parameter in configuration.Parameters)
+                {
+                    _openedValues[parameter.Id] = parameter.Value;
+                    if (_properties.TryGetValue(parameter.Id, out var property))
+                    {
+                        property.Value = parameter.Value;
+                    }
+                }
             }
         }
     }

@@ -175,3 +175,17 @@ namespace UI.Core.Helpers.Writers
         }
     }
 }
+
+namespace UI.Core.Helpers.Extensions
+{
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// Ordinal equality, which a null value also answers.
+        /// </summary>
+        public static bool IsEqual(this string value, string other)
+        {
+            return string.Equals(value, other, StringComparison.Ordinal);
+        }
+    }
+}

@@ -190,7 +190,8 @@ namespace UI.Core
         }
 
         /// <summary>
-        /// Writes the parameters as the semicolon-separated id:value pairs of a .cfg file.
+        /// Writes the parameters as the semicolon-separated id:value pairs of a .cfg file, after the
+        /// configuration's Version, HwVersion and SpecId pairs.
         /// </summary>
         public Task<Result> OnStoreConfigurationToFileAsyncCommand(Result<GeneratedConfiguration> configuration, string path, CancellationToken cancellationToken)
         {
@@ -199,7 +200,8 @@ namespace UI.Core
                 return Task.FromResult(Result.Fail(configuration.Error));
             }
 
-            File.WriteAllText(path, string.Join(";", Parameters.Select(x => $"{x.Key}:{x.Value}")));
+            var header = new[] { $"Version:{configuration.Value.Version}", $"HwVersion:{configuration.Value.HwVersion}", $"SpecId:{configuration.Value.SpecId}" };
+            File.WriteAllText(path, string.Join(";", header.Concat(Parameters.Select(x => $"{x.Key}:{x.Value}"))));
             return Task.FromResult(Result.Ok());
         }
 

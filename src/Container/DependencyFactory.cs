@@ -29,6 +29,8 @@ namespace FMB.Configurator.Container
             Container.RegisterType<DeviceInternalStatuses.Beacons.IBeaconParser, DeviceInternalStatuses.Beacons.BeaconParser>();
             Container.RegisterType<DeviceInternalStatuses.ResponseMappers.Interfaces.IIoStatusesMapper, DeviceInternalStatuses.ResponseMappers.IoStatusesMapper>();
             Container.RegisterType<DeviceInternalStatuses.IIoStatusesTypeValidator, DeviceInternalStatuses.IoStatusesTypeValidator>();
+            Container.RegisterFactory<Configuration.Generator.IConfigurationProvider>(x => new Configuration.Generator.ConfigurationProvider(x.Resolve<IApplyBrand>().FamiliesSettings[0].ConfigurationSettings), FactoryLifetime.Singleton);
+            Container.RegisterType<Startup.IOpenConfiguration, Startup.OpenConfiguration>();
         }
     }
 }

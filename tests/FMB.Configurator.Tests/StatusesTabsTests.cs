@@ -10,7 +10,6 @@ using FMB.Configurator.DeviceInternalStatuses;
 using FMB.Configurator.DeviceInternalStatuses.Douts;
 using FMB.Configurator.DeviceInternalStatuses.TabControl.Gnss;
 using FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance;
-using Teltonika.Functional;
 using UI.Core;
 using UI.Core.Communication.Events.Notification;
 using UI.Core.Communication.Responses.AdvancedResponses;
@@ -32,19 +31,13 @@ namespace FMB.Configurator.Tests
         private readonly List<MessageNotificationEventArgs> _messages = new List<MessageNotificationEventArgs>();
         private readonly string _folder = Path.Combine(TestEnvironment.DataFolder, Guid.NewGuid().ToString("N"));
 
-        private class ConfigurationProvider : IConfigurationProvider
-        {
-            public Result<GeneratedConfiguration> Provide() => Result.Ok(new GeneratedConfiguration());
-        }
-
         public StatusesTabsTests()
         {
             ResourceLocator.Register("CommandExecutor", _device);
             ResourceLocator.Register("CurrentDevice", new CurrentDevice { FmType = "TRACKER", Imei = "123456789012345" });
-            if (!DependencyFactory.Container.IsRegistered<IConfigurationProvider>())
-            {
-                DependencyFactory.Container.RegisterInstance<IConfigurationProvider>(new ConfigurationProvider());
-            }
+            var configurationProvider = new ConfigurationProvider(new StandardConfigurationSettings());
+            configurationProvider.SetCurrentConfigurationByIdentity("tracker-1", new FwHwFeatures());
+            DependencyFactory.Container.RegisterInstance<IConfigurationProvider>(configurationProvider);
 
             Messenger.Instance.Subscribe<MessageNotificationEventArgs>(GetType(), _messages.Add);
             Settings["LogCaptureDumpDir"] = _folder;
@@ -188,7 +181,7 @@ namespace FMB.Configurator.Tests
             using (var archive = ZipFile.OpenRead(zip))
             {
                 Assert.Equal("log line", new StreamReader(archive.Entries.Single(x => x.Name.EndsWith(".log")).Open()).ReadToEnd());
-                Assert.Equal("1000:5", new StreamReader(archive.Entries.Single(x => x.Name.EndsWith(".cfg")).Open()).ReadToEnd());
+                Assert.Equal("Version:1.0.0;HwVersion:TRACKER;SpecId:2;1000:5", new StreamReader(archive.Entries.Single(x => x.Name.EndsWith(".cfg")).Open()).ReadToEnd());
             }
         }
 
