@@ -1,6 +1,6 @@
 // Stand-in for the Configuration.Generator library: the settings that say where the
-// configuration files of each device family lie, the provider of the current configuration and
-// the configuration's model.
+// configuration files of each device family lie, the provider of the current configuration, the
+// configuration's model and the presets' model.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -338,5 +338,49 @@ namespace Configuration.Generator.New
         string ListsPath { get; set; }
         string HardwarePath { get; set; }
         Version ConfiguratorVersion { get; set; }
+    }
+}
+
+namespace Configuration.Generator.Shared.XmlModels.Presets
+{
+    /// <summary>
+    /// The saved values of a table of the preset id, cell by cell, and the parameter changes that
+    /// loading it asks to confirm.
+    /// </summary>
+    public class Preset
+    {
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+
+        public List<Cell> Cells { get; set; } = new List<Cell>();
+
+        public PresetChanges Changes { get; set; }
+    }
+
+    public class Cell
+    {
+        public int Row { get; set; }
+
+        public int Column { get; set; }
+
+        public string Value { get; set; }
+    }
+
+    /// <summary>
+    /// The message that asks to confirm the parameters' new values.
+    /// </summary>
+    public class PresetChanges
+    {
+        public string Message { get; set; }
+
+        public List<PresetParameterToChange> Parameters { get; set; } = new List<PresetParameterToChange>();
+    }
+
+    public class PresetParameterToChange
+    {
+        public int Id { get; set; }
+
+        public string ToValue { get; set; }
     }
 }

@@ -1,6 +1,12 @@
-// Stand-in for UI.Core.Communication: the device's information calls and the notifications the
-// program shows.
+// Stand-in for UI.Core.Communication: the device's information calls, the notifications the
+// program shows and asks, and the keyword and presets events.
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Input;
+using Teltonika.Functional;
+using UI.Core.Communication.Models.FileManagement;
 using UI.Core.Helpers.Enums;
 
 namespace UI.Core.Communication.Events.Notification
@@ -77,6 +83,56 @@ namespace UI.Core.Communication.Events.Notification
         {
             return new CommandExecutionNotificationEventArgs("Capturing the accelerometer data", command);
         }
+
+        public static CommandExecutionNotificationEventArgs FilesUploading(ICommand command)
+        {
+            return new CommandExecutionNotificationEventArgs("Uploading the files", command);
+        }
+
+        public static CommandExecutionNotificationEventArgs FilesDownloading(ICommand command)
+        {
+            return new CommandExecutionNotificationEventArgs("Downloading the files", command);
+        }
+
+        public static CommandExecutionNotificationEventArgs FilesDeleting(ICommand command)
+        {
+            return new CommandExecutionNotificationEventArgs("Deleting the files", command);
+        }
+    }
+
+    /// <summary>
+    /// A question the user answers, awaited by the caller: a success is a yes, a failure a no.
+    /// </summary>
+    public interface IAwaitableCallBackNotification
+    {
+        Task<Result> Start(NotificationType type, string message, string title);
+    }
+
+    /// <summary>
+    /// Keeps the question asked until the user, or a test, answers it through Answer; it never
+    /// answers by itself.
+    /// </summary>
+    public class AwaitableCallBackNotification : IAwaitableCallBackNotification
+    {
+        private TaskCompletionSource<Result> _answer;
+
+        /// <summary>
+        /// The question waiting for an answer, or null.
+        /// </summary>
+        public string Message { get; private set; }
+
+        public Task<Result> Start(NotificationType type, string message, string title)
+        {
+            Message = message;
+            _answer = new TaskCompletionSource<Result>();
+            return _answer.Task;
+        }
+
+        public void Answer(bool yes)
+        {
+            Message = null;
+            _answer.SetResult(yes ? Result.Ok() : Result.Fail("Declined"));
+        }
     }
 }
 
@@ -87,6 +143,114 @@ namespace UI.Core.Communication
     /// </summary>
     public interface IDeviceInfo
     {
+        Task<Result<DeviceInfo>> OnGetDeviceInfo(CancellationToken cancellationToken);
+
+        Task<Result<KeywordInfo>> GetKeywordStatus(CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The device sets the keyword when both entries match.
+        /// </summary>
+        Task<Result<KeywordInfo>> SetKeyword(string keyword, string keywordRepeat, CancellationToken cancellationToken);
+
+        Task<Result<KeywordInfo>> ChangeKeyword(string oldKeyword, string newKeyword, CancellationToken cancellationToken);
+
+        Task<Result<KeywordInfo>> RemoveKeyword(CancellationToken cancellationToken);
+
+        /// <summary>
+        /// Runs the operation on the active SIM; the reply tells whether the device accepted it.
+        /// </summary>
+        Task<Result<SimOperationInfo>> OnSimPinOperationAsyncCommand(SimPinOperationCode operationCode, string currentPin, string newPin, CancellationToken cancellationToken);
+
+        Task<Result<List<CertificateInDeviceInfo>>> ListExistingCertificateFiles(CancellationToken cancellationToken);
+
+        Task<Result> UploadCertificateFilesToDevice(IEnumerable<string> fileNames, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// Writes each device file into the directory under its own name.
+        /// </summary>
+        Task<Result> DownloadCertificateFilesFromDevice(IEnumerable<string> paths, string directory, CancellationToken cancellationToken);
+
+        Task<Result> DeleteFilesFromDevice(IEnumerable<string> paths, CancellationToken cancellationToken);
+    }
+
+    /// <summary>
+    /// The SIM states (numbers of SimStatus), the active SIM (0 the first) with its PIN retries
+    /// and lock, and whether the device keeps a keyword.
+    /// </summary>
+    public class DeviceInfo
+    {
+        public byte Sim1Status { get; set; }
+
+        public byte Sim2Status { get; set; }
+
+        public int ActiveSim { get; set; }
+
+        public int ActiveSimRetryLeft { get; set; }
+
+        public bool ActiveSimLockEnabled { get; set; }
+
+        public bool KeywordSupported { get; set; }
+    }
+
+    /// <summary>
+    /// A keyword reply: whether the request was accepted, and the keyword's state after it.
+    /// </summary>
+    public class KeywordInfo
+    {
+        public bool ResultSuccess { get; set; }
+
+        public bool IsSecured { get; set; }
+
+        public bool IsAuthorized { get; set; }
+
+        public bool IsLocked { get; set; }
+
+        public int RetryLeft { get; set; }
+    }
+
+    public class SimOperationInfo
+    {
+        public bool Success { get; set; }
+
+        /// <summary>
+        /// The device's text on the outcome.
+        /// </summary>
+        public string Result { get; set; }
+    }
+
+    public enum SimPinOperationCode
+    {
+        EnterPin,
+        PinCodeEnable,
+        PinCodeDisable,
+        ChangePin,
+        ToggleSim
+    }
+
+    /// <summary>
+    /// A keyword was set elsewhere.
+    /// </summary>
+    public class KeywordSetEventArgs
+    {
+        public KeywordSetEventArgs(KeywordInfo keywordInfo)
+        {
+            KeywordInfo = keywordInfo;
+        }
+
+        public KeywordInfo KeywordInfo { get; }
+    }
+
+    /// <summary>
+    /// The keyword was changed elsewhere.
+    /// </summary>
+    public class KeywordChangedEventArgs
+    {
+        public KeywordChangedEventArgs(KeywordInfo keywordInfo)
+        {
+            KeywordInfo = keywordInfo;
+        }
+
+        public KeywordInfo KeywordInfo { get; }
     }
 }
 
@@ -100,5 +264,41 @@ namespace UI.Core.Communication.Responses.AdvancedResponses
         public byte[] ByteValue { get; set; }
 
         public object ConvertedValue { get; set; }
+    }
+}
+
+namespace UI.Core.Communication.Models.FileManagement
+{
+    /// <summary>
+    /// One certificate file in the device's file system.
+    /// </summary>
+    public class CertificateInDeviceInfo
+    {
+        public string Path { get; set; }
+
+        public Helpers.Enums.FileManagement.FileManagementRequestParameterDownloadValue Type { get; set; }
+    }
+}
+
+namespace UI.Core.Communication.Events.Presets
+{
+    /// <summary>
+    /// A table asks for the presets dialog: to save its data as a preset of the id, or to load
+    /// one of them into it.
+    /// </summary>
+    public class PresetsMessageEventArgs
+    {
+        public PresetsMessageEventArgs(PresetNotification type, int presetId, DataTable presetData)
+        {
+            Type = type;
+            PresetId = presetId;
+            PresetData = presetData;
+        }
+
+        public PresetNotification Type { get; }
+
+        public int PresetId { get; }
+
+        public DataTable PresetData { get; }
     }
 }

@@ -45,4 +45,12 @@ namespace UI.Core.DeviceDataExport
         {
         }
     }
+
+    public class CertificateFilesExport : DataExport
+    {
+        public CertificateFilesExport(string fmType, string imei, string directory)
+            : base("Certificates", fmType, imei, directory)
+        {
+        }
+    }
 }

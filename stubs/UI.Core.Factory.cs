@@ -38,6 +38,26 @@ namespace UI.Core.Factory
                 _properties[property.Id] = property;
             }
         }
+
+        /// <summary>
+        /// Sets the values of the properties kept under the ids; other ids are skipped.
+        /// </summary>
+        public void UpdateVault(Dictionary<int, object> values)
+        {
+            foreach (var value in values)
+            {
+                DynamicPropertyBase property;
+                lock (_properties)
+                {
+                    _properties.TryGetValue(value.Key, out property);
+                }
+
+                if (property != null)
+                {
+                    property.Value = value.Value;
+                }
+            }
+        }
     }
 }
 
@@ -79,6 +99,24 @@ namespace UI.Core.Factory.DynamicProperties
         {
             Value = DefaultValue;
         }
+
+        public object GetValue()
+        {
+            return Value;
+        }
+    }
+
+    /// <summary>
+    /// A text value of at most MaxLength characters, the limit its text box keeps.
+    /// </summary>
+    public class StringDynamicProperty : DynamicPropertyBase
+    {
+        public StringDynamicProperty(int maxLength) : base(typeof(string))
+        {
+            MaxLength = maxLength;
+        }
+
+        public int MaxLength { get; }
     }
 }
 
@@ -273,6 +311,17 @@ namespace UI.Core.Factory.Controls
                 default:
                     return new TextBoxControl(uiControl);
             }
+        }
+    }
+
+    /// <summary>
+    /// A table's label cell: a text with no parameter, left out of presets.
+    /// </summary>
+    public class TableLabelControl : ControlBase
+    {
+        public TableLabelControl(string label)
+        {
+            Label = label;
         }
     }
 }

@@ -21,6 +21,15 @@ namespace UI.Core.Helpers.Enums
     {
         LlsFuel
     }
+
+    /// <summary>
+    /// Which presets dialog a table asks for.
+    /// </summary>
+    public enum PresetNotification
+    {
+        Save,
+        Load
+    }
 }
 
 namespace UI.Core.Helpers.Types
@@ -172,6 +181,65 @@ namespace UI.Core.Helpers.Writers
         public void Save()
         {
             File.WriteAllText(_path, _text.ToString());
+        }
+    }
+}
+
+namespace UI.Core.Helpers.Enums.FileManagement
+{
+    /// <summary>
+    /// The kind of a certificate file on the device; the description is its short label.
+    /// </summary>
+    public enum FileManagementRequestParameterDownloadValue
+    {
+        [Description("CA certificate")]
+        CaCertificate,
+        [Description("Client certificate")]
+        ClientCertificate,
+        [Description("Private key")]
+        PrivateKey
+    }
+}
+
+namespace UI.Core.Helpers
+{
+    /// <summary>
+    /// A SIM card's state, one instance per state, read from the number the device reports.
+    /// </summary>
+    public sealed class SimStatus
+    {
+        private static readonly System.Collections.Generic.List<SimStatus> All = new System.Collections.Generic.List<SimStatus>();
+
+        public static readonly SimStatus Absent = new SimStatus(0, nameof(Absent));
+        public static readonly SimStatus PinNeed = new SimStatus(1, nameof(PinNeed));
+        public static readonly SimStatus Entering = new SimStatus(2, nameof(Entering));
+        public static readonly SimStatus Init = new SimStatus(3, nameof(Init));
+        public static readonly SimStatus Working = new SimStatus(4, nameof(Working));
+
+        private readonly string _name;
+
+        private SimStatus(byte value, string name)
+        {
+            Value = value;
+            _name = name;
+            All.Add(this);
+        }
+
+        public byte Value { get; }
+
+        /// <summary>
+        /// Null for a number that names no state.
+        /// </summary>
+        public static explicit operator SimStatus(byte value) => All.FirstOrDefault(x => x.Value == value);
+
+        public override string ToString() => _name;
+    }
+
+    public static class CertificatesUtils
+    {
+        public static string GetSimplifiedNameFromType(Enums.FileManagement.FileManagementRequestParameterDownloadValue type)
+        {
+            return Extensions.EnumExtensions.GetAttributeOfTypeDescription(type);
         }
     }
 }

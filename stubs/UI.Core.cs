@@ -9,8 +9,12 @@ using System.Threading.Tasks;
 using Configuration.Generator;
 using SerialPortWrapper;
 using Teltonika.Functional;
+using UI.Core.Communication;
+using UI.Core.Communication.Models.FileManagement;
 using UI.Core.Communication.Responses.AdvancedResponses;
+using UI.Core.Helpers;
 using UI.Core.Helpers.Enums;
+using UI.Core.Helpers.Enums.FileManagement;
 
 namespace UI.Core
 {
@@ -281,6 +285,238 @@ namespace UI.Core
                     .Concat(service.Characteristics.SelectMany(x => new[] { new ResponseValue(6, x.Uuid), new ResponseValue(7, x.Property) })))
                 .ToList()));
         }
+
+        // The Security page's device state: the two SIMs and the active one, the keyword and the
+        // certificate files.
+
+        /// <summary>
+        /// The tries a SIM PIN or the keyword has; a right entry gives them all back.
+        /// </summary>
+        public const int Retries = 3;
+
+        public SimState Sim1 { get; } = new SimState();
+
+        public SimState Sim2 { get; } = new SimState();
+
+        /// <summary>
+        /// 0 for the first SIM, 1 for the second.
+        /// </summary>
+        public int ActiveSim { get; set; }
+
+        public bool KeywordSupported { get; set; } = true;
+
+        /// <summary>
+        /// Null while no keyword is set.
+        /// </summary>
+        public string Keyword { get; set; }
+
+        /// <summary>
+        /// Whether this connection has given the right keyword; only then may it remove it.
+        /// </summary>
+        public bool KeywordAuthorized { get; set; }
+
+        /// <summary>
+        /// At 0 the keyword is locked.
+        /// </summary>
+        public int KeywordRetryLeft { get; set; } = Retries;
+
+        public List<CertificateFileState> CertificateFiles { get; } = new List<CertificateFileState>();
+
+        private SimState ActiveSimState => ActiveSim == 0 ? Sim1 : Sim2;
+
+        public Task<Result<DeviceInfo>> OnGetDeviceInfo(CancellationToken cancellationToken)
+        {
+            return Task.FromResult(Result.Ok(new DeviceInfo
+            {
+                Sim1Status = Sim1.Status.Value,
+                Sim2Status = Sim2.Status.Value,
+                ActiveSim = ActiveSim,
+                ActiveSimRetryLeft = ActiveSimState.RetryLeft,
+                ActiveSimLockEnabled = ActiveSimState.LockEnabled,
+                KeywordSupported = KeywordSupported
+            }));
+        }
+
+        public Task<Result<KeywordInfo>> GetKeywordStatus(CancellationToken cancellationToken) => KeywordReply(true);
+
+        /// <summary>
+        /// A keyword already set can only be changed.
+        /// </summary>
+        public Task<Result<KeywordInfo>> SetKeyword(string keyword, string keywordRepeat, CancellationToken cancellationToken)
+        {
+            if (Keyword != null || string.IsNullOrEmpty(keyword) || keyword != keywordRepeat)
+            {
+                return KeywordReply(false);
+            }
+
+            Keyword = keyword;
+            KeywordAuthorized = true;
+            return KeywordReply(true);
+        }
+
+        /// <summary>
+        /// A wrong old keyword is refused and uses up a try.
+        /// </summary>
+        public Task<Result<KeywordInfo>> ChangeKeyword(string oldKeyword, string newKeyword, CancellationToken cancellationToken)
+        {
+            if (Keyword == null || KeywordRetryLeft == 0)
+            {
+                return KeywordReply(false);
+            }
+
+            if (oldKeyword != Keyword)
+            {
+                KeywordRetryLeft--;
+                KeywordAuthorized = false;
+                return KeywordReply(false);
+            }
+
+            Keyword = newKeyword;
+            KeywordAuthorized = true;
+            KeywordRetryLeft = Retries;
+            return KeywordReply(true);
+        }
+
+        public Task<Result<KeywordInfo>> RemoveKeyword(CancellationToken cancellationToken)
+        {
+            if (Keyword == null || !KeywordAuthorized)
+            {
+                return KeywordReply(false);
+            }
+
+            Keyword = null;
+            return KeywordReply(true);
+        }
+
+        private Task<Result<KeywordInfo>> KeywordReply(bool success)
+        {
+            return Task.FromResult(Result.Ok(new KeywordInfo
+            {
+                ResultSuccess = success,
+                IsSecured = Keyword != null,
+                IsAuthorized = KeywordAuthorized,
+                IsLocked = KeywordRetryLeft == 0,
+                RetryLeft = KeywordRetryLeft
+            }));
+        }
+
+        /// <summary>
+        /// Entering the PIN needs a SIM that asks for it, the other operations a working SIM; a
+        /// wrong PIN is refused and uses up a try. Toggling needs the other SIM present.
+        /// </summary>
+        public Task<Result<SimOperationInfo>> OnSimPinOperationAsyncCommand(SimPinOperationCode operationCode, string currentPin, string newPin, CancellationToken cancellationToken)
+        {
+            var sim = ActiveSimState;
+            if (operationCode == SimPinOperationCode.ToggleSim)
+            {
+                if ((ActiveSim == 0 ? Sim2 : Sim1).Status == SimStatus.Absent)
+                {
+                    return SimReply(false, "The other SIM is absent");
+                }
+
+                ActiveSim = 1 - ActiveSim;
+                return SimReply(true, "Active SIM changed");
+            }
+
+            if (sim.Status != (operationCode == SimPinOperationCode.EnterPin ? SimStatus.PinNeed : SimStatus.Working))
+            {
+                return SimReply(false, "SIM not ready");
+            }
+
+            if (sim.RetryLeft == 0)
+            {
+                return SimReply(false, "SIM is blocked");
+            }
+
+            if (currentPin != sim.Pin)
+            {
+                sim.RetryLeft--;
+                return SimReply(false, $"Wrong PIN, {sim.RetryLeft} attempts left");
+            }
+
+            sim.RetryLeft = Retries;
+            switch (operationCode)
+            {
+                case SimPinOperationCode.EnterPin:
+                    sim.Status = SimStatus.Working;
+                    break;
+                case SimPinOperationCode.PinCodeEnable:
+                    sim.LockEnabled = true;
+                    break;
+                case SimPinOperationCode.PinCodeDisable:
+                    sim.LockEnabled = false;
+                    break;
+                case SimPinOperationCode.ChangePin:
+                    sim.Pin = newPin;
+                    break;
+            }
+
+            return SimReply(true, "PIN accepted");
+        }
+
+        private static Task<Result<SimOperationInfo>> SimReply(bool success, string text)
+        {
+            return Task.FromResult(Result.Ok(new SimOperationInfo { Success = success, Result = text }));
+        }
+
+        public Task<Result<List<CertificateInDeviceInfo>>> ListExistingCertificateFiles(CancellationToken cancellationToken)
+        {
+            return Task.FromResult(Result.Ok(CertificateFiles.Select(x => new CertificateInDeviceInfo { Path = x.Path, Type = x.Type }).ToList()));
+        }
+
+        /// <summary>
+        /// Each file is stored under its name: a .key file as a private key, a .crt file as a
+        /// client certificate, any other as a CA certificate.
+        /// </summary>
+        public Task<Result> UploadCertificateFilesToDevice(IEnumerable<string> fileNames, CancellationToken cancellationToken)
+        {
+            try
+            {
+                foreach (var fileName in fileNames)
+                {
+                    var type = fileName.EndsWith(".key") ? FileManagementRequestParameterDownloadValue.PrivateKey
+                        : fileName.EndsWith(".crt") ? FileManagementRequestParameterDownloadValue.ClientCertificate
+                        : FileManagementRequestParameterDownloadValue.CaCertificate;
+                    CertificateFiles.RemoveAll(x => x.Path == Path.GetFileName(fileName));
+                    CertificateFiles.Add(new CertificateFileState { Path = Path.GetFileName(fileName), Type = type, Content = File.ReadAllBytes(fileName) });
+                }
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return Task.FromResult(Result.Fail(ex.Message));
+            }
+
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result> DownloadCertificateFilesFromDevice(IEnumerable<string> paths, string directory, CancellationToken cancellationToken)
+        {
+            foreach (var path in paths)
+            {
+                var file = CertificateFiles.FirstOrDefault(x => x.Path == path);
+                if (file == null)
+                {
+                    return Task.FromResult(Result.Fail($"The device has no file {path}."));
+                }
+
+                File.WriteAllBytes(Path.Combine(directory, Path.GetFileName(path)), file.Content);
+            }
+
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result> DeleteFilesFromDevice(IEnumerable<string> paths, CancellationToken cancellationToken)
+        {
+            foreach (var path in paths)
+            {
+                if (CertificateFiles.RemoveAll(x => x.Path == path) == 0)
+                {
+                    return Task.FromResult(Result.Fail($"The device has no file {path}."));
+                }
+            }
+
+            return Task.FromResult(Result.Ok());
+        }
     }
 
     public static class TaskEx
@@ -319,5 +555,28 @@ namespace UI.Core
         public byte[] Uuid { get; set; }
 
         public byte Property { get; set; }
+    }
+
+    /// <summary>
+    /// One SIM of the device: its state, PIN, tries left and whether the PIN protects it.
+    /// </summary>
+    public class SimState
+    {
+        public SimStatus Status { get; set; } = SimStatus.Absent;
+
+        public string Pin { get; set; }
+
+        public int RetryLeft { get; set; } = CommandExecutor.Retries;
+
+        public bool LockEnabled { get; set; }
+    }
+
+    public class CertificateFileState
+    {
+        public string Path { get; set; }
+
+        public FileManagementRequestParameterDownloadValue Type { get; set; }
+
+        public byte[] Content { get; set; }
     }
 }

@@ -29,6 +29,8 @@ namespace FMB.Configurator.Container
             Container.RegisterType<DeviceInternalStatuses.Beacons.IBeaconParser, DeviceInternalStatuses.Beacons.BeaconParser>();
             Container.RegisterType<DeviceInternalStatuses.ResponseMappers.Interfaces.IIoStatusesMapper, DeviceInternalStatuses.ResponseMappers.IoStatusesMapper>();
             Container.RegisterType<DeviceInternalStatuses.IIoStatusesTypeValidator, DeviceInternalStatuses.IoStatusesTypeValidator>();
+            Container.RegisterType<DynamicTable.Presets.IPresetManager, DynamicTable.Presets.PresetManager>();
+            Container.RegisterSingleton<UI.Core.Communication.Events.Notification.IAwaitableCallBackNotification, UI.Core.Communication.Events.Notification.AwaitableCallBackNotification>();
         }
     }
 }

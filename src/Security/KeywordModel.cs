@@ -252,6 +252,10 @@ namespace FMB.Configurator.Security
                         }
 
                         ChangeOldKeywordValid = true;
+                        // Re-validates the new-keyword field so its "old keyword is missing" error
+                        // clears when the new keyword was typed first.
+                        if (!ChangeNewKeywordValid)
+                            OnPropertyChanged(nameof(ChangeNewKeyword));
                         Error = null;
                         return Error;
                     }
@@ -279,9 +283,10 @@ namespace FMB.Configurator.Security
                         }
 
                         // Re-validates the old-keyword field so its "new keyword is missing" error
-                        // clears once a new keyword is typed.
-                        OnPropertyChanged(nameof(ChangeOldKeyword));
+                        // clears once a new keyword is typed. The flag is set first, so that check
+                        // does not re-validate this field again.
                         ChangeNewKeywordValid = true;
+                        OnPropertyChanged(nameof(ChangeOldKeyword));
                         Error = null;
                         return Error;
                     }
