@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Teltonika.Functional;
 using UI.Core.Communication.Models.FileManagement;
+using UI.Core.EventMessenger;
 using UI.Core.Helpers.Enums;
 
 namespace UI.Core.Communication.Events.Notification
@@ -109,8 +110,8 @@ namespace UI.Core.Communication.Events.Notification
     }
 
     /// <summary>
-    /// Keeps the question asked until the user, or a test, answers it through Answer; it never
-    /// answers by itself.
+    /// Sends the question as a notification and keeps it until the user, or a test, answers it
+    /// through Answer; it never answers by itself.
     /// </summary>
     public class AwaitableCallBackNotification : IAwaitableCallBackNotification
     {
@@ -125,6 +126,7 @@ namespace UI.Core.Communication.Events.Notification
         {
             Message = message;
             _answer = new TaskCompletionSource<Result>();
+            Messenger.Instance.Send(new MessageNotificationEventArgs(type, message));
             return _answer.Task;
         }
 

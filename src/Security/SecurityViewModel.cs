@@ -571,6 +571,9 @@ namespace FMB.Configurator.Security
         /// </summary>
         private async Task<Result> AfterSimPinOperationAsync(SimOperationInfo info, CancellationToken cancellationToken)
         {
+            // A toggle makes the other SIM current in UpdateStatus, so the success is shown on the
+            // model that got the text.
+            var simPinModel = CurrentSimPinModel;
             CurrentSimPinModel.Message = info.Result;
             if (info.Success)
             {
@@ -579,7 +582,7 @@ namespace FMB.Configurator.Security
                 if (deviceInfo.IsFailure)
                     return Result.Fail("Failed to get device info.");
                 UpdateStatus(deviceInfo);
-                CurrentSimPinModel.ShowSuccess = true;
+                simPinModel.ShowSuccess = true;
             }
             else
                 CurrentSimPinModel.ShowError = true;

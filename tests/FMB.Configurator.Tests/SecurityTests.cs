@@ -142,6 +142,8 @@ namespace FMB.Configurator.Tests
             Assert.Same(viewModel.Sim2Model, viewModel.CurrentSimPinModel);
             Assert.True(viewModel.Sim2Model.Active);
             Assert.False(viewModel.Sim1Model.Active);
+            Assert.True(viewModel.Sim1Model.ShowSuccess);
+            Assert.NotNull(viewModel.Sim1Model.Message);
         }
 
         [Fact]
