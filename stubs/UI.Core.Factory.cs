@@ -66,6 +66,26 @@ namespace UI.Core.Factory
                 }
             }
         }
+
+        /// <summary>
+        /// Sets the values of the properties kept under the ids; other ids are skipped.
+        /// </summary>
+        public void UpdateVault(Dictionary<int, object> values)
+        {
+            foreach (var value in values)
+            {
+                DynamicPropertyBase property;
+                lock (_properties)
+                {
+                    _properties.TryGetValue(value.Key, out property);
+                }
+
+                if (property != null)
+                {
+                    property.Value = value.Value;
+                }
+            }
+        }
     }
 }
 
@@ -107,6 +127,24 @@ namespace UI.Core.Factory.DynamicProperties
         {
             Value = DefaultValue;
         }
+
+        public object GetValue()
+        {
+            return Value;
+        }
+    }
+
+    /// <summary>
+    /// A text value of at most MaxLength characters, the limit its text box keeps.
+    /// </summary>
+    public class StringDynamicProperty : DynamicPropertyBase
+    {
+        public StringDynamicProperty(int maxLength) : base(typeof(string))
+        {
+            MaxLength = maxLength;
+        }
+
+        public int MaxLength { get; }
     }
 }
 
@@ -301,6 +339,17 @@ namespace UI.Core.Factory.Controls
                 default:
                     return new TextBoxControl(uiControl);
             }
+        }
+    }
+
+    /// <summary>
+    /// A table's label cell: a text with no parameter, left out of presets.
+    /// </summary>
+    public class TableLabelControl : ControlBase
+    {
+        public TableLabelControl(string label)
+        {
+            Label = label;
         }
     }
 }

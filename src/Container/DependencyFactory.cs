@@ -31,6 +31,8 @@ namespace FMB.Configurator.Container
             Container.RegisterType<DeviceInternalStatuses.IIoStatusesTypeValidator, DeviceInternalStatuses.IoStatusesTypeValidator>();
             Container.RegisterFactory<Configuration.Generator.IConfigurationProvider>(x => new Configuration.Generator.ConfigurationProvider(x.Resolve<IApplyBrand>().FamiliesSettings[0].ConfigurationSettings), FactoryLifetime.Singleton);
             Container.RegisterType<Startup.IOpenConfiguration, Startup.OpenConfiguration>();
+            Container.RegisterType<DynamicTable.Presets.IPresetManager, DynamicTable.Presets.PresetManager>();
+            Container.RegisterSingleton<UI.Core.Communication.Events.Notification.IAwaitableCallBackNotification, UI.Core.Communication.Events.Notification.AwaitableCallBackNotification>();
         }
     }
 }
