@@ -1,17 +1,21 @@
 using System.Reflection;
 using System.Windows;
+using FMB.Configurator.AssignableSensors.CustomControl;
 using FMB.Configurator.Branding;
 using FMB.Configurator.Container;
 using FMB.Configurator.Logging;
 using FMB.Configurator.Startup;
 using log4net;
 using log4net.Config;
+using UI.Core;
+using UI.Core.Device;
 using Unity;
 
 namespace FMB.Configurator
 {
     /// <summary>
-    /// The start: logging, the brand and its commands, the container and the localizations.
+    /// The start: logging, the brand and its commands, the container and the localizations, the
+    /// shared resources and the main window.
     /// </summary>
     public partial class App : Application
     {
@@ -25,6 +29,14 @@ namespace FMB.Configurator
             DependencyFactory.Container.RegisterInstance<IApplyBrand>(applyBrand);
             new StartUp(applyBrand).SetStartUp(e);
             LogCleanup.Perform();
+
+            // The shared resources, before anything looks them up; the device is the stand-in.
+            var currentDevice = new CurrentDevice();
+            ResourceLocator.Register("CurrentDevice", currentDevice);
+            ResourceLocator.Register("CommandExecutor", new CommandExecutor { CurrentDevice = currentDevice });
+            ResourceLocator.Register("AssignableSensorsCollection", new AssignableSensorsCollection());
+            ResourceLocator.Register("ViewModelLocator", new ViewModelLocator());
+            new MainWindow().Show();
         }
     }
 }

@@ -224,6 +224,8 @@ namespace Configuration.Generator.Shared.XmlModels
         public int Id { get; set; }
 
         public string Name { get; set; }
+
+        public bool DeviceDependent { get; set; }
     }
 
     /// <summary>
@@ -321,6 +323,10 @@ namespace Configuration.Generator.Shared.XmlModels
     /// </summary>
     public interface IVisibilityConfiguration
     {
+        /// <summary>
+        /// The view's page needs a connected device.
+        /// </summary>
+        bool DeviceDependent { get; }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for the vendor WPF.Base library: change-notifying Model and ViewModel bases and the
-// RelayCommand/AsyncCommand ICommands. No WPF type is used, so code built on them loads anywhere.
+// RelayCommand/AsyncCommand ICommands. No WPF type is used, so code built on them loads anywhere;
+// only the grid's text box, RowNumberedTextBox, is a WPF control.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -239,5 +240,41 @@ namespace Teltonika.WPF.Base.Utils
         }
 
         public Type ViewType { get; }
+    }
+}
+
+namespace Teltonika.WPF.Base.Tools
+{
+    /// <summary>
+    /// How a reboot ended: failed, done with the reconnecting left to the user, or reconnected.
+    /// </summary>
+    public enum DeviceRebootState
+    {
+        Failed,
+        Success,
+        Connected
+    }
+}
+
+namespace Teltonika.WPF.Base.UserControls.RowNumberedTextBox
+{
+    /// <summary>
+    /// A text box in a grid's cell, which knows the grid it is in.
+    /// </summary>
+    public class RowNumberedTextBox : System.Windows.Controls.TextBox
+    {
+        public System.Windows.Controls.DataGrid DataGridElement
+        {
+            get
+            {
+                System.Windows.DependencyObject element = this;
+                while (element != null && !(element is System.Windows.Controls.DataGrid))
+                {
+                    element = System.Windows.Media.VisualTreeHelper.GetParent(element);
+                }
+
+                return (System.Windows.Controls.DataGrid)element;
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the vendor Wpf.Localization library: the dictionaries registered per culture,
 // the fallback dictionary, and the culture the program shows.
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -44,6 +45,16 @@ namespace Teltonika.Wpf.Localization
             }
 
             return value != null && parameters != null ? string.Format(value, parameters) : value;
+        }
+
+        /// <summary>
+        /// The key's text, else the default, made into a T by its constructor of the text and the
+        /// parameters; null when there is neither.
+        /// </summary>
+        public T Translate<T>(string key, string defaultValue, object[] parameters) where T : class
+        {
+            var text = Translate(key, parameters, defaultValue);
+            return text == null ? null : (T)Activator.CreateInstance(typeof(T), text, parameters);
         }
     }
 

@@ -304,3 +304,33 @@ namespace UI.Core.Communication.Events.Presets
         public DataTable PresetData { get; }
     }
 }
+
+namespace UI.Core.Communication.Events
+{
+    /// <summary>
+    /// How a device reboot went.
+    /// </summary>
+    public class RebootEventArgs : System.EventArgs
+    {
+        public RebootEventArgs(Teltonika.WPF.Base.Tools.DeviceRebootState state)
+        {
+            State = state;
+        }
+
+        public Teltonika.WPF.Base.Tools.DeviceRebootState State { get; }
+    }
+
+    /// <summary>
+    /// The steps of reading the device's records: InProgress comes with the records' count, Sent
+    /// and OnError with the valid and corrupted records of a batch, Failed with the error.
+    /// </summary>
+    public enum ReadRecordsState
+    {
+        Started,
+        InProgress,
+        Sent,
+        OnError,
+        Finished,
+        Failed
+    }
+}

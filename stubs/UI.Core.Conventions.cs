@@ -34,4 +34,24 @@ namespace UI.Core.Conventions
         Fms = 1 << 0,
         Tachograph = 1 << 1
     }
+
+    /// <summary>
+    /// What a menu item's page needs: nothing, the device's hardware, or a connected device.
+    /// </summary>
+    public enum DependOn
+    {
+        None,
+        Hardware,
+        Device
+    }
+
+    /// <summary>
+    /// What the device reports beyond its configuration.
+    /// </summary>
+    [Flags]
+    public enum DeviceFeatures
+    {
+        None = 0,
+        InternalStatuses = 1 << 0
+    }
 }

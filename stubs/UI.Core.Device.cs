@@ -49,6 +49,16 @@ namespace UI.Core.Device
         {
             ConfigurationType = ConfigurationType.Offline;
         }
+
+        /// <summary>
+        /// The device's full hardware version and its firmware version, which pick the
+        /// configuration version of a connected device.
+        /// </summary>
+        public string HardwareVersion { get; set; }
+
+        public string FirmwareVersion { get; set; }
+
+        public DeviceFeatures DeviceFeatures { get; set; }
     }
 
     /// <summary>
@@ -58,5 +68,13 @@ namespace UI.Core.Device
     {
         Usb,
         Bluetooth
+    }
+
+    /// <summary>
+    /// A device the configurator can work with; the Imei "offline" stands for working without one.
+    /// </summary>
+    public class ConnectedDevice
+    {
+        public string Imei { get; set; }
     }
 }

@@ -43,19 +43,28 @@ namespace UI.Core.EventMessenger
             handlers.ForEach(handler => handler(message));
         }
 
-        private readonly List<(int ParameterId, Action<object> Apply)> _bindings = new List<(int ParameterId, Action<object> Apply)>();
+        private readonly List<(int ParameterId, WeakReference Target, Action<object> Apply)> _bindings = new List<(int ParameterId, WeakReference Target, Action<object> Apply)>();
 
         /// <summary>
         /// Binds a property of the target to a parameter: each value published for the parameter
-        /// is turned by the converter, with the rule's values, into the property's new value.
+        /// is turned by the converter, with the rule's values, into the property's new value. The
+        /// binding does not keep its target alive.
         /// </summary>
         public void Subscribe<TTarget, TValue>(TTarget target, Expression<Func<TTarget, TValue>> property, int parameterId,
             DependencyConverter<TValue> converter, string values)
         {
             var propertyInfo = (PropertyInfo)((MemberExpression)property.Body).Member;
+            var reference = new WeakReference(target);
             lock (_bindings)
             {
-                _bindings.Add((parameterId, value => propertyInfo.SetValue(target, converter.Convert(value, values))));
+                _bindings.Add((parameterId, reference, value =>
+                {
+                    var alive = reference.Target;
+                    if (alive != null)
+                    {
+                        propertyInfo.SetValue(alive, converter.Convert(value, values));
+                    }
+                }));
             }
         }
 
@@ -71,6 +80,18 @@ namespace UI.Core.EventMessenger
             }
 
             bindings.ForEach(apply => apply(value));
+        }
+
+        /// <summary>
+        /// Drops the bindings whose targets are gone, such as the controls of the pages that a new
+        /// menu replaced.
+        /// </summary>
+        public void UnRegisterUnbinded()
+        {
+            lock (_bindings)
+            {
+                _bindings.RemoveAll(x => !x.Target.IsAlive);
+            }
         }
     }
 }

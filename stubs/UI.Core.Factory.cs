@@ -86,6 +86,29 @@ namespace UI.Core.Factory
                 }
             }
         }
+
+        /// <summary>
+        /// Assigns the configuration's rules between parameters once every page is built. A rule
+        /// holds nothing yet, as no job needs one, so there is nothing to apply.
+        /// </summary>
+        public void AssignRules(List<Rule> rules)
+        {
+        }
+
+        /// <summary>
+        /// Publishes every property's value, so that the bindings made after a value was set
+        /// show it.
+        /// </summary>
+        public void CommitAll()
+        {
+            List<DynamicPropertyBase> properties;
+            lock (_properties)
+            {
+                properties = _properties.Values.ToList();
+            }
+
+            properties.ForEach(property => Messenger.Instance.Publish(property.Id, property.Value));
+        }
     }
 }
 
@@ -154,7 +177,7 @@ namespace UI.Core.Factory.Controls
     /// A control of a page: its label, its parameter's property, and the visibility and
     /// disabled state that the visibility rules set.
     /// </summary>
-    public abstract class ControlBase : Model
+    public abstract class ControlBase : Model, UI.Core.Localization.ILocalizable
     {
         private readonly UiControl _uiControl;
         private int _visibility;
@@ -227,6 +250,15 @@ namespace UI.Core.Factory.Controls
         {
             Property.ResetToDefault();
         }
+
+        /// <summary>
+        /// The tooltip is the translation of "tooltip.id", else the label, with the parameter's id.
+        /// </summary>
+        public string TooltipLocalizationKey => "tooltip." + Property?.Id;
+
+        public string UnlocalizedValue => Label;
+
+        public string[] Params => Property == null ? null : new[] { Property.Id.ToString(CultureInfo.InvariantCulture) };
     }
 
     /// <summary>
@@ -351,5 +383,12 @@ namespace UI.Core.Factory.Controls
         {
             Label = label;
         }
+    }
+
+    /// <summary>
+    /// A list of items; its tooltip shows no parameter id.
+    /// </summary>
+    public class ListControl : ControlBase
+    {
     }
 }

@@ -10,8 +10,11 @@ using Configuration.Generator;
 using SerialPortWrapper;
 using Teltonika.Functional;
 using UI.Core.Communication;
+using UI.Core.Communication.Events;
 using UI.Core.Communication.Models.FileManagement;
 using UI.Core.Communication.Responses.AdvancedResponses;
+using UI.Core.Conventions;
+using UI.Core.Device;
 using UI.Core.Helpers;
 using UI.Core.Helpers.Enums;
 using UI.Core.Helpers.Enums.FileManagement;
@@ -74,6 +77,21 @@ namespace UI.Core
         /// The ids of the iButtons logged in on the device.
         /// </summary>
         Task<Result<ulong[]>> GetLoginIds(CancellationToken cancellationToken);
+
+        /// <summary>
+        /// Connects to the device, which gives the current device its identity; reconnect is true
+        /// when the device connected before, as after a reboot.
+        /// </summary>
+        Task<Result> OnConnectAsyncCommand(CancellationToken cancellationToken, bool reconnect);
+
+        Task<Result> OnDisconnectAsyncCommand(CancellationToken cancellationToken);
+
+        Task<Result> OnRebootAsyncCommand(CancellationToken cancellationToken);
+
+        /// <summary>
+        /// Reads the device's records, telling progress each step with its count or error.
+        /// </summary>
+        Task<Result> OnReadRecordsAsyncCommand(Action<ReadRecordsState, int, string> progress, CancellationToken cancellationToken);
     }
 
     /// <summary>
@@ -518,6 +536,129 @@ namespace UI.Core
             }
 
             return Task.FromResult(Result.Ok());
+        }
+
+        // The connection: the device's identity, which connecting gives the current device, its
+        // reboots and its records. The identity starts as that of the shipped configuration's
+        // version.
+
+        /// <summary>
+        /// The configurator's view of this device, which connecting fills.
+        /// </summary>
+        public CurrentDevice CurrentDevice { get; set; }
+
+        /// <summary>
+        /// Whether the device answers on its port; one that does not cannot be connected.
+        /// </summary>
+        public bool Available { get; set; } = true;
+
+        public bool Connected { get; set; }
+
+        public string Imei { get; set; } = "000000000000001";
+
+        public string FmType { get; set; } = "TRACKER";
+
+        public string HardwareVersion { get; set; } = "TRACKER:1";
+
+        public string FirmwareVersion { get; set; } = "1.0.0";
+
+        public FwHwFeatures FwHwFeatures { get; set; } = new FwHwFeatures();
+
+        public DeviceFeatures DeviceFeatures { get; set; } = DeviceFeatures.InternalStatuses;
+
+        public StatusProtocolFeatures StatusProtocolFeatures { get; set; }
+
+        public int Reboots { get; set; }
+
+        /// <summary>
+        /// The records the device keeps, true a valid one and false a corrupted one; they are sent
+        /// in batches of RecordsBatch.
+        /// </summary>
+        public List<bool> Records { get; } = new List<bool>();
+
+        public const int RecordsBatch = 10;
+
+        /// <summary>
+        /// A new connection has not given the keyword yet.
+        /// </summary>
+        public Task<Result> OnConnectAsyncCommand(CancellationToken cancellationToken, bool reconnect)
+        {
+            if (!Available)
+            {
+                return Task.FromResult(Result.Fail("The device does not answer."));
+            }
+
+            Connected = true;
+            KeywordAuthorized = false;
+            CurrentDevice.Imei = Imei;
+            CurrentDevice.FmType = FmType;
+            CurrentDevice.HardwareVersion = HardwareVersion;
+            CurrentDevice.FirmwareVersion = FirmwareVersion;
+            CurrentDevice.FwHwFeatures = FwHwFeatures;
+            CurrentDevice.DeviceFeatures = DeviceFeatures;
+            CurrentDevice.StatusProtocolFeatures = StatusProtocolFeatures;
+            CurrentDevice.Connected = true;
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result> OnDisconnectAsyncCommand(CancellationToken cancellationToken)
+        {
+            if (!Connected)
+            {
+                return NotConnected();
+            }
+
+            Connected = false;
+            CurrentDevice.Connected = false;
+            return Task.FromResult(Result.Ok());
+        }
+
+        /// <summary>
+        /// The device restarts; the connection stays until it is closed.
+        /// </summary>
+        public Task<Result> OnRebootAsyncCommand(CancellationToken cancellationToken)
+        {
+            if (!Connected)
+            {
+                return NotConnected();
+            }
+
+            Reboots++;
+            return Task.FromResult(Result.Ok());
+        }
+
+        public Task<Result> OnReadRecordsAsyncCommand(Action<ReadRecordsState, int, string> progress, CancellationToken cancellationToken)
+        {
+            if (!Connected)
+            {
+                progress(ReadRecordsState.Failed, 0, "The device is not connected.");
+                return NotConnected();
+            }
+
+            progress(ReadRecordsState.Started, 0, null);
+            progress(ReadRecordsState.InProgress, Records.Count, null);
+            for (var i = 0; i < Records.Count; i += RecordsBatch)
+            {
+                var batch = Records.Skip(i).Take(RecordsBatch).ToList();
+                var valid = batch.Count(x => x);
+                if (valid > 0)
+                {
+                    progress(ReadRecordsState.Sent, valid, null);
+                }
+
+                if (valid < batch.Count)
+                {
+                    progress(ReadRecordsState.OnError, batch.Count - valid, null);
+                }
+            }
+
+            progress(ReadRecordsState.Finished, Records.Count, null);
+            return Task.FromResult(Result.Ok());
+        }
+
+        private static Task<Result> NotConnected()
+        {
+            return Task.FromResult(Result.Fail("The device is not connected."));
         }
     }
 

@@ -33,6 +33,7 @@ namespace FMB.Configurator.Container
             Container.RegisterType<Startup.IOpenConfiguration, Startup.OpenConfiguration>();
             Container.RegisterType<DynamicTable.Presets.IPresetManager, DynamicTable.Presets.PresetManager>();
             Container.RegisterSingleton<UI.Core.Communication.Events.Notification.IAwaitableCallBackNotification, UI.Core.Communication.Events.Notification.AwaitableCallBackNotification>();
+            Container.RegisterType<UI.Core.Controls.Dependencies.IVisibilityDependence, UI.Core.Controls.Dependencies.VisibilityDependence>();
         }
     }
 }

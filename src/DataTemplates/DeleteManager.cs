@@ -11,12 +11,8 @@ namespace FMB.Configurator.DataTemplates
 	/// </summary>
 	public static class DeleteManager
 	{
-		/// <summary>
-		/// Registered under the name "Delete" while the accessors are named IsEnabled, so XAML
-		/// binding uses the accessor name.
-		/// </summary>
 		public static readonly DependencyProperty IsEnabledProperty =
-			DependencyProperty.RegisterAttached("Delete", typeof(bool),
+			DependencyProperty.RegisterAttached("IsEnabled", typeof(bool),
 				typeof(DeleteManager), new FrameworkPropertyMetadata(false, OnIsEnabledChanged));
 
 		public static bool GetIsEnabled(DependencyObject d)

@@ -135,8 +135,9 @@ namespace FMB.Configurator.FloatingComponents
                 case FloatingComponentType.Settings:
 
                     // Settings opens only if a configuration can be provided; on failure nothing
-                    // changes.
+                    // changes. The panel shows the settings saved.
                     _configurationProvider.Provide().OnSuccess(_ => {
+                        SettingsViewModel.OnChangedInit();
                         FloatingComponentModel.CurrentComponentType = args.ComponentType;
                         FloatingComponentModel.CurrentFloatingComponentName = LanguageDictionary.Current.Translate("label.settings", null, "Settings");
                     });

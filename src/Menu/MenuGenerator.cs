@@ -2,8 +2,10 @@ using FMB.Configurator.Bluetooth;
 using FMB.Configurator.Bluetooth40;
 using FMB.Configurator.Container;
 using FMB.Configurator.Dallas;
+using FMB.Configurator.DataAcquisition;
 using FMB.Configurator.Generated;
 using FMB.Configurator.Geofencing;
+using FMB.Configurator.IButton;
 using FMB.Configurator.IButtonLogScenario;
 using FMB.Configurator.IO;
 using FMB.Configurator.Rs232Rs485;
@@ -174,6 +176,28 @@ namespace FMB.Configurator.Menu
                     {
                         var item = new MenuItem(view.Name, rsVm);
                         _visibilityDependence.OnMenuItem(rs232, item);
+                        yield return item;
+                    }
+                }
+                else if (view is DataAcquisitionConfiguration dataAcquisitionConfiguration)
+                {
+                    var dataAcquisitionVm = new DataAcquisitionViewModel();
+                    var result1 = dataAcquisitionVm.CreateControls(dataAcquisitionConfiguration);
+                    if (result1.IsSuccess)
+                    {
+                        var item = new MenuItem(view.Name, dataAcquisitionVm);
+                        _visibilityDependence.OnMenuItem(dataAcquisitionConfiguration, item);
+                        yield return item;
+                    }
+                }
+                else if (view is IbuttonConfiguration ibuttonConfiguration)
+                {
+                    var iButtonVm = new IButtonViewModel();
+                    var result1 = iButtonVm.CreateControls(ibuttonConfiguration);
+                    if (result1.IsSuccess)
+                    {
+                        var item = new MenuItem(view.Name, iButtonVm);
+                        _visibilityDependence.OnMenuItem(ibuttonConfiguration, item);
                         yield return item;
                     }
                 }

@@ -15,7 +15,7 @@ namespace FMB.Configurator.FloatingComponents.Components.Help
             _me.VisibleHelpObject = e.NewValue as HelpObject;
         }
 
-        public static void SetHelpObject(DependencyObject element, string value)
+        public static void SetHelpObject(DependencyObject element, HelpObject value)
         {
             element.SetValue(HelpObjectProperty, value);
         }

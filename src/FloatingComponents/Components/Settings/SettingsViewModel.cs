@@ -15,6 +15,7 @@ using Teltonika.WPF.Base;
 using UI.Core.EventMessenger;
 using DialogResult = System.Windows.Forms.DialogResult;
 using UI.Core.Communication.Events.Notification;
+using Unity;
 
 namespace FMB.Configurator.FloatingComponents.Components.Settings
 {
