@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using FMB.Configurator.Logging;
 using log4net;
 using log4net.Appender;
@@ -24,17 +23,21 @@ namespace FMB.Configurator.Tests
             var folder = Path.GetDirectoryName(appender.File);
             Assert.Equal(Path.Combine(TestEnvironment.DataFolder, "FMB.Configurator", "Logs"), folder);
 
+            // Each old file a minute newer than the one before, so the order does not hang on the
+            // clock's resolution.
             var files = Enumerable.Range(0, 30).Select(i =>
             {
-                Thread.Sleep(5);
                 var path = Path.Combine(folder, $"old{i:00}.log");
                 File.WriteAllText(path, "");
+                File.SetCreationTimeUtc(path, DateTime.UtcNow.AddHours(-1).AddMinutes(i));
                 return path;
             }).ToList();
 
             LogCleanup.Perform();
 
-            Assert.Equal(files.Skip(5).OrderBy(x => x), Directory.GetFiles(folder).OrderBy(x => x));
+            // The appender's own file, made when log4net was configured, is the newest: it stays
+            // with the 24 newest old files.
+            Assert.Equal(files.Skip(6).Append(appender.File).OrderBy(x => x), Directory.GetFiles(folder).OrderBy(x => x));
         }
 
         [Fact]
