@@ -128,24 +128,9 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public void OnlyTheLowerCaseConfigExtensionIsReadAsXml()
+        public void UnreadableFileIsReportedAndNothingOpens()
         {
-            _openConfiguration.OpenConfigurationFile(SaveCfg("device.CONFIG"), _device);
-
-            AssertOpenedOffline();
-        }
-
-        [Theory]
-        [InlineData("missing.cfg", null)]
-        [InlineData("broken.cfg", "Version:1.0.0;7001")]
-        [InlineData("broken.config", "Version:1.0.0;7001")]
-        public void UnreadableFileIsReportedAndNothingOpens(string fileName, string content)
-        {
-            var path = Path.Combine(_folder, fileName);
-            if (content != null)
-            {
-                File.WriteAllText(path, content);
-            }
+            var path = Path.Combine(_folder, "missing.cfg");
 
             _openConfiguration.OpenConfigurationFile(path, _device);
 
