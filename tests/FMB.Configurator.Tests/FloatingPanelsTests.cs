@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Configuration.Generator;
-using FMB.Configurator.Branding;
 using FMB.Configurator.Container;
 using FMB.Configurator.Events;
 using FMB.Configurator.FloatingComponents.Components.Language;
@@ -68,10 +67,7 @@ namespace FMB.Configurator.Tests
         [Fact]
         public void SettingsSaveWritesTheSettingsAndTheLoadSettings()
         {
-            var applyBrand = new ApplyBrand();
-            applyBrand.SetConfigurationsSettings();
-            DependencyFactory.Container.RegisterInstance<IApplyBrand>(applyBrand);
-            DependencyFactory.SetupConfigurator();
+            StartTests.Start();
             DependencyFactory.Container.Resolve<IConfigurationProvider>().SetCurrentConfigurationByIdentity("tracker-1", new FwHwFeatures());
             // The main window adds the load settings of the configuration it opens, once.
             if (SettingsHelper.GetLoadFileName("1.0.0", "TRACKER", 2) == null)

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using Configuration.Generator;
 using Configuration.Generator.Shared.XmlModels;
-using FMB.Configurator.Branding;
 using FMB.Configurator.Container;
 using FMB.Configurator.Dallas;
 using FMB.Configurator.Startup;
@@ -37,10 +36,7 @@ namespace FMB.Configurator.Tests
         public OpenConfigurationTests()
         {
             Directory.CreateDirectory(_folder);
-            var applyBrand = new ApplyBrand();
-            applyBrand.SetConfigurationsSettings();
-            DependencyFactory.Container.RegisterInstance<IApplyBrand>(applyBrand);
-            DependencyFactory.SetupConfigurator();
+            StartTests.Start();
             _provider = DependencyFactory.Container.Resolve<IConfigurationProvider>();
             _openConfiguration = DependencyFactory.Container.Resolve<IOpenConfiguration>();
             Messenger.Instance.Subscribe<MessageNotificationEventArgs>(GetType(), _messages.Add);

@@ -52,7 +52,7 @@ namespace FMB.Configurator.Tests
         /// <summary>
         /// Runs the start's commands on the arguments and sets up the container with their brand.
         /// </summary>
-        private static void Start(params string[] arguments)
+        internal static void Start(params string[] arguments)
         {
             var applyBrand = new ApplyBrand();
             CommandDispatcher.DispatchCommand(new ConsoleCommand[] { new LoadBrandCommand(applyBrand), new OpenCfgCommand(applyBrand) }, arguments);

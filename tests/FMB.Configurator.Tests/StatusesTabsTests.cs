@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -40,22 +39,15 @@ namespace FMB.Configurator.Tests
             DependencyFactory.Container.RegisterInstance<IConfigurationProvider>(configurationProvider);
 
             Messenger.Instance.Subscribe<MessageNotificationEventArgs>(GetType(), _messages.Add);
-            Settings["LogCaptureDumpDir"] = _folder;
-            Settings["AccCaptureDir"] = _folder;
-            Settings["AccCaptureTime"] = 0;
+            SecurityTests.ProgramSettings["LogCaptureDumpDir"] = _folder;
+            SecurityTests.ProgramSettings["AccCaptureDir"] = _folder;
+            SecurityTests.ProgramSettings["AccCaptureTime"] = 0;
         }
 
         public void Dispose()
         {
             Messenger.Instance.UnSubscribe<MessageNotificationEventArgs>(GetType());
         }
-
-        /// <summary>
-        /// The program's settings class is internal: its instance is reached by name.
-        /// </summary>
-        private static ApplicationSettingsBase Settings =>
-            (ApplicationSettingsBase)typeof(MaintenanceViewModel).Assembly.GetType("FMB.Configurator.Properties.Settings")
-                .GetProperty("Default").GetValue(null);
 
         [Fact]
         public void MapRequestSendsValidCoordinatesOnly()
