@@ -125,12 +125,10 @@ namespace Teltonika.WPF.Base
     public class RelayCommand : ICommand
     {
         private readonly Action _execute;
-        private readonly Func<bool> _canExecute;
 
-        public RelayCommand(Action execute, Func<bool> canExecute = null)
+        public RelayCommand(Action execute)
         {
             _execute = execute;
-            _canExecute = canExecute;
         }
 
         public event EventHandler CanExecuteChanged
@@ -141,7 +139,7 @@ namespace Teltonika.WPF.Base
 
         public bool CanExecute(object parameter)
         {
-            return _canExecute == null || _canExecute();
+            return true;
         }
 
         public void Execute(object parameter)
