@@ -1,6 +1,7 @@
 // Stand-in for the vendor WPF.Base library: change-notifying Model and ViewModel bases and the
-// RelayCommand/AsyncCommand ICommands. No WPF type is used, so code built on them loads anywhere;
-// only the grid's text box, RowNumberedTextBox, is a WPF control.
+// RelayCommand/AsyncCommand ICommands. No field or signature holds a WPF type, so code built on
+// them loads anywhere; only the commands' CanExecuteChanged accessors hand on to WPF's
+// CommandManager, and the grid's text box, RowNumberedTextBox, is a WPF control.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
