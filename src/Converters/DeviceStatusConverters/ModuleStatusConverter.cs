@@ -13,6 +13,14 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
     /// </summary>
     public class ModuleStatusConverter : IValueConverter
     {
+        /// <summary>
+        /// The keys and default texts of the states 0 and 1.
+        /// </summary>
+        protected virtual string ZeroKey => "status.off";
+        protected virtual string ZeroText => "Off";
+        protected virtual string OneKey => "status.on";
+        protected virtual string OneText => "On";
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (value == null || !(value is InternalStatus item))
@@ -28,10 +36,10 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
                 return new InternalStatus(item.Name, val);
 
             if (res == 0)
-                val = LanguageDictionary.Current.Translate("status.off", null, "Off");
+                val = LanguageDictionary.Current.Translate(ZeroKey, null, ZeroText);
 
             if (res == 1)
-                val = LanguageDictionary.Current.Translate("status.on", null, "On");
+                val = LanguageDictionary.Current.Translate(OneKey, null, OneText);
 
             return new InternalStatus(item.Name, val);
         }

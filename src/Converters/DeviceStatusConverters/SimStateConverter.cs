@@ -1,44 +1,14 @@
-using System;
-using System.Globalization;
-using System.Windows;
-using System.Windows.Data;
-using FMB.Configurator.DeviceInternalStatuses;
-using Teltonika.Wpf.Localization;
-
 namespace FMB.Configurator.Converters.DeviceStatusConverters
 {
     /// <summary>
-    /// 0 reads "Not inserted" and 1 reads "Inserted". Any other byte, or text that is not a byte,
-    /// reads "Unknown".
+    /// The SIM reads as the GNSS module does, with its own texts: 0 "Not inserted", 1 "Inserted",
+    /// anything else "Unknown".
     /// </summary>
-    public class SimStateConverter : IValueConverter
+    public class SimStateConverter : ModuleStatusConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            if (value == null || !(value is InternalStatus item))
-                return DependencyProperty.UnsetValue;
-
-            if (item.Value == null)
-                return new InternalStatus(item.Name, null);
-
-            string val = LanguageDictionary.Current.Translate("status.unknown", null, "Unknown");
-
-            byte res;
-            if (!byte.TryParse(item.Value.ToString(), out res))
-                return new InternalStatus(item.Name, val);
-
-            if (res == 0)
-                val = LanguageDictionary.Current.Translate("status.sim_not_inserted", null, "Not inserted");
-
-            if (res == 1)
-                val = LanguageDictionary.Current.Translate("status.sim_inserted", null, "Inserted");
-
-            return new InternalStatus(item.Name, val);
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
-        }
+        protected override string ZeroKey => "status.sim_not_inserted";
+        protected override string ZeroText => "Not inserted";
+        protected override string OneKey => "status.sim_inserted";
+        protected override string OneText => "Inserted";
     }
 }
