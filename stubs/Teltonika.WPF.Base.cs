@@ -121,34 +121,19 @@ namespace Teltonika.WPF.Base
     }
 
     /// <summary>
-    /// WPF asks CanExecute again whenever its command manager suggests a requery.
+    /// Runs the action whatever the parameter.
     /// </summary>
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action _execute;
-
         public RelayCommand(Action execute)
+            : base(parameter => execute())
         {
-            _execute = execute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add => CommandManager.RequerySuggested += value;
-            remove => CommandManager.RequerySuggested -= value;
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute();
         }
     }
 
+    /// <summary>
+    /// WPF asks CanExecute again whenever its command manager suggests a requery.
+    /// </summary>
     public class RelayCommand<T> : ICommand
     {
         private readonly Action<T> _execute;
