@@ -1,6 +1,7 @@
 // Stand-in for the vendor WPF.Base library: change-notifying Model and ViewModel bases and the
-// RelayCommand/AsyncCommand ICommands. No WPF type is used, so code built on them loads anywhere;
-// only the grid's text box, RowNumberedTextBox, is a WPF control.
+// RelayCommand/AsyncCommand ICommands. No field or signature holds a WPF type, so code built on
+// them loads anywhere; only the commands' CanExecuteChanged accessors hand on to WPF's
+// CommandManager, and the grid's text box, RowNumberedTextBox, is a WPF control.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -120,36 +121,19 @@ namespace Teltonika.WPF.Base
     }
 
     /// <summary>
-    /// WPF asks CanExecute again whenever its command manager suggests a requery.
+    /// Runs the action whatever the parameter.
     /// </summary>
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action _execute;
-        private readonly Func<bool> _canExecute;
-
-        public RelayCommand(Action execute, Func<bool> canExecute = null)
+        public RelayCommand(Action execute)
+            : base(parameter => execute())
         {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add => CommandManager.RequerySuggested += value;
-            remove => CommandManager.RequerySuggested -= value;
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute();
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute();
         }
     }
 
+    /// <summary>
+    /// WPF asks CanExecute again whenever its command manager suggests a requery.
+    /// </summary>
     public class RelayCommand<T> : ICommand
     {
         private readonly Action<T> _execute;
