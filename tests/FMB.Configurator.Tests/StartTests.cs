@@ -129,7 +129,7 @@ namespace FMB.Configurator.Tests
         /// The presets dialog's question waits for the answer given in the main window.
         /// </summary>
         [Fact]
-        public void QuestionIsAnsweredInTheMainWindow()
+        public async Task QuestionIsAnsweredInTheMainWindow()
         {
             Start();
             var answer = DependencyFactory.Container.Resolve<IAwaitableCallBackNotification>().Start(NotificationType.YesNo, "Delete the preset?", "Confirmation");
@@ -138,7 +138,7 @@ namespace FMB.Configurator.Tests
 
             _mainWindow.YesCommand.Execute(null);
 
-            Assert.True(answer.Result.IsSuccess);
+            Assert.True((await answer).IsSuccess);
             Assert.Null(_mainWindow.Notification);
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using Configuration.Generator;
 using FMB.Configurator.Container;
 using FMB.Configurator.DeviceInternalStatuses;
@@ -50,57 +51,57 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public void MapRequestSendsValidCoordinatesOnly()
+        public async Task MapRequestSendsValidCoordinatesOnly()
         {
             var gnss = new GnssViewModel();
 
-            gnss.ShowCoordinatesOnMap.ExecuteAsync("54.68, 25.27").Wait();
-            gnss.ShowCoordinatesOnMap.ExecuteAsync("0,0").Wait();
-            gnss.ShowCoordinatesOnMap.ExecuteAsync("54.68").Wait();
-            gnss.ShowCoordinatesOnMap.ExecuteAsync(null).Wait();
+            await gnss.ShowCoordinatesOnMap.ExecuteAsync("54.68, 25.27");
+            await gnss.ShowCoordinatesOnMap.ExecuteAsync("0,0");
+            await gnss.ShowCoordinatesOnMap.ExecuteAsync("54.68");
+            await gnss.ShowCoordinatesOnMap.ExecuteAsync(null);
 
             Assert.Equal(new[] { NotificationType.Coordinates, NotificationType.Info, NotificationType.Info, NotificationType.Info }, _messages.Select(x => x.Type));
             Assert.Equal("54.68, 25.27", _messages[0].Message);
         }
 
         [Fact]
-        public void ToggleSwitchesTheOutputInTheModelAndTheDevice()
+        public async Task ToggleSwitchesTheOutputInTheModelAndTheDevice()
         {
             _device.Outputs[0] = true;
             _device.Outputs[1] = false;
             var maintenance = new MaintenanceViewModel();
             maintenance.Model.Douts = new List<Dout> { new Dout { Id = 0, State = DoutState.ON }, new Dout { Id = 1, State = DoutState.OFF } };
 
-            maintenance.ToggleDoutStateAsyncCommand.ExecuteAsync(0).Wait();
-            maintenance.ToggleDoutStateAsyncCommand.ExecuteAsync(1).Wait();
-            maintenance.ToggleDoutStateAsyncCommand.ExecuteAsync(5).Wait();
+            await maintenance.ToggleDoutStateAsyncCommand.ExecuteAsync(0);
+            await maintenance.ToggleDoutStateAsyncCommand.ExecuteAsync(1);
+            await maintenance.ToggleDoutStateAsyncCommand.ExecuteAsync(5);
 
             Assert.Equal(new[] { DoutState.OFF, DoutState.ON }, maintenance.Model.Douts.Select(x => x.State));
             Assert.Equal(new[] { false, true }, _device.Outputs.Values);
         }
 
         [Fact]
-        public void LlsTableKeepsAtLeastFourRows()
+        public async Task LlsTableKeepsAtLeastFourRows()
         {
             var maintenance = new MaintenanceViewModel();
             Assert.Equal(4, maintenance.Model.LlsMeasurements.Count);
 
-            maintenance.AddRow.ExecuteAsync().Wait();
-            maintenance.RemoveRow.ExecuteAsync(maintenance.Model.LlsMeasurements[0]).Wait();
+            await maintenance.AddRow.ExecuteAsync();
+            await maintenance.RemoveRow.ExecuteAsync(maintenance.Model.LlsMeasurements[0]);
             Assert.Equal(4, maintenance.Model.LlsMeasurements.Count);
 
             maintenance.Model.LlsMeasurements[0].UserValue = 7;
-            maintenance.RemoveRow.ExecuteAsync(maintenance.Model.LlsMeasurements[0]).Wait();
+            await maintenance.RemoveRow.ExecuteAsync(maintenance.Model.LlsMeasurements[0]);
             Assert.Equal(4, maintenance.Model.LlsMeasurements.Count);
 
             maintenance.Model.LlsMeasurements[1].UserValue = 7;
-            maintenance.ClearRows.ExecuteAsync().Wait();
+            await maintenance.ClearRows.ExecuteAsync();
             Assert.Equal(4, maintenance.Model.LlsMeasurements.Count);
             Assert.All(maintenance.Model.LlsMeasurements, x => Assert.Equal(0, x.UserValue));
         }
 
         [Fact]
-        public void PolynomialIsFittedFromTheRowsAndKeptWhenTheRowsFixNone()
+        public async Task PolynomialIsFittedFromTheRowsAndKeptWhenTheRowsFixNone()
         {
             var maintenance = new MaintenanceViewModel();
             maintenance.Model.LlsMeasurements.Clear();
@@ -109,31 +110,31 @@ namespace FMB.Configurator.Tests
                 maintenance.Model.LlsMeasurements.Add(new LlsMeasurement { DeviceValue = device, UserValue = 5 + 0.2 * device - 0.0003 * device * device + 0.0000002 * device * device * device });
             }
 
-            maintenance.CalculateLlsPolynom.ExecuteAsync().Wait();
+            await maintenance.CalculateLlsPolynom.ExecuteAsync();
             Assert.Equal(5, maintenance.Model.A0Coefficient, 6);
             Assert.Equal(0.2, maintenance.Model.A1Coefficient, 9);
             Assert.Equal(-0.0003, maintenance.Model.A2Coefficient, 12);
             Assert.Equal(0.0000002, maintenance.Model.A3Coefficient, 14);
 
-            maintenance.ClearRows.ExecuteAsync().Wait();
-            maintenance.CalculateLlsPolynom.ExecuteAsync().Wait();
+            await maintenance.ClearRows.ExecuteAsync();
+            await maintenance.CalculateLlsPolynom.ExecuteAsync();
             Assert.Equal(5, maintenance.Model.A0Coefficient, 6);
         }
 
         [Fact]
-        public void MeasurementReadsTheSelectedSensorFromTheDevice()
+        public async Task MeasurementReadsTheSelectedSensorFromTheDevice()
         {
             _device.IoStatuses[50180] = new StatusData { ConvertedValue = 100 };
             _device.IoStatuses[50290] = new StatusData { ConvertedValue = 512.5 };
             var maintenance = new MaintenanceViewModel();
             var row = maintenance.Model.LlsMeasurements[2];
 
-            maintenance.MeasureLlsCommand.ExecuteAsync(row).Wait();
+            await maintenance.MeasureLlsCommand.ExecuteAsync(row);
             Assert.Equal("LLS sensor not selected", _messages.Single().Message);
 
             maintenance.UpdateLlsSensors(new List<LlsSensor> { new LlsSensor(50180, "LLS 1"), new LlsSensor(50290, "LLS 2") });
             maintenance.Model.SelectedSensorIndex = 1;
-            maintenance.MeasureLlsCommand.ExecuteAsync(row).Wait();
+            await maintenance.MeasureLlsCommand.ExecuteAsync(row);
 
             Assert.Equal(512.5, row.DeviceValue);
         }
@@ -158,13 +159,13 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public void LogCaptureZipsTheLogWithTheConfiguration()
+        public async Task LogCaptureZipsTheLogWithTheConfiguration()
         {
             _device.DeviceLog = "log line";
             _device.Parameters[1000] = "5";
             var maintenance = new MaintenanceViewModel();
 
-            maintenance.CaptureLogCommand.ExecuteAsync().Wait();
+            await maintenance.CaptureLogCommand.ExecuteAsync();
 
             Assert.True(maintenance.Model.ShowLogOpen);
             Assert.Equal(_folder, maintenance.Model.LogCaptureDir);
@@ -178,13 +179,13 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public void FailedCapturesAreReportedAndLeaveNoArchive()
+        public async Task FailedCapturesAreReportedAndLeaveNoArchive()
         {
             var maintenance = new MaintenanceViewModel();
 
-            maintenance.CaptureLogCommand.ExecuteAsync().Wait();
-            maintenance.CaptureDumpCommand.ExecuteAsync().Wait();
-            maintenance.CaptureAccCommand.ExecuteAsync().Wait();
+            await maintenance.CaptureLogCommand.ExecuteAsync();
+            await maintenance.CaptureDumpCommand.ExecuteAsync();
+            await maintenance.CaptureAccCommand.ExecuteAsync();
 
             Assert.False(maintenance.Model.ShowLogOpen);
             Assert.False(maintenance.Model.ShowDumpOpen);
@@ -194,12 +195,12 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public void DumpCaptureZipsTheDumpWithTheConfiguration()
+        public async Task DumpCaptureZipsTheDumpWithTheConfiguration()
         {
             _device.Dump = new byte[] { 1, 2, 3 };
             var maintenance = new MaintenanceViewModel();
 
-            maintenance.CaptureDumpCommand.ExecuteAsync().Wait();
+            await maintenance.CaptureDumpCommand.ExecuteAsync();
 
             Assert.True(maintenance.Model.ShowDumpOpen);
             var zip = Assert.Single(Directory.GetFiles(_folder, "Dump_TRACKER_123456789012345_*.zip"));
@@ -211,12 +212,12 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public void AccelerometerCaptureStartsStopsAndUploads()
+        public async Task AccelerometerCaptureStartsStopsAndUploads()
         {
             _device.AccData = "1;2;3";
             var maintenance = new MaintenanceViewModel();
 
-            maintenance.CaptureAccCommand.ExecuteAsync().Wait();
+            await maintenance.CaptureAccCommand.ExecuteAsync();
 
             Assert.True(maintenance.Model.ShowAccOpen);
             Assert.False(_device.AccCaptureRunning);
