@@ -7,6 +7,7 @@ using FMB.Configurator.Logging;
 using FMB.Configurator.Startup;
 using log4net;
 using log4net.Config;
+using ManyConsole;
 using UI.Core;
 using UI.Core.Device;
 using Unity;
@@ -27,7 +28,17 @@ namespace FMB.Configurator
             // The brand the commands fill in is the one the container hands out.
             var applyBrand = new ApplyBrand();
             DependencyFactory.Container.RegisterInstance<IApplyBrand>(applyBrand);
-            new StartUp(applyBrand).SetStartUp(e);
+            var startUp = new StartUp(applyBrand);
+            try
+            {
+                startUp.SetStartUp(e);
+            }
+            catch (ConsoleHelpAsException exception)
+            {
+                // A mistyped command is told to the user; the program then starts without one.
+                MessageBox.Show(exception.Message);
+                startUp.SetStartUp();
+            }
             LogCleanup.Perform();
 
             // The shared resources, before anything looks them up; the device is the stand-in.

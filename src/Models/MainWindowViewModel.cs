@@ -252,7 +252,7 @@ namespace FMB.Configurator.Models
             if (version == null)
             {
                 await CommandExecutor.OnDisconnectAsyncCommand(cancellationToken);
-                Messenger.Instance.Send(MessageNotificationEventArgs.Failure($"The device's firmware version {device.FirmwareVersion} is not supported."));
+                Messenger.Instance.Send(MessageNotificationEventArgs.Failure($"The device's hardware version {device.HardwareVersion} with firmware version {device.FirmwareVersion} is not supported."));
                 return;
             }
 

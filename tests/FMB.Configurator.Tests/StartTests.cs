@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Configuration.Generator;
 using Configuration.Generator.Shared.XmlModels;
@@ -9,8 +11,10 @@ using FMB.Configurator.Branding;
 using FMB.Configurator.Container;
 using FMB.Configurator.Dallas;
 using FMB.Configurator.Models;
+using FMB.Configurator.Startup;
 using FMB.Configurator.Startup.Commands;
 using ManyConsole;
+using Teltonika.Wpf.Localization;
 using UI.Core;
 using UI.Core.Communication.Events.Notification;
 using UI.Core.Conventions;
@@ -61,6 +65,33 @@ namespace FMB.Configurator.Tests
             DependencyFactory.SetupConfigurator();
         }
 
+        /// <summary>
+        /// The default start registers the Brand assembly's texts. SetStartUp takes WPF's
+        /// StartupEventArgs, so its two steps after the commands are called as it calls them.
+        /// </summary>
+        [Fact]
+        public void DefaultStartRegistersTheBrandsTextsWithEnglishAsFallback()
+        {
+            var startUp = new StartUp(new ApplyBrand());
+            var localizationsPaths = Call(startUp, "LocalizationsPaths");
+            Call(startUp, "SetCulture", localizationsPaths);
+
+            LanguageContext.Default.Culture = CultureInfo.GetCultureInfo("lt-LT");
+            try
+            {
+                Assert.Equal("Settings", "label.settings".Translate());
+            }
+            finally
+            {
+                LanguageContext.Default.Culture = CultureInfo.GetCultureInfo("en-US");
+            }
+        }
+
+        private static object Call(StartUp startUp, string method, params object[] arguments)
+        {
+            return typeof(StartUp).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(startUp, arguments);
+        }
+
         private static IConfigurationProvider Provider => DependencyFactory.Container.Resolve<IConfigurationProvider>();
 
         [Fact]
@@ -109,13 +140,13 @@ namespace FMB.Configurator.Tests
         }
 
         [Theory]
-        [InlineData(false, "1.0.0", "The device does not answer.")]
-        [InlineData(true, "9.9.9", "The device's firmware version 9.9.9 is not supported.")]
-        public async Task DeviceThatCannotBeOpenedIsRefused(bool available, string firmwareVersion, string message)
+        [InlineData(false, "TRACKER:1", "The device does not answer.")]
+        [InlineData(true, "OTHER:1", "The device's hardware version OTHER:1 with firmware version 1.0.0 is not supported.")]
+        public async Task DeviceThatCannotBeOpenedIsRefused(bool available, string hardwareVersion, string message)
         {
             Start();
             _commandExecutor.Available = available;
-            _commandExecutor.FirmwareVersion = firmwareVersion;
+            _commandExecutor.HardwareVersion = hardwareVersion;
 
             await _mainWindow.ConnectCommand.ExecuteAsync();
 
