@@ -161,12 +161,13 @@ namespace Teltonika.WPF.Base
     }
 
     /// <summary>
-    /// Runs the task with a token that nothing cancels.
+    /// Runs each execution with a token of its own, which Cancel cancels.
     /// </summary>
     public class AsyncCommand : ICommand
     {
         private readonly Func<object, CancellationToken, Task> _execute;
         private readonly Func<bool> _canExecute;
+        private CancellationTokenSource _cancellationTokenSource;
 
         public AsyncCommand(Func<CancellationToken, Task> execute, Func<bool> canExecute = null)
             : this((parameter, token) => execute(token), canExecute)
@@ -197,7 +198,16 @@ namespace Teltonika.WPF.Base
 
         public Task ExecuteAsync(object parameter = null)
         {
-            return _execute(parameter, CancellationToken.None);
+            _cancellationTokenSource = new CancellationTokenSource();
+            return _execute(parameter, _cancellationTokenSource.Token);
+        }
+
+        /// <summary>
+        /// Cancels the token of the last execution.
+        /// </summary>
+        public void Cancel()
+        {
+            _cancellationTokenSource?.Cancel();
         }
     }
 

@@ -195,13 +195,30 @@ namespace UI.Core
             return Task.FromResult(Result.Ok());
         }
 
-        public Task<Result<string>> CaptureLog(TimeSpan captureTime, CancellationToken cancellationToken)
+        /// <summary>
+        /// The device logs for the capture time; a capture stopped before then sends no log.
+        /// </summary>
+        public async Task<Result<string>> CaptureLog(TimeSpan captureTime, CancellationToken cancellationToken)
         {
-            return Task.FromResult(DeviceLog == null ? Result.Fail<string>("The device sent no log.") : Result.Ok(DeviceLog));
+            try
+            {
+                await Task.Delay(captureTime, cancellationToken);
+            }
+            catch (OperationCanceledException)
+            {
+                return Result.Fail<string>("The capture was stopped.");
+            }
+
+            return DeviceLog == null ? Result.Fail<string>("The device sent no log.") : Result.Ok(DeviceLog);
         }
 
         public Task<Result> CaptureDump(string directory, CancellationToken cancellationToken)
         {
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return Task.FromResult(Result.Fail("The capture was stopped."));
+            }
+
             if (Dump == null)
             {
                 return Task.FromResult(Result.Fail("The device sent no dump."));
@@ -229,6 +246,11 @@ namespace UI.Core
 
         public Task<Result> StartCaptureAcc(int captureSeconds, CancellationToken cancellationToken)
         {
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return Task.FromResult(Result.Fail("The capture was stopped."));
+            }
+
             AccCaptureRunning = true;
             return Task.FromResult(Result.Ok());
         }
@@ -562,6 +584,8 @@ namespace UI.Core
 
         public string FirmwareVersion { get; set; } = "1.0.0";
 
+        public string[] HardwareInfo { get; set; }
+
         public FwHwFeatures FwHwFeatures { get; set; } = new FwHwFeatures();
 
         public DeviceFeatures DeviceFeatures { get; set; } = DeviceFeatures.InternalStatuses;
@@ -594,6 +618,7 @@ namespace UI.Core
             CurrentDevice.FmType = FmType;
             CurrentDevice.HardwareVersion = HardwareVersion;
             CurrentDevice.FirmwareVersion = FirmwareVersion;
+            CurrentDevice.HardwareInfo = HardwareInfo;
             CurrentDevice.FwHwFeatures = FwHwFeatures;
             CurrentDevice.DeviceFeatures = DeviceFeatures;
             CurrentDevice.StatusProtocolFeatures = StatusProtocolFeatures;

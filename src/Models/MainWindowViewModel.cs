@@ -22,6 +22,7 @@ using UI.Core.Communication.Events.Notification;
 using UI.Core.Conventions;
 using UI.Core.Device;
 using UI.Core.EventMessenger;
+using UI.Core.Events;
 using Unity;
 
 namespace FMB.Configurator.Models
@@ -37,6 +38,8 @@ namespace FMB.Configurator.Models
         private bool _wizardVisible = true;
         private ViewModel _selectedPage;
         private MessageNotificationEventArgs _notification;
+        private CommandExecutionNotificationEventArgs _commandExecution;
+        private int? _secondsLeft;
 
         public MainWindowViewModel()
         {
@@ -50,8 +53,11 @@ namespace FMB.Configurator.Models
             YesCommand = new RelayCommand(() => Answer(true));
             NoCommand = new RelayCommand(() => Answer(false));
             CloseNotificationCommand = new RelayCommand(() => Notification = null);
-            Messenger.Instance.Subscribe<MessageNotificationEventArgs>(GetType(), notification => Notification = notification);
-            Messenger.Instance.Subscribe<HideNotificationEventArgs>(GetType(), _ => Notification = null);
+            StopCommand = new RelayCommand(() => (CommandExecution?.Command as AsyncCommand)?.Cancel());
+            Messenger.Instance.Subscribe<MessageNotificationEventArgs>(GetType(), notification => ShowNotification(notification, null));
+            Messenger.Instance.Subscribe<HideNotificationEventArgs>(GetType(), _ => ShowNotification(null, null));
+            Messenger.Instance.Subscribe<CommandExecutionNotificationEventArgs>(GetType(), execution => ShowNotification(null, execution));
+            Messenger.Instance.Subscribe<CaptureLogEventArgs>(GetType(), capture => SecondsLeft = capture.SecondsLeft);
         }
 
         /// <summary>
@@ -111,6 +117,22 @@ namespace FMB.Configurator.Models
             set => SetProperty(ref _notification, value);
         }
 
+        /// <summary>
+        /// The device command running, which the notification bar shows with its Stop button,
+        /// and the seconds its capture has left.
+        /// </summary>
+        public CommandExecutionNotificationEventArgs CommandExecution
+        {
+            get => _commandExecution;
+            set => SetProperty(ref _commandExecution, value);
+        }
+
+        public int? SecondsLeft
+        {
+            get => _secondsLeft;
+            set => SetProperty(ref _secondsLeft, value);
+        }
+
         public AsyncCommand ConnectCommand { get; }
 
         public RelayCommand<ExistingConfigurationVersion> OpenOfflineCommand { get; }
@@ -126,6 +148,11 @@ namespace FMB.Configurator.Models
         public RelayCommand NoCommand { get; }
 
         public RelayCommand CloseNotificationCommand { get; }
+
+        /// <summary>
+        /// Cancels the running command.
+        /// </summary>
+        public RelayCommand StopCommand { get; }
 
         /// <summary>
         /// Builds the panels and the wizard, then opens the configuration file the start was given.
@@ -285,6 +312,16 @@ namespace FMB.Configurator.Models
             {
                 CurrentDevice.ConfigurationType = ConfigurationType.None;
             }
+        }
+
+        /// <summary>
+        /// A message, a running command or neither shows; each replaces what showed before.
+        /// </summary>
+        private void ShowNotification(MessageNotificationEventArgs notification, CommandExecutionNotificationEventArgs execution)
+        {
+            Notification = notification;
+            CommandExecution = execution;
+            SecondsLeft = null;
         }
 
         private void Answer(bool yes)

@@ -10,6 +10,7 @@ using Configuration.Generator.Shared.XmlModels;
 using FMB.Configurator.Branding;
 using FMB.Configurator.Container;
 using FMB.Configurator.Dallas;
+using FMB.Configurator.DeviceInternalStatuses;
 using FMB.Configurator.Models;
 using FMB.Configurator.Startup;
 using FMB.Configurator.Startup.Commands;
@@ -127,6 +128,7 @@ namespace FMB.Configurator.Tests
         {
             Start();
             _commandExecutor.Imei = "000000000000042";
+            _commandExecutor.HardwareInfo = new[] { "H3" };
 
             await _mainWindow.ConnectCommand.ExecuteAsync();
 
@@ -134,6 +136,7 @@ namespace FMB.Configurator.Tests
             Assert.True(_commandExecutor.Connected);
             Assert.True(_device.Connected);
             Assert.Equal("000000000000042", _device.Imei);
+            Assert.True(new HardwareInfoValidator().ContainsKey(0x309U));
             Assert.Equal(ConfigurationType.Device, _device.ConfigurationType);
             Assert.Equal("TRACKER", Provider.Provide().Value.HwVersion);
             Assert.True(_mainWindow.IsEnabled);

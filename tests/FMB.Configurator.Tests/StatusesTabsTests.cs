@@ -10,6 +10,7 @@ using FMB.Configurator.DeviceInternalStatuses;
 using FMB.Configurator.DeviceInternalStatuses.Douts;
 using FMB.Configurator.DeviceInternalStatuses.TabControl.Gnss;
 using FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance;
+using FMB.Configurator.Models;
 using UI.Core;
 using UI.Core.Communication.Events.Notification;
 using UI.Core.Communication.Responses.AdvancedResponses;
@@ -43,6 +44,7 @@ namespace FMB.Configurator.Tests
             SecurityTests.ProgramSettings["LogCaptureDumpDir"] = _folder;
             SecurityTests.ProgramSettings["AccCaptureDir"] = _folder;
             SecurityTests.ProgramSettings["AccCaptureTime"] = 0;
+            SecurityTests.ProgramSettings["LogCaptureTime"] = 0;
         }
 
         public void Dispose()
@@ -176,6 +178,30 @@ namespace FMB.Configurator.Tests
                 Assert.Equal("log line", new StreamReader(archive.Entries.Single(x => x.Name.EndsWith(".log")).Open()).ReadToEnd());
                 Assert.Equal("Version:1.0.0;HwVersion:TRACKER;SpecId:2;1000:5", new StreamReader(archive.Entries.Single(x => x.Name.EndsWith(".cfg")).Open()).ReadToEnd());
             }
+        }
+
+        /// <summary>
+        /// The main window shows the capture running with its countdown; its Stop ends the
+        /// capture without an archive.
+        /// </summary>
+        [Fact]
+        public async Task LogCaptureStoppedFromTheNotificationLeavesNoArchive()
+        {
+            _device.DeviceLog = "log line";
+            SecurityTests.ProgramSettings["LogCaptureTime"] = 1;
+            var mainWindow = new MainWindowViewModel();
+            var maintenance = new MaintenanceViewModel();
+
+            var capture = maintenance.CaptureLogCommand.ExecuteAsync();
+            Assert.Equal("Capturing the log", mainWindow.CommandExecution.Message);
+            Assert.InRange(mainWindow.SecondsLeft.Value, 59, 60);
+            mainWindow.StopCommand.Execute(null);
+            await capture;
+
+            Assert.False(maintenance.Model.ShowLogOpen);
+            Assert.Empty(Directory.GetFiles(_folder));
+            Assert.Null(mainWindow.CommandExecution);
+            Assert.Equal("The capture was stopped.", mainWindow.Notification.Message);
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
                     if (LlsSensorsIdList.Contains(ioItem.IoId))
                     {
                         mappedStatuses.LlsSensorsStatuses.Add(new LlsSensor(ioItem.IoId,
-                            ioItem.IoId.ToString(CultureInfo.InvariantCulture).Translate().ToString()));
+                            ioItem.IoId.ToString(CultureInfo.InvariantCulture).Translate()?.ToString() ?? ioItem.Name));
                     }
 
                     if (ioConfiguration.ExternalData)
