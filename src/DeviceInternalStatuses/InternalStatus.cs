@@ -1,4 +1,5 @@
 using System.Windows;
+using Teltonika.Wpf.Localization;
 
 namespace FMB.Configurator.DeviceInternalStatuses
 {
@@ -46,6 +47,11 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
             set { this.SetProperty(ref this._name, value, nameof(Name)); }
         }
+
+        /// <summary>
+        /// The name as the screen and the export show it: its translation, else the name itself.
+        /// </summary>
+        public string TranslatedName => LanguageDictionary.Current.Translate(Name, null, Name);
 
         public string ToolTip
         {
