@@ -282,6 +282,28 @@ namespace Configuration.Generator.Shared.XmlModels
     }
 
     /// <summary>
+    /// The description of a table: its rows of cells, each a label or a control, whose values
+    /// are saved and loaded as presets of the preset id.
+    /// </summary>
+    public class TableUiControl : UiControl
+    {
+        public int PresetId { get; set; }
+
+        [XmlArrayItem("Row")]
+        public List<TableUiRow> Rows { get; set; } = new List<TableUiRow>();
+    }
+
+    /// <summary>
+    /// A table's row: its cells in order, a label cell as its text, a control as its description.
+    /// </summary>
+    public class TableUiRow
+    {
+        [XmlElement("Label", typeof(string))]
+        [XmlElement("UiControl", typeof(UiControl))]
+        public List<object> Cells { get; set; } = new List<object>();
+    }
+
+    /// <summary>
     /// A view of I/O items; ExternalData items come from external devices, sorted by the
     /// hexadecimal CommandMask.
     /// </summary>
@@ -346,6 +368,8 @@ namespace Configuration.Generator.Shared.XmlModels
         [System.Xml.Serialization.XmlElement("Orientation")]
         public int OrientationValue { get; set; }
 
+        [XmlArrayItem(typeof(UiControl))]
+        [XmlArrayItem(typeof(TableUiControl))]
         public List<UiControl> UiControls { get; set; } = new List<UiControl>();
     }
 

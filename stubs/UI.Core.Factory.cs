@@ -1,8 +1,8 @@
 // Stand-in for UI.Core.Factory: the dynamic properties that hold the parameters' values, the
 // vault that keeps them by parameter id, and the controls built from the configuration's control
-// descriptions (their plainest templates are in Themes/Generic.xaml). The properties and the
-// vault use no WPF type; a control keeps its Visibility as a number, so only the Visibility
-// accessors need WPF.
+// descriptions (their plainest templates are in Themes/Generic.xaml), among them the table that
+// asks for the presets dialog. The properties and the vault use no WPF type; a control keeps its
+// Visibility as a number, so only the Visibility accessors need WPF.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -13,8 +13,10 @@ using Configuration.Generator.Shared.XmlModels;
 using FMB.Portation;
 using Teltonika.WPF.Base;
 using Teltonika.Wpf.Localization;
+using UI.Core.Communication.Events.Presets;
 using UI.Core.EventMessenger;
 using UI.Core.Factory.DynamicProperties;
+using UI.Core.Helpers.Enums;
 
 [assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
 
@@ -354,8 +356,13 @@ namespace UI.Core.Factory.Controls
             return controls.FirstOrDefault(x => x.Property != null && x.Property.Id == parameterId);
         }
 
-        private static ControlBase GenerateControl(UiControl uiControl)
+        internal static ControlBase GenerateControl(UiControl uiControl)
         {
+            if (uiControl is TableUiControl tableUiControl)
+            {
+                return new TableControl(tableUiControl);
+            }
+
             switch (uiControl.ControlType)
             {
                 case UiControlType.IntegerUpDown:
@@ -383,6 +390,40 @@ namespace UI.Core.Factory.Controls
         {
             Label = label;
         }
+    }
+
+    /// <summary>
+    /// A table of label cells and controls, row by row. Its commands ask for the presets dialog,
+    /// to save its values as a preset of its id or to load one into it.
+    /// </summary>
+    public class TableControl : ControlBase
+    {
+        public TableControl(TableUiControl tableUiControl)
+        {
+            Label = tableUiControl.Label;
+            PresetId = tableUiControl.PresetId;
+            TableData = new System.Data.DataTable();
+            for (var column = 0; column < tableUiControl.Rows.Max(x => x.Cells.Count); column++)
+            {
+                TableData.Columns.Add(null, typeof(object));
+            }
+
+            foreach (var row in tableUiControl.Rows)
+            {
+                TableData.Rows.Add(row.Cells.Select(cell => cell is UiControl uiControl ? Generators.GenerateControl(uiControl) : new TableLabelControl((string)cell)).ToArray<object>());
+            }
+
+            SavePresetCommand = new RelayCommand(() => Messenger.Instance.Send(new PresetsMessageEventArgs(PresetNotification.Save, PresetId, TableData)));
+            LoadPresetCommand = new RelayCommand(() => Messenger.Instance.Send(new PresetsMessageEventArgs(PresetNotification.Load, PresetId, TableData)));
+        }
+
+        public int PresetId { get; }
+
+        public System.Data.DataTable TableData { get; }
+
+        public RelayCommand SavePresetCommand { get; }
+
+        public RelayCommand LoadPresetCommand { get; }
     }
 
     /// <summary>

@@ -1,17 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Input;
+using Configuration.Generator;
 using Configuration.Generator.Shared.XmlModels;
 using Configuration.Generator.Shared.XmlModels.Presets;
 using FMB.Configurator.Container;
 using FMB.Configurator.DynamicTable.Presets;
 using FMB.Portation;
 using UI.Core.Communication.Events.Notification;
-using UI.Core.Communication.Events.Presets;
 using UI.Core.EventMessenger;
 using UI.Core.Factory.Controls;
 using UI.Core.Helpers.Enums;
@@ -21,28 +20,31 @@ using Xunit;
 namespace FMB.Configurator.Tests
 {
     /// <summary>
-    /// The presets dialog on a table of a label and a speed control, with presets of id 7.
+    /// The presets dialog on the table of the shipped configuration's System page, whose first
+    /// row is a label and the speed and duration controls, with presets of id 1.
     /// </summary>
     [Collection("Global state")]
     public class PresetsTests : IDisposable
     {
         private readonly string _presetsDir = Path.Combine(TestEnvironment.DataFolder, Guid.NewGuid().ToString("N"));
         private readonly List<MessageNotificationEventArgs> _messages = new List<MessageNotificationEventArgs>();
-        private readonly DataTable _table = new DataTable();
-        private readonly IntegerUpDownControl _speed = new IntegerUpDownControl(new UiControl { ParameterId = 61001, DefaultValue = "5" });
+        private readonly TableControl _table;
+        private readonly ControlBase _speed;
         private readonly PresetsViewModel _viewModel;
         private readonly AwaitableCallBackNotification _question;
 
         public PresetsTests()
         {
             SecurityTests.ProgramSettings["PresetsDir"] = _presetsDir;
-            DependencyFactory.SetupConfigurator();
+            StartTests.Start();
+            var provider = DependencyFactory.Container.Resolve<IConfigurationProvider>();
+            provider.SetCurrentConfigurationByIdentity(provider.ExistingConfigurationVersions.Single().Identity, new FwHwFeatures());
+            var systemPage = provider.Provide().Value.GeneratedViewsList.OfType<ViewConfiguration>().Single();
+            _table = Generators.GenerateControls(systemPage.UiControls).OfType<TableControl>().Single();
+            _speed = (ControlBase)_table.TableData.Rows[0][1];
             _viewModel = new PresetsViewModel();
             _question = (AwaitableCallBackNotification)DependencyFactory.Container.Resolve<IAwaitableCallBackNotification>();
             Messenger.Instance.Subscribe<MessageNotificationEventArgs>(GetType(), _messages.Add);
-            _table.Columns.Add("Name", typeof(object));
-            _table.Columns.Add("Value", typeof(object));
-            _table.Rows.Add(new TableLabelControl("Speed"), _speed);
         }
 
         public void Dispose()
@@ -61,7 +63,7 @@ namespace FMB.Configurator.Tests
 
         private void Open(PresetNotification type)
         {
-            Messenger.Instance.Send(new PresetsMessageEventArgs(type, 7, _table));
+            (type == PresetNotification.Save ? _table.SavePresetCommand : _table.LoadPresetCommand).Execute(null);
         }
 
         /// <summary>
@@ -76,8 +78,8 @@ namespace FMB.Configurator.Tests
         [Fact]
         public void NotificationOpensTheDialogWithTheMatchingPresets()
         {
-            WritePreset("fast", 7, "9");
-            WritePreset("other", 8, "1");
+            WritePreset("fast", 1, "9");
+            WritePreset("other", 2, "1");
 
             Open(PresetNotification.Load);
             Assert.True(_viewModel.Model.Visible);
@@ -92,7 +94,7 @@ namespace FMB.Configurator.Tests
         [Fact]
         public void LoadWithNoMatchingPresetStaysClosed()
         {
-            WritePreset("other", 8, "1");
+            WritePreset("other", 2, "1");
 
             Open(PresetNotification.Load);
 
@@ -110,16 +112,15 @@ namespace FMB.Configurator.Tests
             _viewModel.SaveCommand.Execute(null);
 
             var preset = FileStore.Instance.XmlDeserialize<Preset>(PresetPath("mine"), false).Value;
-            Assert.Equal(7, preset.Id);
-            var cell = Assert.Single(preset.Cells);
-            Assert.Equal((0, 1, "9"), (cell.Row, cell.Column, cell.Value));
+            Assert.Equal(1, preset.Id);
+            Assert.Equal(new[] { (0, 1, "9"), (0, 2, "10"), (1, 1, "110"), (1, 2, "10") }, preset.Cells.Select(cell => (cell.Row, cell.Column, cell.Value)));
             Assert.Equal(NotificationType.Success, _messages.Last().Type);
         }
 
         [Fact]
         public void SaveRefusesAnEmptyOrExistingName()
         {
-            WritePreset("taken", 7, "1");
+            WritePreset("taken", 1, "1");
             Open(PresetNotification.Save);
 
             _viewModel.Model.NewPresetName = " ";
@@ -137,13 +138,13 @@ namespace FMB.Configurator.Tests
         public void LoadAppliesTheCellsOnceTheChangesAreConfirmed()
         {
             var limit = new IntegerUpDownControl(new UiControl { ParameterId = 61002, DefaultValue = "1" });
-            WritePreset("fast", 7, "12", new PresetChanges { Message = "Raise the limit?", Parameters = { new PresetParameterToChange { Id = 61002, ToValue = "3" } } });
+            WritePreset("fast", 1, "12", new PresetChanges { Message = "Raise the limit?", Parameters = { new PresetParameterToChange { Id = 61002, ToValue = "3" } } });
             Open(PresetNotification.Load);
             _viewModel.Model.SelectedPreset = _viewModel.Model.ListOfMatchingPresets[0];
 
             Execute(_viewModel.LoadCommand);
             Assert.Equal("Raise the limit?", _question.Message);
-            Assert.Equal(5, _speed.GetModelValue());
+            Assert.Equal(50, _speed.GetModelValue());
 
             _question.Answer(true);
             Assert.Equal(12, _speed.GetModelValue());
@@ -153,21 +154,21 @@ namespace FMB.Configurator.Tests
         [Fact]
         public void DeclinedChangesLeaveTheTableAsItWas()
         {
-            WritePreset("fast", 7, "12", new PresetChanges { Message = "Raise the limit?", Parameters = { new PresetParameterToChange { Id = 61002, ToValue = "3" } } });
+            WritePreset("fast", 1, "12", new PresetChanges { Message = "Raise the limit?", Parameters = { new PresetParameterToChange { Id = 61002, ToValue = "3" } } });
             Open(PresetNotification.Load);
             _viewModel.Model.SelectedPreset = _viewModel.Model.ListOfMatchingPresets[0];
 
             Execute(_viewModel.LoadCommand);
             _question.Answer(false);
 
-            Assert.Equal(5, _speed.GetModelValue());
+            Assert.Equal(50, _speed.GetModelValue());
             Assert.False(_viewModel.Model.Visible);
         }
 
         [Fact]
         public void DeleteRemovesThePresetFileOnceConfirmed()
         {
-            WritePreset("old", 7, "1");
+            WritePreset("old", 1, "1");
             Open(PresetNotification.Load);
 
             Execute(_viewModel.DeleteCommand, _viewModel.Model.ListOfMatchingPresets[0]);
