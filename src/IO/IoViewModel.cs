@@ -8,7 +8,8 @@ using UI.Core.Interfaces;
 namespace FMB.Configurator.IO
 {
 	/// <summary>
-	/// The I/O page: one priority control per I/O item that has one.
+	/// The I/O page: for each I/O item that has a priority control, a label of the item's name (and
+	/// units) and, after it, that control.
 	/// </summary>
 	[DynamicContent(typeof(IoView))]
 	public class IoViewModel : ConfigurableViewModelAbstract<IoConfiguration, IoModel>
@@ -25,7 +26,10 @@ namespace FMB.Configurator.IO
 		/// </summary>
 		public Result CreateControls(IoConfiguration configuration)
 		{
-			Model.Controls = Generators.GenerateControls(configuration.IoItems.Where(x => x.PriorityUiControl != null).Select(x => x.PriorityUiControl));
+			Model.Controls = Generators.GenerateControls(configuration.IoItems.Where(x => x.PriorityUiControl != null).Select(x => new UiControl
+			{
+				ControlType = UiControlType.Label, Label = string.IsNullOrEmpty(x.Units) ? x.Name : $"{x.Name} ({x.Units})", NestedControls = { x.PriorityUiControl }
+			}));
 			return Result.Ok();
 		}
 	}

@@ -67,21 +67,23 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public void IoPageHoldsThePriorityControlOfEachItemThatHasOne()
+        public void IoPageShowsTheNameAndPriorityControlOfEachItemThatHasOne()
         {
             var viewModel = new IoViewModel();
             viewModel.CreateControls(new IoConfiguration
             {
                 IoItems =
                 {
-                    new IoItem { IoId = 239, PriorityUiControl = new UiControl { ParameterId = 50000, ControlType = UiControlType.StateSwitch, DefaultValue = "1" } },
-                    new IoItem { IoId = 240 },
-                    new IoItem { IoId = 21, PriorityUiControl = new UiControl { ParameterId = 50010, ControlType = UiControlType.StateSwitch } }
+                    new IoItem { IoId = 239, Name = "Ignition", PriorityUiControl = new UiControl { ParameterId = 50000, ControlType = UiControlType.StateSwitch, DefaultValue = "1" } },
+                    new IoItem { IoId = 240, Name = "Movement" },
+                    new IoItem { IoId = 66, Name = "External voltage", Units = "mV", PriorityUiControl = new UiControl { ParameterId = 50010, ControlType = UiControlType.StateSwitch } }
                 }
             });
 
-            Assert.Equal(new[] { 50000, 50010 }, viewModel.Model.Controls.Select(x => x.Property.Id));
-            Assert.Equal(1, viewModel.Model.Controls[0].GetModelValue());
+            var controls = viewModel.Model.Controls;
+            Assert.Equal(new[] { "Ignition", null, "External voltage (mV)", null }, controls.Select(x => x.Label));
+            Assert.Equal(new[] { 50000, 50010 }, new[] { controls[1], controls[3] }.Select(x => x.Property.Id));
+            Assert.Equal(1, controls[1].GetModelValue());
         }
 
         private static IbuttonLogScenarioViewModel LogScenario(CommandExecutor executor, params int[] features)
