@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using Configuration.Generator.Shared.XmlModels;
 using UI.Core.Converters;
@@ -33,6 +34,12 @@ namespace FMB.Configurator.DataAcquisition
             // it.
             Model = new DataAcquisitionModel();
         }
+
+        /// <summary>
+        /// The tables' cells block leaving the page as its other controls do.
+        /// </summary>
+        public override bool HasErrors => base.HasErrors || Model.OnStopItemCollection.Concat(Model.MovingItemCollection)
+            .SelectMany(x => new[] { x.Home, x.Roaming, x.Unknown }).Any(x => x != null && x.HasErrors);
 
         /// <summary>
         /// Builds controls only for settings the configuration describes; a null UI control leaves

@@ -92,7 +92,7 @@ namespace FMB.Configurator.Geofencing
                     SmsText = Create(zoneConfiguration.SmsTextUiControl, x => new TextBoxControl(x)),
                     Delay = Create(zoneConfiguration.DelayUiControl, x => new IntegerUpDownControl(x)),
                     PolygonShape = new PolygonShape(zoneConfiguration.PolygonPoints
-                        .Select((x, i) => new PolygonCoordinate(new DoubleUpDownControl(x.YUiControl), new DoubleUpDownControl(x.XUiControl), i)))
+                        .Select((x, i) => new PolygonCoordinate(Create(x.YUiControl, y => new DoubleUpDownControl(y)), Create(x.XUiControl, y => new DoubleUpDownControl(y)), i)))
                 };
                 Model.Zones.Add(zone);
                 RedrawZone(zone);
@@ -143,9 +143,19 @@ namespace FMB.Configurator.Geofencing
             return attribute == null ? (int?)null : Convert.ToInt32(attribute.Value);
         }
 
-        private static T Create<T>(UiControl uiControl, Func<UiControl, T> create) where T : ControlBase
+        /// <summary>
+        /// The control joins the page's controls, whose errors keep the user on the page.
+        /// </summary>
+        private T Create<T>(UiControl uiControl, Func<UiControl, T> create) where T : ControlBase
         {
-            return uiControl == null ? null : create(uiControl);
+            if (uiControl == null)
+            {
+                return null;
+            }
+
+            var control = create(uiControl);
+            Model.Controls.Add(control);
+            return control;
         }
     }
 }

@@ -110,6 +110,25 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
+        public void AZoneValueOrPolygonPointOutOfItsRangeKeepsTheUserOnThePage()
+        {
+            var viewModel = new GeofencingViewModel();
+            var zoneConfiguration = Zone(ShapeType.Polygon, 0, 0, 0, 0, 100, (54, 25));
+            zoneConfiguration.RadiusUiControl.Min = 5;
+            zoneConfiguration.PolygonPoints[0].YUiControl.Max = 90;
+            viewModel.CreateControls(new GeofencingConfiguration { Zones = { zoneConfiguration } });
+            var zone = viewModel.Model.Zones[0];
+            Assert.False(viewModel.HasErrors);
+
+            zone.Radius.UpdateValue(4);
+            Assert.True(viewModel.HasErrors);
+
+            zone.Radius.UpdateValue(5);
+            zone.PolygonShape.Coordinates[0].yCoordinate.UpdateValue(91);
+            Assert.True(viewModel.HasErrors);
+        }
+
+        [Fact]
         public void PickingAShapeSelectsItsZone()
         {
             _viewModel.SelectedMapShape = _viewModel.Model.MapShapes[1];

@@ -7,6 +7,7 @@ using Configuration.Generator.Shared.XmlModels;
 using FMB.Configurator.AssignableSensors.CustomControl;
 using FMB.Configurator.Bluetooth;
 using FMB.Configurator.Dallas;
+using FMB.Configurator.DataAcquisition;
 using FMB.Configurator.IButton;
 using FMB.Configurator.IButtonLogScenario;
 using FMB.Configurator.IO;
@@ -84,6 +85,23 @@ namespace FMB.Configurator.Tests
             Assert.Equal(new[] { "Ignition", null, "External voltage (mV)", null }, controls.Select(x => x.Label));
             Assert.Equal(new[] { 50000, 50010 }, new[] { controls[1], controls[3] }.Select(x => x.Property.Id));
             Assert.Equal(1, controls[1].GetModelValue());
+        }
+
+        /// <summary>
+        /// CreateControls wires each cell's visibility rules through WPF's Visibility, so the cell is
+        /// placed in its row here as CreateControls places it.
+        /// </summary>
+        [Fact]
+        public void DataAcquisitionCellOutOfItsRangeKeepsTheUserOnThePage()
+        {
+            var viewModel = new DataAcquisitionViewModel();
+            var cell = IntegerUpDownControl.Create(new UiControl { ParameterId = 53003, DefaultValue = "120", Min = 0, Max = 2592000 });
+            viewModel.Model.MovingItemCollection.Add(new DataAcquisitionItem { Roaming = cell });
+            Assert.False(viewModel.HasErrors);
+
+            cell.UpdateValue(-1);
+
+            Assert.True(viewModel.HasErrors);
         }
 
         private static IbuttonLogScenarioViewModel LogScenario(CommandExecutor executor, params int[] features)
