@@ -39,6 +39,11 @@ namespace FMB.Configurator.Rs232Rs485
 			Model = new Rs232Rs485Model();
 		}
 
+		/// <summary>
+		/// The shared fuel sensor list, which the page's sensor id controls choose from.
+		/// </summary>
+		public AssignableSensorsCollection LlsItems => _llsItems;
+
 		public Result CreateControls(Rs232Rs485Configuration configuration)
 		{
 			Model.Controls = Generators.GenerateControls(configuration.UiControls);
