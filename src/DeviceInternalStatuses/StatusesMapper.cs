@@ -8,7 +8,6 @@ using FMB.Configurator.Converters.DeviceStatusConverters;
 using FMB.Configurator.DeviceInternalStatuses.Sockets.Model;
 using log4net;
 using Teltonika.Functional;
-using Teltonika.Wpf.Localization;
 
 namespace FMB.Configurator.DeviceInternalStatuses
 {
@@ -91,7 +90,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
                 foreach (var status in internalStatuses)
                 {
-                    string name = LanguageDictionary.Current.Translate(status.Name, null, status.Name);
+                    string name = status.TranslatedName;
                     switch (status.Group)
                     {
                         case InternalStatusGroup.DeviceInfo:
