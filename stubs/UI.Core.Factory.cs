@@ -224,7 +224,7 @@ namespace UI.Core.Factory.Controls
         /// <summary>
         /// A numeric value outside the control's range is an error.
         /// </summary>
-        public bool HasErrors
+        public virtual bool HasErrors
         {
             get
             {
@@ -420,6 +420,11 @@ namespace UI.Core.Factory.Controls
         public int PresetId { get; }
 
         public System.Data.DataTable TableData { get; }
+
+        /// <summary>
+        /// A control cell with an error is the table's error.
+        /// </summary>
+        public override bool HasErrors => TableData.Rows.Cast<System.Data.DataRow>().SelectMany(x => x.ItemArray).OfType<ControlBase>().Any(x => x.HasErrors);
 
         public RelayCommand SavePresetCommand { get; }
 

@@ -28,6 +28,7 @@ namespace FMB.Configurator.Tests
     {
         private readonly string _presetsDir = Path.Combine(TestEnvironment.DataFolder, Guid.NewGuid().ToString("N"));
         private readonly List<MessageNotificationEventArgs> _messages = new List<MessageNotificationEventArgs>();
+        private readonly IList<ControlBase> _controls;
         private readonly TableControl _table;
         private readonly ControlBase _speed;
         private readonly PresetsViewModel _viewModel;
@@ -40,7 +41,8 @@ namespace FMB.Configurator.Tests
             var provider = DependencyFactory.Container.Resolve<IConfigurationProvider>();
             provider.SetCurrentConfigurationByIdentity(provider.ExistingConfigurationVersions.Single().Identity, new FwHwFeatures());
             var systemPage = provider.Provide().Value.GeneratedViewsList.OfType<ViewConfiguration>().Single();
-            _table = Generators.GenerateControls(systemPage.UiControls).OfType<TableControl>().Single();
+            _controls = Generators.GenerateControls(systemPage.UiControls);
+            _table = _controls.OfType<TableControl>().Single();
             _speed = (ControlBase)_table.TableData.Rows[0][1];
             _viewModel = new PresetsViewModel();
             _question = (AwaitableCallBackNotification)DependencyFactory.Container.Resolve<IAwaitableCallBackNotification>();
@@ -73,6 +75,20 @@ namespace FMB.Configurator.Tests
         {
             SynchronizationContext.SetSynchronizationContext(null);
             command.Execute(parameter);
+        }
+
+        /// <summary>
+        /// The page's controls as GeneratedViewModel.CreateControls generates them, read as the
+        /// page reads them before it is left.
+        /// </summary>
+        [Fact]
+        public void ATableCellOutOfItsRangeKeepsTheUserOnTheSystemPage()
+        {
+            _speed.UpdateValue(301);
+            Assert.Contains(_controls, x => x.HasErrors);
+
+            _speed.UpdateValue(300);
+            Assert.DoesNotContain(_controls, x => x.HasErrors);
         }
 
         [Fact]
