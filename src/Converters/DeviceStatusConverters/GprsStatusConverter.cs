@@ -1,44 +1,14 @@
-using System;
-using System.Globalization;
-using System.Windows;
-using System.Windows.Data;
-using FMB.Configurator.DeviceInternalStatuses;
-using Teltonika.Wpf.Localization;
-
 namespace FMB.Configurator.Converters.DeviceStatusConverters
 {
     /// <summary>
     /// 0 reads "Deactivated" and 1 reads "Activated". Any other byte, or text that is not a byte,
     /// reads "Unknown". A null value passes through as a null status.
     /// </summary>
-    public class GprsStatusConverter : IValueConverter
+    public class GprsStatusConverter : ModuleStatusConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            if (value == null || !(value is InternalStatus item))
-                return DependencyProperty.UnsetValue;
-
-            if (item.Value == null)
-                return new InternalStatus(item.Name, null);
-
-            string val = LanguageDictionary.Current.Translate("status.unknown", null, "Unknown");
-
-            byte res;
-            if (!byte.TryParse(item.Value.ToString(), out res))
-                return new InternalStatus(item.Name, val);
-
-            if (res == 0)
-                val = LanguageDictionary.Current.Translate("status.deactivated", null, "Deactivated");
-
-            if (res == 1)
-                val = LanguageDictionary.Current.Translate("status.activated", null, "Activated");
-
-            return new InternalStatus(item.Name, val);
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
-        }
+        protected override string ZeroKey => "status.deactivated";
+        protected override string ZeroText => "Deactivated";
+        protected override string OneKey => "status.activated";
+        protected override string OneText => "Activated";
     }
 }
