@@ -38,13 +38,12 @@ namespace FMB.Configurator.DataAcquisition
             MovingUnknownLabelControl = LabelControl.Create("daheader", "moving_unknown", "Unknown");
 
             // The moving grid has more rows than the stopped grid: distance, angle, speed delta
-            // and speed source appear only here. Only the key tells these rows apart, because
-            // several share the same third argument.
+            // and speed source appear only here.
             MovingMinPeriodLabelControl = LabelControl.Create("dalabel", "moving_min_period", "Min. period");
-            MovingMinDistanceLabelControl = LabelControl.Create("dalabel", "moving_min_distance", "Min. period");
-            MovingMinAngleLabelControl = LabelControl.Create("dalabel", "moving_min_angle", "Min. period");
-            MovingMinSpeedDeltaLabelControl = LabelControl.Create("dalabel", "moving_min_speed_delta", "Min. period");
-            MovingMinSpeedSourceLabelControl = LabelControl.Create("dalabel", "moving_min_speed_source", "Min. period");
+            MovingMinDistanceLabelControl = LabelControl.Create("dalabel", "moving_min_distance", "Min. distance");
+            MovingMinAngleLabelControl = LabelControl.Create("dalabel", "moving_min_angle", "Min. angle");
+            MovingMinSpeedDeltaLabelControl = LabelControl.Create("dalabel", "moving_min_speed_delta", "Min. speed delta");
+            MovingMinSpeedSourceLabelControl = LabelControl.Create("dalabel", "moving_min_speed_source", "Min. speed source");
             MovingMinSavedRecordsLabelControl = LabelControl.Create("dalabel", "moving_min_saved_records", "Min. saved records");
             MovingSendPeriodLabelControl = LabelControl.Create("dalabel", "moving_send_period", "Send period");
             

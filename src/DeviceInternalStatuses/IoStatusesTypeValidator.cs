@@ -20,15 +20,15 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
             if (lvCanObdPresenceSupported)
             {
-                InternalStatus obdPresence = internalStatuses[790u];
-                InternalStatus canPresence = internalStatuses[789u];
+                InternalStatus canPresence = internalStatuses[790u];
+                InternalStatus obdPresence = internalStatuses[789u];
                 
-                if (obdPresence.Value != null && obdPresence.Value.Equals((byte)1))
+                if (canPresence.Value != null && canPresence.Value.Equals((byte)1))
                 {
                     return IoStatusesType.Can;
                 }
                 
-                if (canPresence.Value != null && canPresence.Value.Equals((byte)1))
+                if (obdPresence.Value != null && obdPresence.Value.Equals((byte)1))
                 {
                     return IoStatusesType.Obd;
                 }

@@ -64,8 +64,7 @@ namespace FMB.Configurator.IButtonLogScenario
             {
                 Log.Warn($"Device has a {nameof(IbuttonLogScenarioConfiguration)} but doesnt have a one of the features. Id list visibility disabled.");
                 Log.Warn($"Status protocol feature {StatusProtocolFeatures.LogInList} - {statusProtocolHaveLogInList}; Cfg feature (3) - {configurationAllowsToken}.");
-                // This line ends before printing any hardware feature value.
-                Log.Warn($"Status protocol value: {_currentDevice.StatusProtocolFeatures}, Hardware feature value:");
+                Log.Warn($"Status protocol value: {_currentDevice.StatusProtocolFeatures}, Hardware feature value: {string.Join(", ", _currentDevice.FwHwFeatures.Features)}");
 
                 IsLoggedIdListVisible = false;
                 return;

@@ -683,9 +683,8 @@ namespace FMB.Configurator.Security
                     {
                         Log.Error("Failed");
                         // ContinueWith swallows the cancellation, so the loop goes on to the while
-                        // check instead of breaking. ConfigureAwait(false) means the rest of the
-                        // loop may run off the UI thread.
-                        await Task.Delay(30000, cancellationToken).ContinueWith(task => { Log.Info("Canceled during execution");}).ConfigureAwait(false);
+                        // check instead of breaking.
+                        await Task.Delay(30000, cancellationToken).ContinueWith(task => { Log.Info("Canceled during execution");});
                         continue;
                     }
 

@@ -186,9 +186,9 @@ namespace FMB.Configurator.Security
             }
 
             int check;
-            // int.TryParse accepts a sign and surrounding whitespace, e.g. "-123", and rejects
-            // digit strings beyond the int range, e.g. "99999999999".
-            if (!int.TryParse(columnValue, out check))
+            // Digits only: no sign or whitespace, e.g. "-123" is refused, and digit strings beyond
+            // the int range, e.g. "99999999999", are refused too.
+            if (!int.TryParse(columnValue, System.Globalization.NumberStyles.None, null, out check))
             {
                 Error = "Only numbers are allowed";
                 return Error;

@@ -60,8 +60,6 @@ namespace FMB.Configurator.Startup
                 var result =
                     _configurationProvider.SetCurrentConfigurationByIdentity(existingConfigurationVersion.Identity,
                         currentDevice.FwHwFeatures);
-                // When switching to the found configuration fails, the method returns without a
-                // notification or log entry.
                 if (result.IsSuccess)
                 {
                     // The offline description is built from the file's own values, not from the
@@ -83,6 +81,8 @@ namespace FMB.Configurator.Startup
                     return;
                 }
 
+                Log.Error($"Failed to open configuration. {result.Error}");
+                Messenger.Instance.Send(MessageNotificationEventArgs.Failure(result.Error));
             }
             else
             {

@@ -104,6 +104,16 @@ namespace FMB.Configurator.Tests
             Assert.True(viewModel.HasErrors);
         }
 
+        [Fact]
+        public void DataAcquisitionMovingRowsAreNamedForTheirSettings()
+        {
+            var viewModel = new DataAcquisitionViewModel();
+            viewModel.CreateControls(new DataAcquisitionConfiguration());
+
+            Assert.Equal(new[] { "Min. period", "Min. distance", "Min. angle", "Min. speed delta", "Min. saved records", "Send period" },
+                viewModel.Model.MovingItemCollection.Select(x => x.RowName.Label));
+        }
+
         private static IbuttonLogScenarioViewModel LogScenario(CommandExecutor executor, params int[] features)
         {
             var device = new CurrentDevice { StatusProtocolFeatures = StatusProtocolFeatures.LogInList, FwHwFeatures = new FwHwFeatures(features) };

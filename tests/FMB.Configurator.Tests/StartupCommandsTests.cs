@@ -43,6 +43,15 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
+        public void LoneCommandTakesItsOptionsFromTheArguments()
+        {
+            var applyBrand = new ApplyBrand();
+            CommandDispatcher.DispatchCommand(new ConsoleCommand[] { new OpenCfgCommand(applyBrand) }, new[] { "--cfg=/files/device.cfg" });
+
+            Assert.Equal("/files/device.cfg", applyBrand.ConfigurationFilePath);
+        }
+
+        [Fact]
         public void UnknownCommandIsRefused()
         {
             Assert.Throws<ConsoleHelpAsException>(() => Dispatch("save", "--cfg=/files/device.cfg"));

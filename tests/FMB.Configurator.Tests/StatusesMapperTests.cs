@@ -3,6 +3,7 @@ using System.Linq;
 using FMB.Configurator.DeviceInternalStatuses.Beacons;
 using FMB.Configurator.DeviceInternalStatuses.Douts;
 using FMB.Configurator.DeviceInternalStatuses.ResponseMappers;
+using FMB.Configurator.DeviceInternalStatuses.ResponseMappers.Interfaces;
 using SerialPortWrapper;
 using UI.Core.Communication.Responses.AdvancedResponses;
 using UI.Core.Conventions;
@@ -114,6 +115,8 @@ namespace FMB.Configurator.Tests
 
             var byString = mapper.Map(false, DynamicDouts(0x05, 0x07), "3101").ToList();
             Assert.Equal(new[] { DoutState.ON, DoutState.OFF, DoutState.ON }, byString.Select(x => x.State));
+            IDoutsMapper byInterface = mapper;
+            Assert.Equal(new[] { DoutState.ON, DoutState.OFF, DoutState.ON }, byInterface.Map(true, defaultDouts: "10", dynamicDouts: DynamicDouts(0x05, 0x07)).Select(x => x.State));
         }
 
         [Fact]
@@ -139,6 +142,8 @@ namespace FMB.Configurator.Tests
 
             var byString = mapper.Map(StatusProtocolFeatures.BleModule, DynamicDouts(0x02, 0x03), "210").ToList();
             Assert.Equal(new[] { DoutState.ON, DoutState.OFF }, byString.Select(x => x.State));
+            IDoutMapper byInterface = mapper;
+            Assert.Equal(new[] { DoutState.OFF, DoutState.ON }, byInterface.Map(StatusProtocolFeatures.Documentation_V_02_30_01, defaultDouts: "1", dynamicDouts: DynamicDouts(0x02, 0x03)).Select(x => x.State));
             Assert.Empty(mapper.Map(StatusProtocolFeatures.None, null, null));
         }
     }

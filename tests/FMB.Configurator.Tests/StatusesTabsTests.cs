@@ -16,6 +16,7 @@ using UI.Core.Communication.Events.Notification;
 using UI.Core.Communication.Responses.AdvancedResponses;
 using UI.Core.Device;
 using UI.Core.EventMessenger;
+using UI.Core.Events;
 using UI.Core.Helpers.Enums;
 using Unity;
 using Xunit;
@@ -50,6 +51,7 @@ namespace FMB.Configurator.Tests
         public void Dispose()
         {
             Messenger.Instance.UnSubscribe<MessageNotificationEventArgs>(GetType());
+            Messenger.Instance.UnSubscribe<CaptureLogEventArgs>(GetType());
         }
 
         [Fact]
@@ -218,6 +220,30 @@ namespace FMB.Configurator.Tests
             Assert.False(maintenance.Model.ShowAccOpen);
             Assert.Equal(new[] { "The device sent no log.", "The device sent no dump.", "Failed to save accelerometer data" }, _messages.Select(x => x.Message));
             Assert.Empty(Directory.GetFiles(_folder));
+        }
+
+        /// <summary>
+        /// An archive of the capture's name already lies in the folder, so the capture throws; its
+        /// countdown ends all the same.
+        /// </summary>
+        [Fact]
+        public async Task LogCaptureThatThrowsEndsItsCountdown()
+        {
+            _device.DeviceLog = "log line";
+            Directory.CreateDirectory(_folder);
+            for (var second = -1; second < 10; second++)
+            {
+                File.WriteAllText(Path.Combine(_folder, $"Log_TRACKER_123456789012345_{DateTime.Now.AddSeconds(second):yyyy-MM-dd_HH-mm-ss}.zip"), "");
+            }
+            var countdowns = 0;
+            Messenger.Instance.Subscribe<CaptureLogEventArgs>(GetType(), x => countdowns++);
+
+            await Assert.ThrowsAsync<IOException>(() => new MaintenanceViewModel().CaptureLogCommand.ExecuteAsync());
+            await Task.Delay(300);
+            var sent = countdowns;
+            await Task.Delay(300);
+
+            Assert.Equal(sent, countdowns);
         }
 
         [Fact]

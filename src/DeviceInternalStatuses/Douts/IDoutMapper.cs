@@ -8,6 +8,6 @@ namespace FMB.Configurator.DeviceInternalStatuses.Douts
     /// </summary>
     public interface IDoutMapper
     {
-        ICollection<Dout> Map(StatusProtocolFeatures statusProtocolFeatures, object defaultDouts, object dynamicDouts);
+        ICollection<Dout> Map(StatusProtocolFeatures statusProtocolFeatures, object dynamicDouts, object defaultDouts);
     }
 }

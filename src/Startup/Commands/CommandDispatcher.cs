@@ -19,11 +19,11 @@ namespace FMB.Configurator.Startup.Commands
             }
 
             ConsoleCommand matchingCommand;
-            // A lone command is run without parsing its options from the arguments, so its
-            // required-option check sees only unset values.
+            // A lone command parses all the arguments as its options.
             if (consoleCommands.Count() == 1)
             {
                 matchingCommand = consoleCommands.First();
+                matchingCommand.GetActualOptions().Parse(arguments);
             }
             else
             {

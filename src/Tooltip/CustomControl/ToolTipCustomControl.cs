@@ -24,6 +24,7 @@ namespace FMB.Configurator.Tooltip.CustomControl
     public class ToolTipControl : ToolTip
     {
         private HelpObject _helpObject;
+        private Window _keyUpWindow;
         private Border _mainBorderElement;
         private TextBlock _headerTextBlockElement;
         private TextBlock _idTextBlockElement;
@@ -74,6 +75,7 @@ namespace FMB.Configurator.Tooltip.CustomControl
                 // F1 is caught on the active window because the tooltip itself does not take
                 // keyboard focus.
                 Keyboard.AddKeyUpHandler(currentWindow, OnKeyUp);    
+                _keyUpWindow = currentWindow;
             }
         }
 
@@ -84,12 +86,11 @@ namespace FMB.Configurator.Tooltip.CustomControl
 
         private void ToolTipControl_Closed(object sender, RoutedEventArgs e)
         {
-            // The handler is removed from whichever window is active at close time; if focus moved
-            // to another window meanwhile, the one registered on open is left attached.
-            var currentWindow = Application.Current.Windows.OfType<Window>().SingleOrDefault(x => x.IsActive);
-            if (currentWindow != null)
+            // The handler is removed from the window it was added to on open, wherever focus is now.
+            if (_keyUpWindow != null)
             {
-                Keyboard.RemoveKeyUpHandler(currentWindow, OnKeyUp);
+                Keyboard.RemoveKeyUpHandler(_keyUpWindow, OnKeyUp);
+                _keyUpWindow = null;
             }
         }
 

@@ -8,6 +8,6 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers.Interfaces
 	/// </summary>
 	public interface IDoutsMapper
 	{
-		ICollection<Dout> Map(bool dynamicDoutsSupported, object defaultDouts, object dynamicDouts);
+		ICollection<Dout> Map(bool dynamicDoutsSupported, object dynamicDouts, object defaultDouts);
 	}
 }

@@ -131,29 +131,35 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
 			// Not awaited: it runs alongside CaptureLog and stops when cancellation is requested
 			// or when _captureLogCompleted is set.
 			Countdown(logCaptureTime, cancellationToken);
-			var captureResult = await _commandExecutor.CaptureLog(logCaptureTime, cancellationToken);
-			if (captureResult.IsSuccess)
+			try
 			{
-				// The log and config are written into the per-capture output folder first. They
-				// are then zipped, and the folder is removed only after the archive exists.
-				var streamWriter = new TextFileWriter(logExport.LogPath);
-				streamWriter.Write(captureResult.Value.ToString());
-				streamWriter.Save();
-				var configurationResult = _configurationProvider.Provide();
-				await _commandExecutor.OnStoreConfigurationToFileAsyncCommand(configurationResult, logExport.CfgPath, cancellationToken);
-				FileStore.Instance.CompressFolder(logExport.ZipPath, null, logExport.OutputDirectory);
-				Directory.Delete(logExport.OutputDirectory, true);
-				EventMessenger.Messenger.Instance.Send(new HideNotificationEventArgs());
-				Model.ShowLogOpen = true;
+				var captureResult = await _commandExecutor.CaptureLog(logCaptureTime, cancellationToken);
+				if (captureResult.IsSuccess)
+				{
+					// The log and config are written into the per-capture output folder first. They
+					// are then zipped, and the folder is removed only after the archive exists.
+					var streamWriter = new TextFileWriter(logExport.LogPath);
+					streamWriter.Write(captureResult.Value.ToString());
+					streamWriter.Save();
+					var configurationResult = _configurationProvider.Provide();
+					await _commandExecutor.OnStoreConfigurationToFileAsyncCommand(configurationResult, logExport.CfgPath, cancellationToken);
+					FileStore.Instance.CompressFolder(logExport.ZipPath, null, logExport.OutputDirectory);
+					Directory.Delete(logExport.OutputDirectory, true);
+					EventMessenger.Messenger.Instance.Send(new HideNotificationEventArgs());
+					Model.ShowLogOpen = true;
+				}
+				else
+				{
+					EventMessenger.Messenger.Instance.Send(MessageNotificationEventArgs.Failure(captureResult.Error));
+					Model.ShowLogOpen = false;
+				}
 			}
-			else
+			finally
 			{
-				EventMessenger.Messenger.Instance.Send(MessageNotificationEventArgs.Failure(captureResult.Error));
-				Model.ShowLogOpen = false;
+				// Set on every exit once Countdown has started, so a failure stops it too. The early
+				// returns above happen before Countdown starts.
+				_captureLogCompleted = true;
 			}
-			// Set only when this method reaches its end. The early returns above happen before
-			// Countdown starts.
-			_captureLogCompleted = true;
 		}
 
 		/// <summary>
@@ -465,16 +471,16 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
 			// Recalculated so the exported coefficients match the rows exported below.
 			await OnCalculateLlsPolynom(cancellationToken);
 			var stringBuilder = new StringBuilder();
-			stringBuilder.AppendLine($"a0, {Model.A0Coefficient}");
-			stringBuilder.AppendLine($"a1, {Model.A1Coefficient}");
-			stringBuilder.AppendLine($"a2, {Model.A2Coefficient}");
-			stringBuilder.AppendLine($"a3, {Model.A3Coefficient}");
+			stringBuilder.AppendLine(FormattableString.Invariant($"a0, {Model.A0Coefficient}"));
+			stringBuilder.AppendLine(FormattableString.Invariant($"a1, {Model.A1Coefficient}"));
+			stringBuilder.AppendLine(FormattableString.Invariant($"a2, {Model.A2Coefficient}"));
+			stringBuilder.AppendLine(FormattableString.Invariant($"a3, {Model.A3Coefficient}"));
 			// Two blank lines separate the coefficient block from the user/device value pairs.
 			stringBuilder.AppendLine();
 			stringBuilder.AppendLine();
 			foreach (var llsMeasurement in Model.LlsMeasurements)
 			{
-				stringBuilder.AppendLine($"{llsMeasurement.UserValue}, {llsMeasurement.DeviceValue}");
+				stringBuilder.AppendLine(FormattableString.Invariant($"{llsMeasurement.UserValue}, {llsMeasurement.DeviceValue}"));
 			}
 			var saveFileDialog = new SaveFileDialog { InitialDirectory = AppDomain.CurrentDomain.BaseDirectory, Filter = "CSV (*.csv)|*.csv" };
 			var result = saveFileDialog.ShowDialog();
