@@ -34,11 +34,10 @@ namespace FMB.Configurator.SecurityOffline
 
 			};
 
-			var keywordTrackItemModel = keywordTrackItem;
-			Model.KeywordTrackItem = keywordTrackItemModel;
+			Model.KeywordTrackItem = keywordTrackItem;
 			// The vault gets the same property instance the model holds, so edits on the page
 			// reach the vault.
-			PropertyVault.Default.Add(keywordTrackItemModel.Keyword);
+			PropertyVault.Default.Add(keywordTrackItem.Keyword);
 
 
 

@@ -20,61 +20,61 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
             if (value == null || !(value is InternalStatus item))
                 return DependencyProperty.UnsetValue;
 
-            string detcted = LanguageDictionary.Current.Translate("status.not_detected", null, "Not detected");
+            string protocol = LanguageDictionary.Current.Translate("status.not_detected", null, "Not detected");
 
             // The value is parsed as decimal text. A code given as a hex string like "0A" would
             // fail here and show "Not detected".
             if (item.Value == null || !int.TryParse(item.Value.ToString(), out var res))
-                return new InternalStatus(item.Name, detcted);
+                return new InternalStatus(item.Name, protocol);
 
             switch (res)
             {
                 case 0x01:
-                    detcted = "SAE J1850 PWM (41.6 kbaud)";
+                    protocol = "SAE J1850 PWM (41.6 kbaud)";
                     break;
                 case 0x02:
-                    detcted = "SAE J1850 VPW (10.4 kbaud)";
+                    protocol = "SAE J1850 VPW (10.4 kbaud)";
                     break;
                 case 0x03:
-                    detcted = "ISO 9141-2 (5 baud init, 10.4 kbaud)";
+                    protocol = "ISO 9141-2 (5 baud init, 10.4 kbaud)";
                     break;
                 case 0x04:
-                    detcted = "ISO 14230-4 KWP (5 baud init, 10.4 kbaud)";
+                    protocol = "ISO 14230-4 KWP (5 baud init, 10.4 kbaud)";
                     break;
                 case 0x05:
-                    detcted = "ISO 14230-4 KWP (fast init, 10.4 kbaud)";
+                    protocol = "ISO 14230-4 KWP (fast init, 10.4 kbaud)";
                     break;
                 case 0x06:
-                    detcted = "ISO 15765-4 CAN (11 bit ID, 500 kbaud)";
+                    protocol = "ISO 15765-4 CAN (11 bit ID, 500 kbaud)";
                     break;
                 case 0x07:
-                    detcted = "ISO 15765-4 CAN (29 bit ID, 500 kbaud)";
+                    protocol = "ISO 15765-4 CAN (29 bit ID, 500 kbaud)";
                     break;
                 case 0x08:
-                    detcted = "ISO 15765-4 CAN (11 bit ID, 250 kbaud)";
+                    protocol = "ISO 15765-4 CAN (11 bit ID, 250 kbaud)";
                     break;
                 case 0x09:
-                    detcted = "ISO 15765-4 CAN (29 bit ID, 250 kbaud)";
+                    protocol = "ISO 15765-4 CAN (29 bit ID, 250 kbaud)";
                     break;
                 case 0x0A:
-                    detcted = "SAE J1939 CAN (29 bit ID, 250* kbaud)";
+                    protocol = "SAE J1939 CAN (29 bit ID, 250* kbaud)";
                     break;
                 case 0x0B:
-                    detcted = "USER1 CAN (11* bit ID, 125* kbaud)";
+                    protocol = "USER1 CAN (11* bit ID, 125* kbaud)";
                     break;
                 case 0x0C:
-                    detcted = "USER2 CAN (11* bit ID, 50* kbaud)";
+                    protocol = "USER2 CAN (11* bit ID, 50* kbaud)";
                     break;
                 case 0x0D:
-                    detcted = "ELD";
+                    protocol = "ELD";
                     break;
                 default:
-                    detcted = LanguageDictionary.Current.Translate("status.not_detected", null, "Not detected");
+                    protocol = LanguageDictionary.Current.Translate("status.not_detected", null, "Not detected");
                     break;
             }
 
             // The result keeps the item's Name but not its Group.
-            return new InternalStatus(item.Name, detcted);
+            return new InternalStatus(item.Name, protocol);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

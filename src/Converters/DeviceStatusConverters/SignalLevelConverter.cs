@@ -25,9 +25,7 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
             if (!byte.TryParse(item.Value.ToString(), out res))
                 return DependencyProperty.UnsetValue;
 
-            string val = SetLevel(res);
-
-            return new InternalStatus(item.Name, val);
+            return new InternalStatus(item.Name, GetLevelText(res));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -38,7 +36,7 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
         /// <summary>
         /// Takes an int, but it is only called with a byte, so negative values never arrive.
         /// </summary>
-        private string SetLevel(int signalLevel)
+        private string GetLevelText(int signalLevel)
         {
             switch (signalLevel)
             {

@@ -37,13 +37,13 @@ namespace FMB.Configurator.Converters.Helpers
         /// <summary>
         /// Gets the highest unit value.
         /// </summary>
-        /// <param name="expendMegaBytes">if set to <c>true</c> [expend mega bytes].</param>
-        public string GetHighestUnitValue(bool expendMegaBytes = false)
+        /// <param name="expandMegaBytes">if set to <c>true</c> [expand mega bytes].</param>
+        public string GetHighestUnitValue(bool expandMegaBytes = false)
         {
             string[] units = { "B", "KB", "MB", "GB", "TB" };
-            // Units below this index are floored to whole numbers; with expendMegaBytes, MB and up
+            // Units below this index are floored to whole numbers; with expandMegaBytes, MB and up
             // keep two decimals, otherwise only GB and TB do.
-            var maxUnitValue = expendMegaBytes ? 2 : 3;
+            var maxUnitValue = expandMegaBytes ? 2 : 3;
             for (var i = 0; i < units.Length; i++)
             {
                 // Values equal to the next unit stay in the lower unit, e.g. 1024 bytes gives

@@ -34,7 +34,7 @@ namespace FMB.Configurator.Converters.SimPinConverters
             }
 
             // The first value is only checked for null; its content is not used.
-            var enabled = values[0] as SimPinModel;
+            var currentSim = values[0] as SimPinModel;
             var firstSim = values[1] as SimPinModel;
             var secondSim = values[2] as SimPinModel;
 
@@ -55,7 +55,7 @@ namespace FMB.Configurator.Converters.SimPinConverters
                 return Visibility.Collapsed;
             }
 
-            if (enabled == null)
+            if (currentSim == null)
             {
                 return Visibility.Collapsed;
             }

@@ -8,7 +8,7 @@ using UI.Core.Helpers;
 namespace FMB.Configurator.Converters.SimPinConverters
 {
     /// <summary>
-    /// Shows its element only when the SIM is working and the PIN flag parses as false. It is the
+    /// Shows its element only when the SIM is working and the SIM lock flag parses as false. It is the
     /// mirror of SimStatusSimLockToVisibilityMultiConverter below.
     /// </summary>
     public class SimStatusSimLockToVisibilityReverseMultiConverter : IMultiValueConverter
@@ -25,7 +25,7 @@ namespace FMB.Configurator.Converters.SimPinConverters
                 return Visibility.Collapsed;
             }
 
-            // Only the first two bindings are used: a SIM status and a PIN flag. An unset first
+            // Only the first two bindings are used: a SIM status and the SIM lock flag. An unset first
             // value counts as Absent, which then collapses.
             var simInfo = values[0] != DependencyProperty.UnsetValue ? (SimStatus)values[0] : SimStatus.Absent;
 
@@ -39,12 +39,12 @@ namespace FMB.Configurator.Converters.SimPinConverters
 
             // The flag is read via ToString, so a bool or the text "True"/"False" both work.
             // Anything unparsable collapses the element.
-            if (!bool.TryParse(values[1].ToString(), out var isPinOk))
+            if (!bool.TryParse(values[1].ToString(), out var simLockEnabled))
             {
                 return Visibility.Collapsed;
             }
 
-            if (isPinOk)
+            if (simLockEnabled)
             {
                 return Visibility.Collapsed;
             }
@@ -59,7 +59,7 @@ namespace FMB.Configurator.Converters.SimPinConverters
     }
 
     /// <summary>
-    /// Visible only when the SIM is working and the PIN flag parses as true. Every other input,
+    /// Visible only when the SIM is working and the SIM lock flag parses as true. Every other input,
     /// including a missing or malformed binding, collapses.
     /// </summary>
     public class SimStatusSimLockToVisibilityMultiConverter : IMultiValueConverter
@@ -86,12 +86,12 @@ namespace FMB.Configurator.Converters.SimPinConverters
                 return Visibility.Collapsed;
             }
 
-            if (!bool.TryParse(values[1].ToString(), out var isPinOk))
+            if (!bool.TryParse(values[1].ToString(), out var simLockEnabled))
             {
                 return Visibility.Collapsed;
             }
 
-            if (isPinOk)
+            if (simLockEnabled)
             {
                 return Visibility.Visible;
             }
