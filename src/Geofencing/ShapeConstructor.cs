@@ -230,9 +230,9 @@ namespace FMB.Configurator.Geofencing
             var mapRectangle = MapItemsFactory.GetMapRectangle(lon1, lat1, lon2, lat2);
             // Half the diagonal, so the circle passes through the rectangle's corners; width 3 and
             // height 4 give a radius of 2.5.
-            var mapRectangleHeight = Math.Sqrt(mapRectangle.Width * mapRectangle.Width + mapRectangle.Height * mapRectangle.Height) / 2;
+            var radius = Math.Sqrt(mapRectangle.Width * mapRectangle.Width + mapRectangle.Height * mapRectangle.Height) / 2;
 
-            var mapEllipse = MapItemsFactory.GetMapEllipse(centerY, centerX, mapRectangleHeight);
+            var mapEllipse = MapItemsFactory.GetMapEllipse(centerY, centerX, radius);
 
             mapEllipse.Attributes.Add(new MapItemAttribute
             {

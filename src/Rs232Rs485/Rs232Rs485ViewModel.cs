@@ -148,17 +148,17 @@ namespace FMB.Configurator.Rs232Rs485
 		/// </summary>
 		private void UpdateSensorsModel(ICollection<string> ids)
 		{
-			var removeableIds = new List<AssignableSensor>();
+			var sensorsToRemove = new List<AssignableSensor>();
 
-			foreach (AssignableSensor dallasTemp in _llsItems.AssignableSensors)
+			foreach (AssignableSensor sensor in _llsItems.AssignableSensors)
 			{
 				// The "0" entry and entries that are not selectable are never removed by the scan.
-				if (!dallasTemp.Id.Equals("0", StringComparison.Ordinal))
+				if (!sensor.Id.Equals("0", StringComparison.Ordinal))
 				{
-					if (!ids.Contains(dallasTemp.Id) && dallasTemp.IsSelectable)
+					if (!ids.Contains(sensor.Id) && sensor.IsSelectable)
 					{
-						Log.DebugFormat("Received ids do not contain: {0}", dallasTemp.Id);
-						removeableIds.Add(dallasTemp);
+						Log.DebugFormat("Received ids do not contain: {0}", sensor.Id);
+						sensorsToRemove.Add(sensor);
 					}
 				}
 			}
@@ -174,7 +174,7 @@ namespace FMB.Configurator.Rs232Rs485
 				}
 			}
 
-			foreach (AssignableSensor removalItem in removeableIds)
+			foreach (AssignableSensor removalItem in sensorsToRemove)
 			{
 				Log.DebugFormat("Removing lls id: {0}", removalItem.Id);
 				_llsItems.AssignableSensors.Remove(removalItem);

@@ -167,7 +167,7 @@ namespace FMB.Configurator.AssignableSensors.CustomControl
             if (ComboBoxElement == null)
                 return;
 
-            AssignableSensor foundSelectedSensor = _localIds.FirstOrDefault(x => x.Id.Equals(newValue.ToString()));
+            AssignableSensor foundSelectedSensor = _localIds.FirstOrDefault(x => x.Id.Equals(newValue));
 
             // "-1" is the prompt entry and never counts as a selection; it is handled like an
             // unknown value.
@@ -183,7 +183,7 @@ namespace FMB.Configurator.AssignableSensors.CustomControl
                 // An unknown value clears the selection but keeps the text, and frees the ID held
                 // before.
                 ComboBoxElement.SelectedValue = "";
-                ComboBoxElement.Text = newValue.ToString(CultureInfo.InvariantCulture);
+                ComboBoxElement.Text = newValue;
 
                 ShowUnselectedSensor(oldValue);
             }
@@ -193,7 +193,7 @@ namespace FMB.Configurator.AssignableSensors.CustomControl
         {
             // Picking the same ID again does nothing unless forced.
             if (!forceCollectionUpdate &&
-               selectedSensor.Id.Equals(previousSensorId.ToString()))
+               selectedSensor.Id.Equals(previousSensorId))
                 return;
 
             ShowUnselectedSensor(previousSensorId);
@@ -206,7 +206,7 @@ namespace FMB.Configurator.AssignableSensors.CustomControl
             if (previousSensorId.Equals("0"))
                 return;
 
-            _localIds.SingleOrDefault(x => x.Id.Equals(previousSensorId.ToString()))?.IfNotNull(x =>
+            _localIds.SingleOrDefault(x => x.Id.Equals(previousSensorId))?.IfNotNull(x =>
             {
                 x.IsSelectable = true;
                 x.IsVisible = true;

@@ -76,11 +76,9 @@ namespace FMB.Configurator.DynamicTable.Presets
 
                 for (var j = 0; j < row.ItemArray.Length; j++)
                 {
-                    object obj = row.ItemArray[j];
-
                     // This is an exact type check, so TableLabelControl cells are never stored,
                     // but subclasses of it would be.
-                    if (obj is ControlBase cell && cell.GetType() != typeof(TableLabelControl))
+                    if (row.ItemArray[j] is ControlBase cell && cell.GetType() != typeof(TableLabelControl))
                     {
                         preset.Cells.Add(new Cell { Row = i, Column = j, Value = cell.Property.GetValue().ToString() });
                     }

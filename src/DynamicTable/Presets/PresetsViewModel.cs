@@ -227,19 +227,19 @@ namespace FMB.Configurator.DynamicTable.Presets
                 return;
             }
       
-            string[] presetLists = System.IO.Directory.GetFiles(Model.PresetsSettingsPath, "*.xml"); 
+            string[] presetFiles = System.IO.Directory.GetFiles(Model.PresetsSettingsPath, "*.xml"); 
            
-            foreach (var preset in presetLists)
+            foreach (var presetFile in presetFiles)
             {
-                Result<Preset> deserializeResult = FileStore.Instance.XmlDeserialize<Preset>(preset, false);
+                Result<Preset> deserializeResult = FileStore.Instance.XmlDeserialize<Preset>(presetFile, false);
                 if (deserializeResult.IsFailure)
                 {
-                    Log.Error($"Failed to deserialize preset. Preset file name - {preset}");
+                    Log.Error($"Failed to deserialize preset. Preset file name - {presetFile}");
                     continue;
                 }
                 
                 Preset deserializedPreset = deserializeResult.Value;
-                deserializedPreset.Name = System.IO.Path.GetFileNameWithoutExtension(preset);
+                deserializedPreset.Name = System.IO.Path.GetFileNameWithoutExtension(presetFile);
                 Model.ListOfPresets.Add(deserializedPreset);
             }
         }
