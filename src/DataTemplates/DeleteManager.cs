@@ -43,24 +43,24 @@ namespace FMB.Configurator.DataTemplates
 			// Unsubscribe before subscribing so the handler is never attached twice.
 			if (oldValue)
 			{
-				control.KeyUp -= KeyDownHandler;
+				control.KeyUp -= KeyUpHandler;
 			}
 
 			if (newValue)
 			{
-				control.KeyUp += KeyDownHandler;
+				control.KeyUp += KeyUpHandler;
 			}
 		}
 
 		/// <summary>
 		/// A single cached delegate lets -= remove the exact instance that += added.
 		/// </summary>
-		private static readonly KeyEventHandler KeyDownHandler = OnKeyDown;
+		private static readonly KeyEventHandler KeyUpHandler = OnKeyUp;
 
 		/// <summary>
 		/// Runs on KeyUp, and only when the key came from a RowNumberedTextBox inside a grid.
 		/// </summary>
-		private static void OnKeyDown(object sender, KeyEventArgs e)
+		private static void OnKeyUp(object sender, KeyEventArgs e)
 		{
 			if (e.Key != Key.Delete)
 			{

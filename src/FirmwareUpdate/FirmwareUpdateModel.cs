@@ -25,11 +25,11 @@ namespace FMB.Configurator.FirmwareUpdate
             set { SetProperty(ref _isError, value, () => IsError); }
         }
 
-        private bool _showPercentege;
-        public bool ShowPercentege
+        private bool _showPercentage;
+        public bool ShowPercentage
         {
-            get { return _showPercentege; }
-            set { SetProperty(ref _showPercentege, value, () => ShowPercentege); }
+            get { return _showPercentage; }
+            set { SetProperty(ref _showPercentage, value, () => ShowPercentage); }
         }
 
         private bool _showWait;

@@ -9,18 +9,18 @@ namespace FMB.Configurator.LoadSettings
         /// <summary>
         /// Setting name constructor
         /// </summary>
-        private static string GetLoadConfigurationSettingName(string v, string hv, int specId)
+        private static string GetLoadConfigurationSettingName(string version, string hardwareVersion, int specId)
         {
             // Key is unique per firmware version, hardware version and spec id, for example
             // "1.0-2-5-ReloadType".
-            return string.Format("{0}-{1}-{2}-ReloadType", v, hv, specId);
+            return string.Format("{0}-{1}-{2}-ReloadType", version, hardwareVersion, specId);
         }
         /// <summary>
         /// Setting name constructor
         /// </summary>
-        private static string GetLoadConfigurationFilePathSettingName(string v, string hv, int specId)
+        private static string GetLoadConfigurationFilePathSettingName(string version, string hardwareVersion, int specId)
         {
-            return string.Format("{0}-{1}-{2}-ReloadFilePath", v, hv, specId);
+            return string.Format("{0}-{1}-{2}-ReloadFilePath", version, hardwareVersion, specId);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace FMB.Configurator.LoadSettings
             // add setting
             var property = new SettingsProperty(GetLoadConfigurationSettingName(version, hardwareVersion, specId))
             {
-                DefaultValue = 2,
+                DefaultValue = (int)LoadType.LoadFromDevice,
                 IsReadOnly = false,
                 PropertyType = typeof(int),
                 Provider = FMB.Configurator.Properties.Settings.Default.Providers["LocalFileSettingsProvider"]

@@ -87,8 +87,8 @@ namespace FMB.Configurator.Menu
             foreach (ViewConfigurationBase view in configViewList)
             {
                 // Each known view type gets its own view model; any other view falls through to
-                // the generic one, which assumes it is a ViewConfiguration and
-                // IVisibilityConfiguration and throws on a failed cast.
+                // the generic one, which assumes it is a ViewConfiguration and throws on a failed
+                // cast.
                 if (view is IbuttonLogScenarioConfiguration ibuttonlogScenarioConfiguration)
                 {
                     // Resolved through the container so the command executor and current device
@@ -96,9 +96,9 @@ namespace FMB.Configurator.Menu
                     var ibuttonLogScenarioViewModel = DependencyFactory.Container.Resolve<IbuttonLogScenarioViewModel>(
                         new ParameterOverride("commandExecutor", ResourceLocator.Find<CommandExecutor>("CommandExecutor")),
                         new ParameterOverride("currentDevice", ResourceLocator.Find<CurrentDevice>("CurrentDevice")));
-                    var result1 = ibuttonLogScenarioViewModel.CreateControls(ibuttonlogScenarioConfiguration);
+                    var createResult = ibuttonLogScenarioViewModel.CreateControls(ibuttonlogScenarioConfiguration);
                     // A view whose controls fail to build is dropped silently from the menu.
-                    if (result1.IsSuccess)
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, ibuttonLogScenarioViewModel);
                         _visibilityDependence.OnMenuItem(ibuttonlogScenarioConfiguration, item);
@@ -108,8 +108,8 @@ namespace FMB.Configurator.Menu
                 else if (view is GeofencingConfiguration geofencingConfiguration)
                 {
                     var geoFencingVM = new GeofencingViewModel();
-                    var result1 = geoFencingVM.CreateControls(geofencingConfiguration);
-                    if (result1.IsSuccess)
+                    var createResult = geoFencingVM.CreateControls(geofencingConfiguration);
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, geoFencingVM);
                         _visibilityDependence.OnMenuItem(geofencingConfiguration, item);
@@ -119,8 +119,8 @@ namespace FMB.Configurator.Menu
                 else if (view is BluetoothConfiguration bluetoothConfiguration)
                 {
                     var bluetoothVm = new BluetoothViewModel();
-                    var result1 = bluetoothVm.CreateControls(bluetoothConfiguration);
-                    if (result1.IsSuccess)
+                    var createResult = bluetoothVm.CreateControls(bluetoothConfiguration);
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, bluetoothVm);
                         _visibilityDependence.OnMenuItem(bluetoothConfiguration, item);
@@ -130,8 +130,8 @@ namespace FMB.Configurator.Menu
                 else if (view is Bluetooth40Configuration bluetooth40Configuration)
                 {
                     var bluetooth40Vm = new Bluetooth40ViewModel();
-                    var result1 = bluetooth40Vm.CreateControls(bluetooth40Configuration);
-                    if (result1.IsSuccess)
+                    var createResult = bluetooth40Vm.CreateControls(bluetooth40Configuration);
+                    if (createResult.IsSuccess)
                     {
                         // Offline, Bluetooth 4.0 is always shown; on a device it needs the Fw
                         // feature flag.
@@ -149,8 +149,8 @@ namespace FMB.Configurator.Menu
                 else if (view is IoConfiguration ioConfiguration)
                 {
                     var ioVm = new IoViewModel();
-                    var result1 = ioVm.CreateControls(ioConfiguration);
-                    if (result1.IsSuccess)
+                    var createResult = ioVm.CreateControls(ioConfiguration);
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, ioVm);
                         _visibilityDependence.OnMenuItem(ioConfiguration, item);
@@ -160,8 +160,8 @@ namespace FMB.Configurator.Menu
                 else if (view is DallasConfiguration dallasConfiguration)
                 {
                     var dallasVm = new DallasViewModel();
-                    var result1 = dallasVm.CreateControls(dallasConfiguration);
-                    if (result1.IsSuccess)
+                    var createResult = dallasVm.CreateControls(dallasConfiguration);
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, dallasVm);
                         _visibilityDependence.OnMenuItem(dallasConfiguration, item);
@@ -171,8 +171,8 @@ namespace FMB.Configurator.Menu
                 else if (view is Rs232Rs485Configuration rs232)
                 {
                     var rsVm = new Rs232Rs485ViewModel();
-                    var result1 = rsVm.CreateControls(rs232);
-                    if (result1.IsSuccess)
+                    var createResult = rsVm.CreateControls(rs232);
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, rsVm);
                         _visibilityDependence.OnMenuItem(rs232, item);
@@ -182,8 +182,8 @@ namespace FMB.Configurator.Menu
                 else if (view is DataAcquisitionConfiguration dataAcquisitionConfiguration)
                 {
                     var dataAcquisitionVm = new DataAcquisitionViewModel();
-                    var result1 = dataAcquisitionVm.CreateControls(dataAcquisitionConfiguration);
-                    if (result1.IsSuccess)
+                    var createResult = dataAcquisitionVm.CreateControls(dataAcquisitionConfiguration);
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, dataAcquisitionVm);
                         _visibilityDependence.OnMenuItem(dataAcquisitionConfiguration, item);
@@ -193,8 +193,8 @@ namespace FMB.Configurator.Menu
                 else if (view is IbuttonConfiguration ibuttonConfiguration)
                 {
                     var iButtonVm = new IButtonViewModel();
-                    var result1 = iButtonVm.CreateControls(ibuttonConfiguration);
-                    if (result1.IsSuccess)
+                    var createResult = iButtonVm.CreateControls(ibuttonConfiguration);
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, iButtonVm);
                         _visibilityDependence.OnMenuItem(ibuttonConfiguration, item);
@@ -204,13 +204,13 @@ namespace FMB.Configurator.Menu
                 else
                 {
                     var generated = new GeneratedViewModel();
-                    // Direct casts: a view that is not a ViewConfiguration throws
+                    // Direct cast: a view that is not a ViewConfiguration throws
                     // InvalidCastException here.
-                    var result1 = generated.CreateControls((ViewConfiguration)view);
-                    if (result1.IsSuccess)
+                    var createResult = generated.CreateControls((ViewConfiguration)view);
+                    if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, generated);
-                        _visibilityDependence.OnMenuItem((IVisibilityConfiguration)view, item);
+                        _visibilityDependence.OnMenuItem(view, item);
                         yield return item;
                     }
                 }

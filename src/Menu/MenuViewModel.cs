@@ -27,13 +27,13 @@ namespace FMB.Configurator.Menu
 		{
 			GeneratedMenuItems = new ObservableCollection<MenuItem>();
 
-			OnItemClickCommand = new RelayCommand<string>(ItemClickCommand);
+			OnItemClickCommand = new RelayCommand<string>(OnItemClick);
 		}
 
 		/// <summary>
 		/// parameter is matched against DefaultCaption exactly and case-sensitively.
 		/// </summary>
-		private void ItemClickCommand(string parameter)
+		private void OnItemClick(string parameter)
 		{
 			var selected = GeneratedMenuItems.FirstOrDefault(x => x.IsSelected);
 
@@ -102,7 +102,7 @@ namespace FMB.Configurator.Menu
 			// If every item is hidden, nothing is selected.
 			if (firstItem != null)
 			{
-				ItemClickCommand(firstItem.DefaultCaption);
+				OnItemClick(firstItem.DefaultCaption);
 			}
 
 		}

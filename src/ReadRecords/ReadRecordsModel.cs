@@ -23,11 +23,11 @@ namespace FMB.Configurator.ReadRecords
 		}
 
 
-		private bool _showPercentege;
-		public bool ShowPercentege
+		private bool _showPercentage;
+		public bool ShowPercentage
 		{
-			get => _showPercentege;
-			set => SetProperty(ref _showPercentege, value);
+			get => _showPercentage;
+			set => SetProperty(ref _showPercentage, value);
 		}
 
 		private int _percentage;

@@ -8,7 +8,7 @@ namespace FMB.Configurator.ReadRecords
 	{
 		public DesignTimeReadRecordsViewModel()
 		{
-			ReadRecordsModel.ShowPercentege = true;
+			ReadRecordsModel.ShowPercentage = true;
 			ReadRecordsModel.Percentage = 75;
 			ReadRecordsModel.Message = "Design time date! Transmitting.";
 			ReadRecordsModel.ShowRecordCount = true;
@@ -48,7 +48,7 @@ namespace FMB.Configurator.ReadRecords
 				case ReadRecordsState.Failed:
 					_completed = true;
 
-					ReadRecordsModel.ShowPercentege = false;
+					ReadRecordsModel.ShowPercentage = false;
 					ReadRecordsModel.IsError = true;
 					ReadRecordsModel.Message = error;
 					break;
@@ -58,7 +58,7 @@ namespace FMB.Configurator.ReadRecords
 					_totalRecords = 0;
 					_receivedRecords = 0;
 
-					ReadRecordsModel.ShowPercentege = false;
+					ReadRecordsModel.ShowPercentage = false;
 					ReadRecordsModel.IsError = false;
 					ReadRecordsModel.Message = "Initallizing transmittion";
 					ReadRecordsModel.ShowRecordCount = false;
@@ -73,7 +73,7 @@ namespace FMB.Configurator.ReadRecords
 					_totalRecords = value;
 					_completed = false;
 					ReadRecordsModel.Message = "Transmitting.";
-					ReadRecordsModel.ShowPercentege = true;
+					ReadRecordsModel.ShowPercentage = true;
 					ReadRecordsModel.IsError = false;
 
 					break;
@@ -94,7 +94,7 @@ namespace FMB.Configurator.ReadRecords
 				case ReadRecordsState.Finished:
 					_completed = false;
 
-					ReadRecordsModel.ShowPercentege = false;
+					ReadRecordsModel.ShowPercentage = false;
 					ReadRecordsModel.IsError = false;
 					ReadRecordsModel.Message = "Transmittion completed.";
 

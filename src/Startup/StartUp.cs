@@ -89,7 +89,7 @@ namespace FMB.Configurator.Startup
 
         private IEnumerable<string> LocalizationsPaths()
         {
-            string[] dir;
+            string[] localizationsPaths;
             // An embedded brand assembly supplies localizations and presets as resources;
             // otherwise both come from folders on disk.
             if (_applyBrand.LoadedFromAssembly)
@@ -97,7 +97,7 @@ namespace FMB.Configurator.Startup
                 var assembly = Assembly.Load("Brand");
                 var resourceNames = assembly.GetManifestResourceNames();
 
-                dir = resourceNames.Where(x => x.StartsWith("Brand.Localization.")).ToArray();
+                localizationsPaths = resourceNames.Where(x => x.StartsWith("Brand.Localization.")).ToArray();
                 var presets = resourceNames.Where(x => x.Contains("Presets.")).ToList();
                 if (presets.Count != 0)
                 {
@@ -106,18 +106,18 @@ namespace FMB.Configurator.Startup
             }
             else
             {
-                dir = Directory.GetFiles(_applyBrand.LocalizationsPath, "*.xml",
+                localizationsPaths = Directory.GetFiles(_applyBrand.LocalizationsPath, "*.xml",
                     SearchOption.AllDirectories);
 
-                foreach (var familysSettings in _applyBrand.FamiliesSettings)
+                foreach (var familySettings in _applyBrand.FamiliesSettings)
                 {
                     // Families without a presets folder are skipped rather than failing startup.
-                    if (!Directory.Exists(familysSettings.PresetsPath))
+                    if (!Directory.Exists(familySettings.PresetsPath))
                     {
                         continue;
                     }
 
-                    var presets = Directory.GetFiles(familysSettings.PresetsPath, "*.xml").ToList();
+                    var presets = Directory.GetFiles(familySettings.PresetsPath, "*.xml").ToList();
                     if (presets.Count != 0)
                     {
                         _applyBrand.CopyPresets(presets);
@@ -125,7 +125,7 @@ namespace FMB.Configurator.Startup
                 }
             }
 
-            return dir;
+            return localizationsPaths;
         }
     }
 }

@@ -20,11 +20,11 @@ namespace FMB.Configurator.Utils
             _mainWindowViewModel = mainWindowViewModel;
         }
 
-        public static OpenFileDialogAdapter Create(string initialDirecotry, string filter)
+        public static OpenFileDialogAdapter Create(string initialDirectory, string filter)
         {
             return new OpenFileDialogAdapter(new OpenFileDialog
             {
-                InitialDirectory = initialDirecotry,
+                InitialDirectory = initialDirectory,
                 Filter = filter
             }, ResourceLocator.Find<ViewModelLocator>(nameof(ViewModelLocator), false).MainViewModel);
         }

@@ -53,15 +53,15 @@ namespace FMB.Configurator.Tests
             LanguageDictionary.RegisterDictionary(CultureInfo.GetCultureInfo("en-US"), new LanguageDictionary());
             LanguageDictionary.RegisterDictionary(CultureInfo.GetCultureInfo("de-DE"), new LanguageDictionary());
             var model = new LanguageViewModel().LanguageModel;
-            Assert.Equal("en-US", model.Lanugages[model.SelectedCulture].Culture.Name);
+            Assert.Equal("en-US", model.Languages[model.SelectedCulture].Culture.Name);
 
-            model.SelectedCulture = model.Lanugages.IndexOf(model.Lanugages.Single(x => x.Culture.Name == "de-DE"));
+            model.SelectedCulture = model.Languages.IndexOf(model.Languages.Single(x => x.Culture.Name == "de-DE"));
 
             Assert.Equal("de-DE", LanguageContext.Default.Culture.Name);
             Assert.Equal(FloatingComponentType.None, Assert.IsType<FloatingViewChangeEvent>(Assert.Single(_sent)).ComponentType);
             SecurityTests.ProgramSettings.Reload();
             var reopened = new LanguageViewModel().LanguageModel;
-            Assert.Equal("de-DE", reopened.Lanugages[reopened.SelectedCulture].Culture.Name);
+            Assert.Equal("de-DE", reopened.Languages[reopened.SelectedCulture].Culture.Name);
         }
 
         [Fact]

@@ -50,9 +50,9 @@ namespace FMB.Configurator.ConfiguratorWizard.Actions
         /// <param name="delay">Length of the deplay.</param>
         public void Defer(TimeSpan delay)
         {
-            // A period of -1 ms makes the timer fire once; each call restarts the countdown, so
+            // An infinite period makes the timer fire once; each call restarts the countdown, so
             // rapid calls run the action only once, a delay after the last call.
-            _timer.Change(delay, TimeSpan.FromMilliseconds(-1));
+            _timer.Change(delay, System.Threading.Timeout.InfiniteTimeSpan);
         }
 
         /// <summary>

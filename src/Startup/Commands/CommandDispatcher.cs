@@ -49,9 +49,9 @@ namespace FMB.Configurator.Startup.Commands
             matchingCommand.Run(new string[0]);
         }
 
-        private static ConsoleCommand GetMatchingCommand(IEnumerable<ConsoleCommand> command, string name)
+        private static ConsoleCommand GetMatchingCommand(IEnumerable<ConsoleCommand> commands, string name)
         {
-            return command.FirstOrDefault(c => CommandMatchesArgument(c, name));
+            return commands.FirstOrDefault(c => CommandMatchesArgument(c, name));
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace FMB.Configurator.Tooltip.CustomControl
             var defaultLocalizedValue = Localizable != null ? Localizable.UnlocalizedValue : DefaultString;
             // Format parameters come only from Localizable; a plain string key is translated
             // without parameters.
-            var param = Localizable != null ? (object[]) Localizable.Params : null;
+            var param = Localizable != null ? Localizable.Params : null;
             
             ToolTipObject toolTipObject =
                 Teltonika.Wpf.Localization.LanguageDictionary.Current.Translate<ToolTipObject>(translationKey,

@@ -15,13 +15,13 @@ namespace FMB.Configurator.FloatingComponents.Components.Language
 
         public LanguageModel()
         {
-            Lanugages = new ObservableCollection<Language>();
+            Languages = new ObservableCollection<Language>();
         }
 
-        public ObservableCollection<Language> Lanugages
+        public ObservableCollection<Language> Languages
         {
             get { return _languages; }
-            set { SetProperty(ref _languages, value, () => Lanugages); }
+            set { SetProperty(ref _languages, value, () => Languages); }
         }
 
         public int SelectedCulture
@@ -35,10 +35,10 @@ namespace FMB.Configurator.FloatingComponents.Components.Language
                 }
                 _index = value;
 
-                var selCulture = Lanugages[_index];
+                var selectedLanguage = Languages[_index];
                 OnPropertyChanging(() => SelectedCulture);
-                LanguageContext.Default.Culture = selCulture.Culture;
-                Settings.Default.Locale = selCulture.Culture.Name;
+                LanguageContext.Default.Culture = selectedLanguage.Culture;
+                Settings.Default.Locale = selectedLanguage.Culture.Name;
                 Settings.Default.Save();
                 OnPropertyChanged(() => SelectedCulture);
 

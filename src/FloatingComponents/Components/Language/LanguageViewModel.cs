@@ -28,7 +28,7 @@ namespace FMB.Configurator.FloatingComponents.Components.Language
 
             foreach (var availableCulture in LanguageDictionary.AvailableCultures)
             {
-                LanguageModel.Lanugages.Add(Language.Create(availableCulture));
+                LanguageModel.Languages.Add(Language.Create(availableCulture));
             }
 
             string userCulture;
@@ -60,14 +60,14 @@ namespace FMB.Configurator.FloatingComponents.Components.Language
                 Log.DebugFormat("Using default culture {0}", userCulture);
             }
 
-            var defaultLanguage = LanguageModel.Lanugages.FirstOrDefault(x => string.Equals(x.Culture.Name, userCulture, StringComparison.Ordinal));
+            var defaultLanguage = LanguageModel.Languages.FirstOrDefault(x => string.Equals(x.Culture.Name, userCulture, StringComparison.Ordinal));
             if (defaultLanguage != null)
             {
                 LanguageContext.Default.Culture = defaultLanguage.Culture;
                 Settings.Default.Locale = defaultLanguage.Culture.Name;
                 Settings.Default.Save();
 
-                LanguageModel.SelectedCulture = LanguageModel.Lanugages.IndexOf(defaultLanguage);
+                LanguageModel.SelectedCulture = LanguageModel.Languages.IndexOf(defaultLanguage);
             }
         }
     }

@@ -44,7 +44,7 @@ namespace FMB.Configurator.FloatingComponents.Components.Settings
 
             SaveSettings = new RelayCommand(OnSaveSettings);
             BrowseForConfigurationFile = new RelayCommand(OnBrowseForFile);
-            BrowseForDownloadedCerficiatesSaveDir = new RelayCommand(OnBrowseForDownloadedCertificatesSaveDir);
+            BrowseForDownloadedCertificatesSaveDir = new RelayCommand(OnBrowseForDownloadedCertificatesSaveDir);
             BrowseForLogDir = new RelayCommand(OnBrowseForLogDir);
             BrowseForAccLogDir = new RelayCommand(OnBrowseForAccLogDir);
             BrowseForPresetsDir = new RelayCommand(OnBrowseForPresetsDir);
@@ -106,7 +106,7 @@ namespace FMB.Configurator.FloatingComponents.Components.Settings
             SettingsModel.LoadDefaultConfigurationFilePath = browser.FileName;
         }
 
-        public RelayCommand BrowseForDownloadedCerficiatesSaveDir { get; private set; }
+        public RelayCommand BrowseForDownloadedCertificatesSaveDir { get; private set; }
         private void OnBrowseForDownloadedCertificatesSaveDir()
         {
             var winFormsDialog = new FolderBrowserDialog();
