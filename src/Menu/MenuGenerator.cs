@@ -87,8 +87,8 @@ namespace FMB.Configurator.Menu
             foreach (ViewConfigurationBase view in configViewList)
             {
                 // Each known view type gets its own view model; any other view falls through to
-                // the generic one, which assumes it is a ViewConfiguration and throws on a failed
-                // cast.
+                // the generic one, which assumes it is a ViewConfiguration and
+                // IVisibilityConfiguration and throws on a failed cast.
                 if (view is IbuttonLogScenarioConfiguration ibuttonlogScenarioConfiguration)
                 {
                     // Resolved through the container so the command executor and current device
@@ -204,13 +204,13 @@ namespace FMB.Configurator.Menu
                 else
                 {
                     var generated = new GeneratedViewModel();
-                    // Direct cast: a view that is not a ViewConfiguration throws
+                    // Direct casts: a view that is not a ViewConfiguration throws
                     // InvalidCastException here.
                     var createResult = generated.CreateControls((ViewConfiguration)view);
                     if (createResult.IsSuccess)
                     {
                         var item = new MenuItem(view.Name, generated);
-                        _visibilityDependence.OnMenuItem(view, item);
+                        _visibilityDependence.OnMenuItem((IVisibilityConfiguration)view, item);
                         yield return item;
                     }
                 }
