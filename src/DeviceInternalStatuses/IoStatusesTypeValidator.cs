@@ -13,10 +13,10 @@ namespace FMB.Configurator.DeviceInternalStatuses
         /// </summary>
         public IoStatusesType Validate(Dictionary<uint, InternalStatus> internalStatuses, bool lvCanObdPresenceSupported)
         {
-            InternalStatus maskRx = internalStatuses[552u];
-            InternalStatus filterRx = internalStatuses[553u];
-            InternalStatus idRx = internalStatuses[550u];
-            InternalStatus idLengthRx = internalStatuses[551u];
+            InternalStatus programNumber = internalStatuses[552u];
+            InternalStatus softwareVersion = internalStatuses[553u];
+            InternalStatus obdVin = internalStatuses[550u];
+            InternalStatus obdProtocol = internalStatuses[551u];
 
             if (lvCanObdPresenceSupported)
             {
@@ -38,12 +38,12 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
             // Equals on a boxed value also compares its type, so a zero stored as a different
             // numeric type is treated as non-zero.
-            if (maskRx.Value != null && filterRx.Value != null && !maskRx.Value.Equals((ushort)0) && !filterRx.Value.Equals((uint)0))
+            if (programNumber.Value != null && softwareVersion.Value != null && !programNumber.Value.Equals((ushort)0) && !softwareVersion.Value.Equals((uint)0))
             {
                 return IoStatusesType.Can;
             }
 
-            if (idRx.Value != null && idLengthRx.Value != null && !idRx.Value.Equals(string.Empty) && !idLengthRx.Value.Equals((byte)0))
+            if (obdVin.Value != null && obdProtocol.Value != null && !obdVin.Value.Equals(string.Empty) && !obdProtocol.Value.Equals((byte)0))
             {
                 return IoStatusesType.Obd;
             }

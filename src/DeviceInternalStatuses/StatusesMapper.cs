@@ -179,14 +179,12 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
         private static Dictionary<string, Dictionary<string, object>> GenerateGroup(string name, Dictionary<string, object> items)
         {
-            Dictionary<string, Dictionary<string, object>> group = new Dictionary<string, Dictionary<string, object>> { { name, items } };
-            return group;
+            return new Dictionary<string, Dictionary<string, object>> { { name, items } };
         }
 
         private static Dictionary<string, List<KeyValuePair<string, object>>> GenerateGroup(string name, List<KeyValuePair<string, object>> items)
         {
-            Dictionary<string, List<KeyValuePair<string, object>>> group = new Dictionary<string, List<KeyValuePair<string, object>>> { { name, items } };
-            return group;
+            return new Dictionary<string, List<KeyValuePair<string, object>>> { { name, items } };
         }
 
         private IEnumerable<InternalStatus> ConvertStatusValues()

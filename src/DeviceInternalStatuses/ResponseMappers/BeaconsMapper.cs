@@ -30,15 +30,15 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
 
             // Single-beacon ids take precedence: if any are present, universal ids in the same
             // response are ignored.
-            var singleBeaconIds = responseValues.Where(x => _singleBeaconsIdList.Any(p => p == (uint) x.Key)).ToList();
+            var singleBeaconResponses = responseValues.Where(x => _singleBeaconsIdList.Any(p => p == (uint) x.Key)).ToList();
 
-            if (singleBeaconIds.Count != 0)
+            if (singleBeaconResponses.Count != 0)
             {
-                foreach (var singleBeaconId in singleBeaconIds)
+                foreach (var singleBeaconResponse in singleBeaconResponses)
                 {
                     // Values the parser rejects are skipped, so the list can be empty while the
                     // view type is still set.
-                    if (!_beaconParser.TryParseSingle(singleBeaconId, out BeaconModelBase parsed))
+                    if (!_beaconParser.TryParseSingle(singleBeaconResponse, out BeaconModelBase parsed))
                         continue;
                     result.Beacons.Add(parsed);
                 }
@@ -47,13 +47,13 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
                 return result;
             }
 
-            var universalBeaconIds = responseValues.Where(x => _universalBeaconsIdList.Any(p => p == (uint)x.Key)).ToList();
+            var universalBeaconResponses = responseValues.Where(x => _universalBeaconsIdList.Any(p => p == (uint)x.Key)).ToList();
 
-            if (universalBeaconIds.Count != 0)
+            if (universalBeaconResponses.Count != 0)
             {
-                foreach (var universalBeaconId in universalBeaconIds)
+                foreach (var universalBeaconResponse in universalBeaconResponses)
                 {
-                    if (!_beaconParser.TryParseUniversal(universalBeaconId, out BeaconModelBase parsed))
+                    if (!_beaconParser.TryParseUniversal(universalBeaconResponse, out BeaconModelBase parsed))
                         continue;
                     result.Beacons.Add(parsed);
                 }

@@ -18,8 +18,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
 
             if (defaultDouts == null)
             {
-                ICollection<Dout> result = new List<Dout>();
-                return result;
+                return new List<Dout>();
             }
 
             return MapDefaultDouts(defaultDouts);

@@ -199,11 +199,11 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
 			InternalStatus status, InternalStatus type,
 			InternalStatus ip, InternalStatus port, InternalStatus usage)
 		{
-			Sock1Usage? socket0Usage = null;
+			Sock1Usage? socket1Usage = null;
 			if (usage.Value != null
 				&& Enum.TryParse(usage.Value.ToString(), out Sock1Usage sock1Usage))
 			{
-				socket0Usage = sock1Usage;
+				socket1Usage = sock1Usage;
 			}
 
 			if (status.Value == null)
@@ -214,9 +214,9 @@ namespace FMB.Configurator.DeviceInternalStatuses.ResponseMappers
 			if (!IsStatusClosed(status))
 			{
 				// When usage is missing or unparsable, the model is built with SocketNumber.One.
-				return socket0Usage == null
+				return socket1Usage == null
 					? MapSocket(status, type, ip, port, SocketNumber.One)
-					: MapSocket(status, type, ip, port, socket0Usage.Value);
+					: MapSocket(status, type, ip, port, socket1Usage.Value);
 			}
 			return null;
 		}

@@ -161,7 +161,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
         private SocketsModelBase MapSocket0(InternalStatus status, InternalStatus type, InternalStatus ip, InternalStatus port, InternalStatus usage)
         {
             Sock0Usage? socket0Usage = null;
-            if (usage.Value != null && System.Enum.TryParse(usage.Value.ToString(), out Sock0Usage sock1Usage)) socket0Usage = sock1Usage;
+            if (usage.Value != null && System.Enum.TryParse(usage.Value.ToString(), out Sock0Usage sock0Usage)) socket0Usage = sock0Usage;
 
             if (status.Value == null) return null;
 
@@ -179,15 +179,15 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
         {
             // Sockets 2 and 3 are shown only when their usage parses and is not Disabled. When
             // closed, they appear as Closed models.
-            Sock23Usage? socket2Usage = null;
-            if (usage.Value != null && System.Enum.TryParse(usage.Value.ToString(), out Sock23Usage sock1Usage)) socket2Usage = sock1Usage;
+            Sock23Usage? socket23Usage = null;
+            if (usage.Value != null && System.Enum.TryParse(usage.Value.ToString(), out Sock23Usage sock23Usage)) socket23Usage = sock23Usage;
             if (status.Value == null) return null;
-            if (socket2Usage == null) return null;
-            if (socket2Usage == Sock23Usage.Disabled) return null;
+            if (socket23Usage == null) return null;
+            if (socket23Usage == Sock23Usage.Disabled) return null;
 
-            if (!IsStatusClosed(status)) return MapSocket(status, type, ip, port, socket2Usage);
+            if (!IsStatusClosed(status)) return MapSocket(status, type, ip, port, socket23Usage);
 
-            return new SocketsModelWithUsage(null, null, null, Status.Closed, socket2Usage);
+            return new SocketsModelWithUsage(null, null, null, Status.Closed, socket23Usage);
         }
 
         /// <summary>

@@ -19,14 +19,14 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
         /// Registered under the name "Sockets" so XAML bindings and the CLR wrapper below share one
         /// key; renaming either side alone breaks binding to this property.
         /// </summary>
-        public static DependencyProperty SocketModelProperty = DependencyProperty.Register("Sockets",typeof(ObservableCollection<SocketsModelBase>)
+        public static DependencyProperty SocketsProperty = DependencyProperty.Register("Sockets",typeof(ObservableCollection<SocketsModelBase>)
             , typeof(SocketsView));
         public ObservableCollection<SocketsModelBase> Sockets
         {
             // The cast returns null until a collection is bound, so consumers must handle an unset
             // list.
-            get { return (ObservableCollection<SocketsModelBase>)GetValue(SocketModelProperty); }
-            set { SetValue(SocketModelProperty, value); }
+            get { return (ObservableCollection<SocketsModelBase>)GetValue(SocketsProperty); }
+            set { SetValue(SocketsProperty, value); }
         }
     }
 }

@@ -45,9 +45,9 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Gnss
             // treated as no location. So "0,0" reports that the location is not available instead
             // of showing the map.
             if ((coordinatesArray.Length != 2) 
-                || !double.TryParse(coordinatesArray[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var latitudde) 
+                || !double.TryParse(coordinatesArray[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var latitude) 
                 || !double.TryParse(coordinatesArray[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var longitude) 
-                || (Math.Abs(latitudde) < 0.0000001 && Math.Abs(longitude) < 0.0000001)) 
+                || (Math.Abs(latitude) < 0.0000001 && Math.Abs(longitude) < 0.0000001)) 
             {
                 Messenger.Instance.Send(MessageNotificationEventArgs.Info("Object location not available"));
 
