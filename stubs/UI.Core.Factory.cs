@@ -91,7 +91,7 @@ namespace UI.Core.Factory
 
         /// <summary>
         /// Assigns the configuration's rules between parameters once every page is built. A rule
-        /// holds nothing yet, as no job needs one, so there is nothing to apply.
+        /// holds nothing in this stand-in, so there is nothing to apply.
         /// </summary>
         public void AssignRules(List<Rule> rules)
         {

@@ -687,19 +687,6 @@ namespace UI.Core
         }
     }
 
-    public static class TaskEx
-    {
-        public static Task Delay(int millisecondsDelay, CancellationToken cancellationToken = default)
-        {
-            return Task.Delay(millisecondsDelay, cancellationToken);
-        }
-
-        public static Task Delay(TimeSpan delay, CancellationToken cancellationToken = default)
-        {
-            return Task.Delay(delay, cancellationToken);
-        }
-    }
-
     public class BleDeviceState
     {
         public byte[] Address { get; set; }

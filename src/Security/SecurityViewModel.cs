@@ -373,7 +373,7 @@ namespace FMB.Configurator.Security
             while (counter < 150)
             {
                 counter++;
-                await TaskEx.Delay(100, cancellationToken);
+                await Task.Delay(100, cancellationToken);
                 var deviceInfo = await _commandExecutor.OnGetDeviceInfo(cancellationToken);
                 // A failed read does not end the wait; it only uses up one of the 150 tries.
                 if (deviceInfo.IsFailure) continue;

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using FMB.Configurator.Models;
 using Microsoft.Win32;
 using UI.Core;
@@ -51,7 +52,7 @@ namespace FMB.Configurator.Utils
         /// </summary>
         private async void OnAfterShow()
         {
-            await TaskEx.Delay(200)
+            await Task.Delay(200)
                 .ContinueWith(_ => _mainWindowViewModel.IsEnabled = true);
         }
     }

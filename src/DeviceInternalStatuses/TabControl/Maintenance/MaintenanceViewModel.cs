@@ -176,7 +176,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
 				while (!cancellationToken.IsCancellationRequested && !_captureLogCompleted)
 				{
 					EventMessenger.Messenger.Instance.Send(new CaptureLogEventArgs((int)(logCaptureTime - stopwatch.Elapsed).TotalSeconds));
-					await TaskEx.Delay(100, cancellationToken);
+					await Task.Delay(100, cancellationToken);
 				}
 			}
 			catch (Exception ex)
@@ -257,7 +257,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
 				catch (IOException ex)
 				{
 					Log.Error($"Cannot delete temporary folder. {ex}. Retry {count} out of {5}");
-					await TaskEx.Delay(20, cancellationToken);
+					await Task.Delay(20, cancellationToken);
 				}
 				count++;
 			}
@@ -300,7 +300,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.TabControl.Maintenance
 				// device.
 				try
 				{
-					await TaskEx.Delay(captureTime, cancellationToken);
+					await Task.Delay(captureTime, cancellationToken);
 				}
 				catch (Exception ex)
 				{
